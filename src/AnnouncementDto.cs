@@ -1,0 +1,7 @@
+namespace TaldaTix.HTTP_Services.Announcement;
+
+public enum RevitAddinAnnouncementStatusModel
+{
+    PUBLISH,
+    CANCEL
+}

@@ -1,0 +1,11 @@
+namespace TaldaTix.Models;
+
+public enum ColorMode
+{
+    Random,
+    Gradient,
+    HeatMap,
+    Pastel,
+    Vibrant,
+    Monochrome
+}

@@ -1,0 +1,8 @@
+namespace TaldaTix.HTTPServices.Http;
+
+public enum DataFormat
+{
+    Json,
+    Xml,
+    None
+}

@@ -1,0 +1,14 @@
+namespace TaldaTix.Models.ModelessDialog;
+
+public enum RequestId
+{
+    None,
+    UploadFamily,
+    DownloadFamily,
+    Cloud,
+    Cloud2,
+    Screenshot,
+    MigrateFamily3DPreview,
+    BatchUploadFamilies,
+    ScanDocumentFamilies
+}

@@ -1,0 +1,9 @@
+namespace TaldaTix.Helper.RevitUtils;
+
+public enum ElementSelectionMode
+{
+    Pick,
+    Rectangle,
+    ActiveView,
+    Selected
+}

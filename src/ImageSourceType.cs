@@ -1,0 +1,7 @@
+namespace TaldaTix.Models.Image;
+
+public enum ImageSourceType
+{
+    SERVER,
+    CLOUDINARY
+}

@@ -1,0 +1,13 @@
+namespace TaldaTix.Language.Tool_Form
+{
+    public class ProgressFormModel
+    {
+        private string name;
+        private string inProgress;
+        private string cancelButton;
+
+        public string Name { get => name; set => name = value; }
+        public string InProgress { get => inProgress; set => inProgress = value; }
+        public string CancelButton { get => cancelButton; set => cancelButton = value; }
+    }
+}

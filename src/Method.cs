@@ -1,0 +1,12 @@
+namespace TaldaTix.HTTPServices.Http;
+
+public enum Method
+{
+    Get,
+    Post,
+    Put,
+    Delete,
+    Head,
+    Options,
+    Patch
+}

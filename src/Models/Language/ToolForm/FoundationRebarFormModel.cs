@@ -1,0 +1,72 @@
+namespace TaldaTix.Models.Language.Tool_Form;
+
+public class FoundationRebarFormModel
+{
+    public string Title { get; set; } = k.zv.nqn();
+    public string PileTitle { get; set; } = k.zv.nqo();
+    public string FootingsTab { get; set; } = k.zv.nqp();
+    public string StripsTab { get; set; } = k.zv.nqq();
+    public string BeamsTab { get; set; } = k.zv.nqr();
+    public string PilesTab { get; set; } = k.zv.nqs();
+    public string SlabsTab { get; set; } = k.zv.nqt();
+    public string LongBars { get; set; } = k.zv.nqu();
+    public string ShortBars { get; set; } = k.zv.nqv();
+    public string LegUpMm { get; set; } = k.zv.nqw();
+    public string LegDownMm { get; set; } = k.zv.nqx();
+    public string SideTies { get; set; } = k.zv.nqy();
+    public string SideTiesHint { get; set; } = k.zv.nqz();
+    public string Count { get; set; } = k.zv.nra();
+    public string FootingsHint { get; set; } = k.zv.nrb();
+    public string TransverseBars { get; set; } = k.zv.nrc();
+    public string LongitudinalBars { get; set; } = k.zv.nrd();
+    public string TopLongitudinalBars { get; set; } = k.zv.nre();
+    public string StripsHint { get; set; } = k.zv.nrf();
+    public string CountOrSpacing { get; set; } = k.zv.nrg();
+    public string BottomBars { get; set; } = k.zv.nrh();
+    public string TopBars { get; set; } = k.zv.nri();
+    public string Stirrups { get; set; } = k.zv.nrj();
+    public string BeamsHint { get; set; } = k.zv.nrk();
+    public string PileBars { get; set; } = k.zv.nrl();
+    public string MinBarCount { get; set; } = k.zv.nrm();
+    public string ProjectionMm { get; set; } = k.zv.nrn();
+    public string PileTies { get; set; } = k.zv.nro();
+    public string HeadZoneMm { get; set; } = k.zv.nrp();
+    public string HeadSpacingMm { get; set; } = k.zv.nrq();
+    public string Micropiles { get; set; } = k.zv.nrr();
+    public string MicropileMaxMm { get; set; } = k.zv.nrs();
+    public string PilesHint { get; set; } = k.zv.nrt();
+    public string LegendBottom1 { get; set; } = k.zv.nru();
+    public string LegendBottom2 { get; set; } = k.zv.nrv();
+    public string LegendTop1 { get; set; } = k.zv.nrw();
+    public string LegendTop2 { get; set; } = k.zv.nrx();
+    public string LegendEdge { get; set; } = k.zv.nry();
+    public string LegendPileBars { get; set; } = k.zv.nrz();
+    public string LegendStirrups { get; set; } = k.zv.nsa();
+    public string PreviewCaption { get; set; } = k.zv.nsb();
+    public string InvalidValues { get; set; } = k.zv.nsc();
+    public string ResultMessage { get; set; } = k.zv.nsd();
+    public string HostGeometryNotFound { get; set; } = k.zv.nse();
+    public string BottomNotFlat { get; set; } = k.zv.nsf();
+    public string PileSectionNotFound { get; set; } = k.zv.nsg();
+    public string StripNotStraight { get; set; } = k.zv.nsh();
+    public string TopBarsSkipped { get; set; } = k.zv.nsi();
+    public string SideTiesSkipped { get; set; } = k.zv.nsj();
+    public string TiesSkipped { get; set; } = k.zv.nsk();
+    public string LegsTooShort { get; set; } = k.zv.nsl();
+    public string TooSmallForBars { get; set; } = k.zv.nsm();
+    public string RoundPileTies { get; set; } = k.zv.nsn();
+    public string TieStyleSpiral { get; set; } = k.zv.nso();
+    public string TieStyleHoops { get; set; } = k.zv.nsp();
+    public string FinishingTurns { get; set; } = k.zv.nsq();
+    public string SpiralHint { get; set; } = k.zv.nsr();
+    public string SpiralFallback { get; set; } = k.zv.nss();
+    public string CrossTies { get; set; } = k.zv.nst();
+    public string CrossTiesHint { get; set; } = k.zv.nsu();
+
+    public string SectionPile { get; set; } = k.zv.nsv();
+    public string SectionRoundPile { get; set; } = k.zv.nsw();
+    public string SectionBeam { get; set; } = k.zv.nsx();
+    public string SectionCount { get; set; } = k.zv.nsy();
+
+    public string CrossTiesSkipped { get; set; } = k.zv.nsz();
+}

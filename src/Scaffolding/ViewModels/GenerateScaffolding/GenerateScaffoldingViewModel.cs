@@ -1,0 +1,6 @@
+namespace TaldaTix.Tools.Scaffolding
+{
+    public class GenerateScaffoldingViewModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace TaldaTix.Tools.ColumnRebar;
+public enum ColumnShape
+{
+    Rectangle,
+    Circle,
+    Polygon
+}

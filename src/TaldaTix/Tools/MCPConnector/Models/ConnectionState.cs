@@ -1,0 +1,10 @@
+namespace TaldaTix.Tools.MCPConnector.Models
+{
+	public enum ConnectionState
+	{
+		Disconnected,
+		Connecting,
+		Connected,
+		Reconnecting
+	}
+}

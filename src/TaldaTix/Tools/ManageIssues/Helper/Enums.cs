@@ -1,0 +1,8 @@
+namespace TaldaTix.Tools.ManageIssues
+{
+    public enum ModelManagementStatusModel
+    {
+        unSolved,
+        Solved
+    }
+}

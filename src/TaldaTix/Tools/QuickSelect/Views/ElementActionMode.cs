@@ -1,0 +1,9 @@
+namespace TaldaTix.Tools.QuickSelect
+{
+	public enum ElementActionMode
+	{
+		Select,
+		Isolate,
+		Hide
+	}
+}

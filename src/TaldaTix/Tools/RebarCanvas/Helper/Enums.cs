@@ -1,0 +1,3 @@
+namespace TaldaTix.Tools.RebarCanvas;
+
+public enum OpeningPartState { On, Off, NoHost }

@@ -1,0 +1,16 @@
+namespace TaldaTix.Language.Tool_Form;
+
+public class BuildingGeneratorFormModel
+{
+    public string Name { get; set; }
+    public string RefLocation { get; set; }
+    public string Location { get; set; }
+    public string Radius { get; set; }
+    public string SeparateObjects { get; set; }
+    public string Layers { get; set; }
+    public string Building { get; set; }
+    public string Road { get; set; }
+    public string Water { get; set; }
+    public string GreenLand { get; set; }
+    public string CommandButton { get; set; }
+}

@@ -1,0 +1,15 @@
+using TaldaTix.Controls;
+using System.Windows;
+
+namespace TaldaTix.Tools.WishListErrors
+{
+    public partial class frmWishListErrors : BsWindow
+    {
+        public frmWishListErrors()
+        {
+            InitializeComponent();
+            Title = Language.LanguageModel.Instance.ToolForm.WishListErrorsForm.Name;
+            DataContext = new WishListErrorsViewModel();
+        }
+    }
+}

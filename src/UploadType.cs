@@ -1,0 +1,9 @@
+namespace TaldaTix.Controls;
+
+public enum BsTone
+{
+    Info,
+    Ok,
+    Warn,
+    Danger,
+}

@@ -1,0 +1,38 @@
+using TaldaTix.Models.AmazonS3;
+
+namespace TaldaTix.Models.S3Object
+{
+    public class S3ObjectPostModel
+    {
+        private string _objectKey;
+        private string _versionId;
+        private string _etag;
+        private string _folderName;
+        private string _originalName;
+        private string _originalFileName;
+        private string _alternativeName;
+        private string _extension;
+        private string _alternativeFileName;
+
+        public string ObjectKey { get => _objectKey; set { _objectKey = value; } }
+        public string VersionId { get => _versionId; set { _versionId = value; } }
+        public string Etag { get => _etag; set { _etag = value; } }
+        public string FolderName { get => _folderName; set { _folderName = value; } }
+        public string OriginalName { get => _originalName; set { _originalName = value; } }
+        public string OriginalFileName { get => _originalFileName; set { _originalFileName = value; } }
+        public string AlternativeName { get => _alternativeName; set { _alternativeName = value; } }
+        public string Extension { get => _extension; set { _extension = value; } }
+        public string AlternativeFileName { get => _alternativeFileName; set { _alternativeFileName = value; } }
+
+        public S3ObjectPostModel(AmazonS3ResponseModel resModel) 
+        {
+            FolderName = resModel.FolderName;
+            OriginalName = resModel.OriginalName;
+            OriginalFileName = resModel.OriginalFileName;
+            AlternativeName = resModel.AlternativeName;
+            Extension = resModel.Extension;
+            AlternativeFileName = resModel.AlternativeFileName;
+            ObjectKey = resModel.ObjectKey;
+        }
+    }
+}

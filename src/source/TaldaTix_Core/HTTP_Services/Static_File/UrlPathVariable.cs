@@ -1,0 +1,15 @@
+namespace TaldaTix.HTTP_Services.Static_File
+{
+    public class UrlPathVariable
+    {
+        public static string localUrl = "https://localhost:7075";
+        public static string globalUrl = "https://main-service.example";
+        public static string mainUrl = globalUrl;
+
+        public static string identityLocalUrl = "https://localhost:5001";
+        public static string identityGlobalUrl = "https://identity.main-service.example";
+        public static string identityUrl = identityGlobalUrl;
+
+        public static string identityClientId = "YOUR_IDENTITY_CLIENT_ID";
+    }
+}

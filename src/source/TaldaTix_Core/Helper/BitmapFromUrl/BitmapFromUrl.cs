@@ -1,0 +1,20 @@
+using System;
+
+using static TaldaTix.Public.TaldaTixApp;
+using System.Windows.Media.Imaging;
+
+namespace TaldaTix.Helper.BitmapFromUrl
+{
+    public class BitmapFromUrl
+    {
+        public static BitmapImage GetFromUrl(string url)
+        {
+            string fileUrl = string.Format("pack://siteoforigin:,,,/Resources/Icons/{0}", url);
+            BitmapImage image = new BitmapImage();
+            image.BeginInit();
+            image.UriSource = new Uri(fileUrl, UriKind.Absolute);
+            image.EndInit();
+            return image;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using TaldaTix.BackUpRevit;
+using TaldaTix.Controls;
+using TaldaTix.Extensions;
+using TaldaTix.Helper;
+using TaldaTix.Helper.CachePersistence;
+using TaldaTix.Helper.RevitUtils;
+using TaldaTix.Language;
+using TaldaTix.Models;
+using TaldaTix.Models.RevitCommand;
+using System.Collections.Concurrent;
+using System.Windows;
+
+namespace TaldaTix.Tools.ChangeLanguage
+{
+    /// <summary>
+    /// 语言切换插件 - 在中英文之间切换
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public class ChangeLanguage : IExternalCommand
+    {
+        /// <summary>
+        /// 执行语言切换功能
+        /// </summary>
+        /// <param name="commandData">外部命令数据</param>
+        /// <param name="message">返回消息</param>
+        /// <param name="elements">元素集合</param>
+        /// <returns>命令执行结果</returns>
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            // 检查当前语言设置并进行切换
+            if (Properties.Settings.Default.language == "中文")
+            {
+                // 切换到英文
+                Properties.Settings.Default.language = "英文";
+                Properties.Settings.Default.Save();
+                BsDialog.Show("The language has changed to English", null, BsTone.Info, null);
+            }
+            else
+            {
+                // 切换到中文
+                Properties.Settings.Default.language = "中文";
+                Properties.Settings.Default.Save();
+                BsDialog.Show("语言已调整为中文", null, BsTone.Info, null);
+            }
+            return Result.Succeeded;
+        }
+    }
+}
