@@ -1,0 +1,105 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using TaldaTix.Tools.ProgressForm;
+
+namespace TaldaTix.Models.RevitCommand
+{
+    public class RevitBaseCommandResult : IRevitBaseCommandResult
+    {
+        public RevitBaseCommandResponseResult Result { get; set; }
+        public string Message { get; set; }
+        public RevitCommandErrorCode.RevitCommandErrorCode ErrorCode { get; set; }
+    }
+
+    /// <summary>
+    /// What every ribbon command shares: Revit's entry point sets the application, document and
+    /// transaction, checks the command's product licence, then runs PreExecute, Execute and PostExecute
+    /// and turns their result into Revit's.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public abstract class RevitBaseCommand : IExternalCommand, IRevitCommand
+    {
+        protected UIApplication uiApp;
+        protected UIDocument uiDoc;
+        protected Document doc;
+        protected Transaction t;
+        private frmProgress _progressForm;
+
+        /// <summary>The progress window, made when a command first shows it.</summary>
+        protected frmProgress progressForm => _progressForm ??= new frmProgress();
+
+        /// <summary>The licensed product the command belongs to; null for the free tools.</summary>
+        protected virtual string ProductKey => null;
+
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            uiApp = commandData.Application;
+            uiDoc = uiApp.ActiveUIDocument;
+            doc = uiDoc?.Document;
+
+            if (!string.IsNullOrEmpty(ProductKey) && !IsLicensed(ProductKey))
+            {
+                message = Language.LanguageModel.Instance?.ToolForm?.LicenseForm?.StillLocked;
+                return Result.Failed;
+            }
+
+            t = new Transaction(doc, GetType().Name);
+            IRevitBaseCommandResult result;
+            try
+            {
+                result = PreExecute();
+                if (result.Result == RevitBaseCommandResponseResult.SUCCESS) result = Execute();
+                if (result.Result == RevitBaseCommandResponseResult.SUCCESS) result = PostExecute();
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                result = CancelResult();
+            }
+            finally
+            {
+                if (t.HasStarted()) t.RollBack();
+                t.Dispose();
+            }
+
+            message = result.Message;
+            return result.Result switch
+            {
+                RevitBaseCommandResponseResult.SUCCESS => Result.Succeeded,
+                RevitBaseCommandResponseResult.CANCELLED => Result.Cancelled,
+                _ => Result.Failed
+            };
+        }
+
+        public virtual IRevitBaseCommandResult PreExecute() => OkResult();
+
+        public abstract IRevitBaseCommandResult Execute();
+
+        public virtual IRevitBaseCommandResult PostExecute() => OkResult();
+
+        // No licence is granted until the licensing service answers for it.
+        private static bool IsLicensed(string productKey) => false;
+
+        public IRevitBaseCommandResult OkResult() => new RevitBaseCommandResult { Result = RevitBaseCommandResponseResult.SUCCESS };
+
+        public IRevitBaseCommandResult CancelResult() => new RevitBaseCommandResult { Result = RevitBaseCommandResponseResult.CANCELLED };
+
+        public IRevitBaseCommandResult ErrorResult(string message) => new RevitBaseCommandResult
+        {
+            Result = RevitBaseCommandResponseResult.FAILURE,
+            Message = message
+        };
+
+        public IRevitBaseCommandResult ErrorResult(RevitCommandErrorCode.RevitCommandErrorCode errorCode)
+        {
+            object strings = Language.LanguageModel.Instance?.RevitCommandErrorCode;
+            string message = strings?.GetType().GetProperty(errorCode.ToString())?.GetValue(strings) as string;
+            return new RevitBaseCommandResult
+            {
+                Result = RevitBaseCommandResponseResult.FAILURE,
+                Message = message ?? errorCode.ToString(),
+                ErrorCode = errorCode
+            };
+        }
+    }
+}
