@@ -1,7 +1,7 @@
 // Stand-in for Autodesk Revit's API (Autodesk.Revit.ApplicationServices): the host's application object.
 namespace Autodesk.Revit.ApplicationServices
 {
-    public class Application
+    public partial class Application
     {
         public string VersionName { get; set; } = "Autodesk Revit 2025";
         public string VersionNumber { get; set; } = "2025";
@@ -11,7 +11,7 @@ namespace Autodesk.Revit.ApplicationServices
         public string SharedParametersFilename { get; set; } = string.Empty;
     }
 
-    public class ControlledApplication
+    public partial class ControlledApplication
     {
         public string VersionName { get; set; } = "Autodesk Revit 2025";
         public string VersionNumber { get; set; } = "2025";

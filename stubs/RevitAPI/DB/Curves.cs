@@ -3,13 +3,13 @@ using System.Collections;
 
 namespace Autodesk.Revit.DB
 {
-    public abstract class GeometryObject
+    public abstract partial class GeometryObject
     {
         public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
         public bool Visibility { get; set; } = true;
     }
 
-    public abstract class Curve : GeometryObject
+    public abstract partial class Curve : GeometryObject
     {
         public bool IsBound { get; protected set; } = true;
 
@@ -73,7 +73,7 @@ namespace Autodesk.Revit.DB
         public virtual void MakeUnbound() => IsBound = false;
     }
 
-    public class IntersectionResult
+    public partial class IntersectionResult
     {
         public XYZ XYZPoint { get; set; }
         public UV UVPoint { get; set; }
@@ -81,7 +81,7 @@ namespace Autodesk.Revit.DB
         public double Parameter { get; set; }
     }
 
-    public class Line : Curve
+    public partial class Line : Curve
     {
         private XYZ start, end;
 
@@ -146,7 +146,7 @@ namespace Autodesk.Revit.DB
         public SetComparisonResult Intersect(Curve other) => Intersect(other, out _);
     }
 
-    public class Arc : Curve
+    public partial class Arc : Curve
     {
         private Arc() { }
 
@@ -207,7 +207,7 @@ namespace Autodesk.Revit.DB
 
     public enum SetComparisonResult { Disjoint, Overlap, Subset, Superset, Equal, LeftEmpty, RightEmpty, BothEmpty }
 
-    public class IntersectionResultArray : IEnumerable<IntersectionResult>
+    public partial class IntersectionResultArray : IEnumerable<IntersectionResult>
     {
         private readonly List<IntersectionResult> items = new List<IntersectionResult>();
         public int Size => items.Count;
@@ -218,7 +218,7 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
     }
 
-    public class CurveLoop : IEnumerable<Curve>
+    public partial class CurveLoop : IEnumerable<Curve>
     {
         private readonly List<Curve> curves = new List<Curve>();
 

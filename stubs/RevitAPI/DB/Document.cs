@@ -2,7 +2,7 @@
 // its elements in memory; changes need an open transaction, as in Revit.
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<ElementId, Element> elements = new Dictionary<ElementId, Element>();
         private readonly Dictionary<BuiltInCategory, Category> categories = new Dictionary<BuiltInCategory, Category>();
@@ -69,7 +69,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Transaction : IDisposable
+    public partial class Transaction : IDisposable
     {
         private readonly Document document;
         private TransactionStatus status = TransactionStatus.Uninitialized;
@@ -113,7 +113,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class SubTransaction : IDisposable
+    public partial class SubTransaction : IDisposable
     {
         private readonly Document document;
         private TransactionStatus status = TransactionStatus.Uninitialized;
@@ -137,7 +137,7 @@ namespace Autodesk.Revit.DB
         public void Dispose() { if (status == TransactionStatus.Started) RollBack(); }
     }
 
-    public class View : Element
+    public partial class View : Element
     {
         public View(Document document, ViewType viewType) : base(document) { ViewType = viewType; }
 

@@ -2,7 +2,7 @@
 // document, with a name/id → value store of parameters.
 namespace Autodesk.Revit.DB
 {
-    public class Element
+    public partial class Element
     {
         private readonly List<Parameter> parameters = new List<Parameter>();
 
@@ -58,29 +58,29 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class ElementType : Element
+    public partial class ElementType : Element
     {
         public ElementType(Document document) : base(document) { }
 
         public string FamilyName { get; set; } = string.Empty;
     }
 
-    public abstract class Location { }
+    public abstract partial class Location { }
 
-    public class LocationPoint : Location
+    public partial class LocationPoint : Location
     {
         public LocationPoint(XYZ point, double rotation = 0) { Point = point; Rotation = rotation; }
         public XYZ Point { get; set; }
         public double Rotation { get; set; }
     }
 
-    public class LocationCurve : Location
+    public partial class LocationCurve : Location
     {
         public LocationCurve(Curve curve) { Curve = curve; }
         public Curve Curve { get; set; }
     }
 
-    public class Category
+    public partial class Category
     {
         public Category(ElementId id, string name) { Id = id; Name = name; }
 

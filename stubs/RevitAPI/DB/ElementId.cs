@@ -1,7 +1,7 @@
 // Stand-in for Autodesk Revit's API (Autodesk.Revit.DB.ElementId): a 64-bit element id (Revit 2025+).
 namespace Autodesk.Revit.DB
 {
-    public class ElementId : IEquatable<ElementId>, IComparable<ElementId>
+    public partial class ElementId : IEquatable<ElementId>, IComparable<ElementId>
     {
         public static readonly ElementId InvalidElementId = new ElementId(-1L);
 

@@ -2,7 +2,7 @@
 // the project's geometry rests on them. Lengths are in feet, angles in radians, as in Revit.
 namespace Autodesk.Revit.DB
 {
-    public class XYZ
+    public partial class XYZ
     {
         public static readonly XYZ Zero = new XYZ(0, 0, 0);
         public static readonly XYZ BasisX = new XYZ(1, 0, 0);
@@ -67,7 +67,7 @@ namespace Autodesk.Revit.DB
         public override string ToString() => $"({X:0.000000000}, {Y:0.000000000}, {Z:0.000000000})";
     }
 
-    public class UV
+    public partial class UV
     {
         public static readonly UV Zero = new UV(0, 0);
 
@@ -93,7 +93,7 @@ namespace Autodesk.Revit.DB
         public static UV operator *(UV a, double s) => a.Multiply(s);
     }
 
-    public class Transform
+    public partial class Transform
     {
         public Transform(Transform source)
         {
@@ -161,7 +161,7 @@ namespace Autodesk.Revit.DB
         public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
     }
 
-    public class BoundingBoxXYZ
+    public partial class BoundingBoxXYZ
     {
         public XYZ Min { get; set; } = XYZ.Zero;
         public XYZ Max { get; set; } = XYZ.Zero;
@@ -169,7 +169,7 @@ namespace Autodesk.Revit.DB
         public bool Enabled { get; set; } = true;
     }
 
-    public class Plane
+    public partial class Plane
     {
         public XYZ Origin { get; private set; }
         public XYZ Normal { get; private set; }

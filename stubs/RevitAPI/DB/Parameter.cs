@@ -3,19 +3,19 @@ using System.Collections;
 
 namespace Autodesk.Revit.DB
 {
-    public abstract class Definition
+    public abstract partial class Definition
     {
         protected Definition(string name) { Name = name; }
         public string Name { get; }
     }
 
-    public class InternalDefinition : Definition
+    public partial class InternalDefinition : Definition
     {
         public InternalDefinition(string name, StorageType storageType) : base(name) { StorageType = storageType; }
         public StorageType StorageType { get; }
     }
 
-    public class Parameter
+    public partial class Parameter
     {
         private object value;
 
@@ -83,7 +83,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class ParameterSet : IEnumerable<Parameter>
+    public partial class ParameterSet : IEnumerable<Parameter>
     {
         private readonly List<Parameter> items;
         internal ParameterSet(List<Parameter> items) { this.items = items.ToList(); }

@@ -5,7 +5,7 @@ using System.Windows.Media;
 
 namespace Autodesk.Revit.UI
 {
-    public class UIControlledApplication
+    public partial class UIControlledApplication
     {
         private readonly List<RibbonPanel> panels = new List<RibbonPanel>();
 
@@ -43,7 +43,7 @@ namespace Autodesk.Revit.UI
         public void RaiseThemeChanged() => ThemeChanged?.Invoke(this, new Events.ThemeChangedEventArgs());
     }
 
-    public class RibbonItem
+    public partial class RibbonItem
     {
         public string Name { get; protected set; }
         public string ItemText { get; set; }
@@ -56,7 +56,7 @@ namespace Autodesk.Revit.UI
         public void SetContextualHelp(ContextualHelp help) => ContextualHelp = help;
     }
 
-    public class RibbonPanel
+    public partial class RibbonPanel
     {
         public RibbonPanel(string name, string tabName) { Name = name; TabName = tabName; }
 
@@ -84,7 +84,7 @@ namespace Autodesk.Revit.UI
         public void AddSeparator() { }
     }
 
-    public abstract class RibbonItemData
+    public abstract partial class RibbonItemData
     {
         protected RibbonItemData(string name) { Name = name; }
         public string Name { get; }
@@ -97,7 +97,7 @@ namespace Autodesk.Revit.UI
         internal abstract RibbonItem Create();
     }
 
-    public class PushButtonData : RibbonItemData
+    public partial class PushButtonData : RibbonItemData
     {
         public PushButtonData(string name, string text, string assemblyName, string className) : base(name)
         {
@@ -111,7 +111,7 @@ namespace Autodesk.Revit.UI
         internal override RibbonItem Create() => new PushButton(this);
     }
 
-    public class PushButton : RibbonItem
+    public partial class PushButton : RibbonItem
     {
         internal PushButton(PushButtonData data)
         {
@@ -124,13 +124,13 @@ namespace Autodesk.Revit.UI
         public string ClassName { get; }
     }
 
-    public class SplitButtonData : RibbonItemData
+    public partial class SplitButtonData : RibbonItemData
     {
         public SplitButtonData(string name, string text) : base(name) { Text = text; }
         internal override RibbonItem Create() => new SplitButton(this);
     }
 
-    public class SplitButton : RibbonItem
+    public partial class SplitButton : RibbonItem
     {
         internal SplitButton(SplitButtonData data) { Name = data.Name; ItemText = data.Text; }
 
@@ -150,14 +150,14 @@ namespace Autodesk.Revit.UI
 
     public enum ContextualHelpType { None, Url, ChmFile, Html }
 
-    public class ContextualHelp
+    public partial class ContextualHelp
     {
         public ContextualHelp(ContextualHelpType type, string path) { HelpType = type; HelpPath = path; }
         public ContextualHelpType HelpType { get; }
         public string HelpPath { get; }
     }
 
-    public class DockablePaneId : IEquatable<DockablePaneId>
+    public partial class DockablePaneId : IEquatable<DockablePaneId>
     {
         public DockablePaneId(Guid guid) { Guid = guid; }
         public Guid Guid { get; }
@@ -171,7 +171,7 @@ namespace Autodesk.Revit.UI
         void SetupDockablePane(DockablePaneProviderData data);
     }
 
-    public class DockablePaneProviderData
+    public partial class DockablePaneProviderData
     {
         public FrameworkElement FrameworkElement { get; set; }
         public DockablePaneState InitialState { get; set; }
@@ -180,7 +180,7 @@ namespace Autodesk.Revit.UI
 
     public enum DockPosition { Floating, Left, Right, Top, Bottom, Tabbed }
 
-    public class DockablePaneState
+    public partial class DockablePaneState
     {
         public DockPosition DockPosition { get; set; }
     }
@@ -197,7 +197,7 @@ namespace Autodesk.Revit.UI
     /// Hands work to Revit's thread. The stand-in has no idle loop: a raised event waits until
     /// the host (a test or the example) calls <see cref="RunPending"/> with its UIApplication.
     /// </summary>
-    public class ExternalEvent : IDisposable
+    public partial class ExternalEvent : IDisposable
     {
         private static readonly List<ExternalEvent> pending = new List<ExternalEvent>();
         private readonly IExternalEventHandler handler;
@@ -233,5 +233,5 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.UI.Events
 {
-    public class ThemeChangedEventArgs : EventArgs { }
+    public partial class ThemeChangedEventArgs : EventArgs { }
 }

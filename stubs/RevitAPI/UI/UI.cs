@@ -17,13 +17,13 @@ namespace Autodesk.Revit.UI
         Result OnShutdown(UIControlledApplication application);
     }
 
-    public class ExternalCommandData
+    public partial class ExternalCommandData
     {
         public ExternalCommandData(UIApplication application) { Application = application; }
         public UIApplication Application { get; }
     }
 
-    public class UIApplication
+    public partial class UIApplication
     {
         public UIApplication(ApplicationServices.Application application) { Application = application; }
 
@@ -34,7 +34,7 @@ namespace Autodesk.Revit.UI
         public IntPtr MainWindowHandle => IntPtr.Zero;
     }
 
-    public class UIDocument
+    public partial class UIDocument
     {
         public UIDocument(Document document)
         {
@@ -58,7 +58,7 @@ namespace Autodesk.Revit.UI
         public void RefreshActiveView() { }
     }
 
-    public class ElementSet : System.Collections.IEnumerable
+    public partial class ElementSet : System.Collections.IEnumerable
     {
         private readonly List<Element> items = new List<Element>();
         public void Insert(Element element) => items.Add(element);
@@ -82,7 +82,7 @@ namespace Autodesk.Revit.UI.Selection
     /// The user's selection. The stand-in has no one to pick: Pick* take what is already selected (through
     /// SetElementIds) and pass the filter, and cancel as a person pressing Esc would when nothing is there.
     /// </summary>
-    public class Selection
+    public partial class Selection
     {
         private readonly Document document;
         private List<ElementId> ids = new List<ElementId>();
@@ -132,7 +132,7 @@ namespace Autodesk.Revit.UI.Selection
 
 namespace Autodesk.Revit.DB
 {
-    public class Reference
+    public partial class Reference
     {
         public Reference(Element element) { ElementId = element.Id; }
 
