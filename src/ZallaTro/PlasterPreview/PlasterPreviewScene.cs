@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using Autodesk.Revit.DB;
+using Color = System.Windows.Media.Color;
 
 namespace TaldaTix.Tools.PlasterPreview
 {

@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TaldaTix.Controls;
 using TaldaTix.Helper.RevitUtils;
+using TaldaTix.Extensions;
 using TaldaTix.Language;
 using TaldaTix.Models;
 using System;
