@@ -72,6 +72,7 @@ using System.IO;
 using System.Linq;
 
 using TextBoxTools = TaldaTix.Tools.ModelText.TextBoxTools;
+using Resource = TaldaTix.Properties.Resources;
 
 
 using RevitApplication = Autodesk.Revit.Creation.Application;

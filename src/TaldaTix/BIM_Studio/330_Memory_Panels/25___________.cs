@@ -5,6 +5,7 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using TaldaTix.Helper.RevitUtils;
 using TaldaTix.Tools.ModelManagement;
+using vz = TaldaTix.Properties.Settings;
 
 namespace m {
 	[Transaction(TransactionMode.Manual)]

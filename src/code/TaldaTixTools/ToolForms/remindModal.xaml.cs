@@ -1,5 +1,6 @@
 using TaldaTix.Controls;
 using k;
+using TaldaTix.Properties;
 using System;
 using System.Windows;
 using System.Windows.Documents;
