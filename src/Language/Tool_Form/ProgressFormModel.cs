@@ -5,9 +5,11 @@ namespace TaldaTix.Language.Tool_Form
         private string name;
         private string inProgress;
         private string cancelButton;
+        private string rebarColumn;
 
         public string Name { get => name; set => name = value; }
         public string InProgress { get => inProgress; set => inProgress = value; }
         public string CancelButton { get => cancelButton; set => cancelButton = value; }
+        public string RebarColumn { get => rebarColumn; set => rebarColumn = value; }
     }
 }

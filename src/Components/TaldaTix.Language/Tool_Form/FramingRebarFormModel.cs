@@ -26,6 +26,7 @@ namespace TaldaTix.Language.Tool_Form
         public string BottomMainRebar { get => _BottomMainRebar; set => _BottomMainRebar = value; }
         public string NumberOfLayer { get => _NumberOfLayer; set => _NumberOfLayer = value; }
         public string NumberOfRebar { get => _NumberOfRebar; set => _NumberOfRebar = value; }
+        public string NumberOfGroupRebar { get => _NumberOfGroupRebar; set => _NumberOfGroupRebar = value; }
         public string AddTopRebar { get => _AddTopRebar; set => _AddTopRebar = value; }
         public string AddBottomRebar { get => _AddBottomRebar; set => _AddBottomRebar = value; }
         public string OnLayer { get => _OnLayer; set => _OnLayer = value; }
@@ -79,6 +80,7 @@ namespace TaldaTix.Language.Tool_Form
         private string _BottomMainRebar;
         private string _NumberOfLayer;
         private string _NumberOfRebar;
+        private string _NumberOfGroupRebar;
         private string _AddTopRebar;
         private string _AddBottomRebar;
         private string _OnLayer;

@@ -33,6 +33,7 @@ public class ColumnRebarFormModel
     public string NoGeometry { get; set; } = k.zv.npf();
     public string UnsupportedShape { get; set; } = k.zv.npg();
     public string TooSmall { get; set; } = k.zv.nph();
+    public string VerticesCount { get; set; }
 
     public string Name { get; set; }
     public string Create { get; set; }
