@@ -19,6 +19,6 @@ namespace TaldaTix.Tools.ColumnRebar.Model
 
         /// <summary>Key of the tie set this choice belongs to; null for W-section (open-tie) choices, so they pair
         /// with each other and stay mutually exclusive — adding both a VH and a VU would double-tie the web.</summary>
-        public string TieKey => Shape == ColumnShape.W ? null : Key;
+        public string TieKey => Shape == ColumnShape.W || Shape == ColumnShape.Rectangle ? null : Key;
     }
 }

@@ -3,5 +3,6 @@ public enum ColumnShape
 {
     Rectangle,
     Circle,
-    Polygon
+    Polygon,
+    W
 }
