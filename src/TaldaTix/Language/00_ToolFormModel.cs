@@ -10,6 +10,7 @@ namespace TaldaTix.Language
         public SearchElementFormModel SearchElementForm { get; set; }
         public AssignTextNoteFormModel AssignTextNoteForm { get; set; }
         public QuickSheetFormModel QuickSheetForm { get; set; }
+        public WallPlasterFormModel WallPlasterForm { get; set; }
         public FloorPlasterFormModel FloorPlasterForm { get; set; }
         public CopyParameterFormModel CopyParameterForm { get; set; }
         public RebarShapeFormModel RebarShapeForm { get; set; }
@@ -26,6 +27,7 @@ namespace TaldaTix.Language
         public ColorByCategoryFormModel ColorByCategoryForm { get; set; }
         public WishListErrorsFormModel WishListErrorsForm { get; set; }
         public FormworkAreaFormModel FormworkAreaForm { get; set; }
+        public SupportUsFormModel SupportUsForm { get; set; }
         public FormworkFormModel FormworkForm { get; set; }
         public FramingRebarFormModel FramingRebarForm { get; set; }
         public CommunityFormModel CommunityForm { get; set; } = new CommunityFormModel();
