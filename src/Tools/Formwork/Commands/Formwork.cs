@@ -24,7 +24,7 @@ namespace TaldaTix.Tools.Formwork.Commands
     [Transaction(TransactionMode.Manual)]
     public class Formwork : TaldaTix.Models.RevitCommand.RevitBaseCommand
     {
-        protected override string ProductKey => "901a5b48-4a35-4631-a2eb-b7fce3b79e0a";
+        protected override string ProductKey => TaldaTix.Models.Licensing.ProductKeys.Formwork;
 
         public override TaldaTix.Models.RevitCommand.IRevitBaseCommandResult Execute()
         {

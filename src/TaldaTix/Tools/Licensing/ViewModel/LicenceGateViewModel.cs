@@ -2,9 +2,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Autodesk.Revit.DB;
 using System.Runtime.CompilerServices;
-using TaldaTix.Tools.Licensing.Services;
 using TaldaTix.Tools.Licensing.View;
-using TaldaTix.Tools.Various.View;
 using Color = System.Windows.Media.Color;
 
 namespace TaldaTix.Tools.Licensing.ViewModel;
