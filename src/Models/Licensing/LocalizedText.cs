@@ -17,6 +17,6 @@ namespace TaldaTix.Models.Licensing
         /// The text in the add-in's language, else the English one.
         /// </summary>
         [JsonIgnore]
-        public string Text => Properties.Settings.Default.language != "en" && !string.IsNullOrEmpty(Vi) ? Vi : En ?? Vi;
+        public string Text => Properties.Settings.Default.language != Env.EN && !string.IsNullOrEmpty(Vi) ? Vi : En ?? Vi;
     }
 }

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using TaldaTix.Controls;
 using TaldaTix.Tools.Licensing.ViewModel;
 
 namespace TaldaTix.Tools.Licensing
@@ -11,7 +8,7 @@ namespace TaldaTix.Tools.Licensing
     /// The question a command asks when part of the selection needs a product the
     /// command does not cover: cancel, keep the rest, or unlock the product for all.
     /// </summary>
-    public class MixedSelection
+    public partial class MixedSelection
     {
         /// <summary>The command asking.</summary>
         public string Command { get; set; }
@@ -71,18 +68,6 @@ namespace TaldaTix.Tools.Licensing
             };
 
         /// <summary>
-        /// Asks, and gives the choice the command may act on.
-        /// </summary>
-        public static MixedChoice Ask(MixedSelection question)
-        {
-            var picked = Show(question);
-            if (picked == MixedChoice.Unlock)
-                LicenseFlow.Unlock(question.ProductKey);
-
-            return question.Decide(picked);
-        }
-
-        /// <summary>
         /// The choice as it stands: the rest only when there is one, and all only while the
         /// licensing server says the product is active.
         /// </summary>
@@ -95,49 +80,6 @@ namespace TaldaTix.Tools.Licensing
                 return MixedChoice.Unlock;
 
             return MixedChoice.Cancel;
-        }
-
-        private static MixedChoice Show(MixedSelection question)
-        {
-            var strings = LicensingText.Strings;
-            var choice = MixedChoice.Cancel;
-
-            var window = new BsWindow { Title = question.Command, Width = 460, SizeToContent = SizeToContent.Height };
-            var content = new StackPanel();
-            content.Children.Add(new TextBlock
-            {
-                Text = string.Format(question.Parts ? strings.MixedHeaderParts : strings.MixedHeader, question.Items.Count, question.Total, question.ItemsName, question.Product),
-                TextWrapping = TextWrapping.Wrap
-            });
-            content.Children.Add(new ItemsControl { ItemsSource = question.Items, Margin = new Thickness(0, 8, 0, 8) });
-            content.Children.Add(new TextBlock
-            {
-                Text = question.HasRest ? string.Format(question.Mixed ? strings.MixedRestParts : strings.MixedRest, question.ItemsName) : strings.MixedNothingElse,
-                TextWrapping = TextWrapping.Wrap
-            });
-            if (!string.IsNullOrEmpty(question.ProductLead))
-                content.Children.Add(new TextBlock { Text = $"{question.Product}{k.zv.ltg()}{question.ProductLead}", TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 8, 0, 0) });
-
-            var actions = new StackPanel { Orientation = Orientation.Horizontal };
-            var cancel = BsDialog.CreateActionButton("BsButtonGhost", strings.Cancel);
-            cancel.IsCancel = true;
-            actions.Children.Add(cancel);
-            if (question.HasRest)
-            {
-                var rest = BsDialog.CreateActionButton("BsButtonGhost", strings.ReinforceRest);
-                rest.Click += delegate { choice = MixedChoice.Rest; window.DialogResult = true; };
-                actions.Children.Add(rest);
-            }
-            var unlock = BsDialog.CreateActionButton("BsButtonPrimary", string.Format(strings.ReinforceCount, question.Total));
-            unlock.Click += delegate { choice = MixedChoice.Unlock; window.DialogResult = true; };
-            actions.Children.Add(unlock);
-            foreach (FrameworkElement child in actions.Children)
-                child.Margin = new Thickness(8, 0, 0, 0);
-
-            window.Content = content;
-            window.Actions = actions;
-            window.ShowDialog();
-            return choice;
         }
     }
 }

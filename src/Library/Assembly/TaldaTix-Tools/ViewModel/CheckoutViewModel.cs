@@ -77,8 +77,8 @@ namespace TaldaTix.Tools.Licensing.ViewModel
                 await QuoteAsync();
             };
 
-            ApplyCodeCommand = new RelayCommand<object>(async a => await ApplyCodeAsync());
-            PayCommand = new RelayCommand<object>(async a => await PayAsync(), a => CanPay);
+            ApplyCodeCommand = new RelayCommand(async a => await ApplyCodeAsync());
+            PayCommand = new RelayCommand(async a => await PayAsync(), a => CanPay);
         }
 
         #region Code

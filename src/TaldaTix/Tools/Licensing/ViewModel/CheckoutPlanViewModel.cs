@@ -26,8 +26,8 @@ namespace TaldaTix.Tools.Licensing.ViewModel
             this.changed = changed;
             quantity = Min;
 
-            FewerCommand = new RelayCommand<object>(a => Quantity--, a => Quantity > Min);
-            MoreCommand = new RelayCommand<object>(a => Quantity++, a => Quantity < Max);
+            FewerCommand = new RelayCommand<object>(a => Quantity--, new Predicate<object>(a => Quantity > Min));
+            MoreCommand = new RelayCommand<object>(a => Quantity++, new Predicate<object>(a => Quantity < Max));
         }
 
         private int Min => Math.Max(1, Plan.Quantity?.Min ?? 1);

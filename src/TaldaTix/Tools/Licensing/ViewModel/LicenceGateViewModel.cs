@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Autodesk.Revit.DB;
 using System.Runtime.CompilerServices;
-using TaldaTix.Tools.Licensing.View;
 using Color = System.Windows.Media.Color;
 
 namespace TaldaTix.Tools.Licensing.ViewModel;
