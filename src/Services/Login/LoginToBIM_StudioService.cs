@@ -3,13 +3,11 @@ using TaldaTix.HTTP_Services.Model_Management;
 using TaldaTix.HTTP_Services.Static_File;
 using TaldaTix.HTTPServices.Auth;
 using TaldaTix.HTTPServices.Http;
-using TaldaTix.Models.ForgeAccessToken;
 using TaldaTix.Models.Token;
 using TaldaTix.Models.UserProfile;
-using TaldaTix.Tools.Gipsy.Views;
 using System.Net;
 using System.Text.Json;
-using Application = TaldaTix.Controls.Application;
+using Application = TaldaTix.Application;
 using m = TaldaTix.Properties;
 namespace TaldaTix.Services.Login
 {

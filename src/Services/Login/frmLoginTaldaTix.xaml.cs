@@ -15,7 +15,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using TaldaTix.Controls;
-using Application = TaldaTix.Controls.Application;
+using Application = TaldaTix.Application;
 
 namespace TaldaTix.Services.Login
 {

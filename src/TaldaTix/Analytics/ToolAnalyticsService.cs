@@ -188,7 +188,7 @@ namespace TaldaTix.HTTPServices.Analytics
                     return;
                 }
 
-                var url = $"{UrlPathVariable.mainUrl}revitplugin/log_tool_analytics";
+                var url = $"{UrlPathVariable.mainUrl}/revitplugin/log_tool_analytics";
                 var request = new RestRequest(url, Method.Post);
                 request.AddHeader("accept", "*/*");
                 request.AddJsonBody(new { analytics_events = eventsToSend });

@@ -1,6 +1,5 @@
 using TaldaTix.HTTP_Services.Model_Management;
 using TaldaTix.HTTP_Services.Static_File;
-using TaldaTix.Models.WishList_Errors;
 using TaldaTix.Tools.WishListErrors;
 
 using System.Text.Json;
