@@ -1,0 +1,205 @@
+using System.Collections.Specialized;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using TaldaTix.HTTP_Services.Announcement;
+using TaldaTix.HTTP_Services.RevitErrors;
+using TaldaTix.HTTP_Services.Static_File;
+using TaldaTix.HTTP_Services.Wish_List_Errors;
+using TaldaTix.HTTPServices.Analytics;
+using TaldaTix.HTTPServices.Auth;
+using TaldaTix.HTTPServices.Discord;
+using TaldaTix.Models.Announcement;
+using TaldaTix.Models.RevitError;
+using TaldaTix.Tools.WishListErrors;
+using Xunit;
+using Settings = TaldaTix.Properties.Settings;
+
+// The server addresses and the signed-in user are process-wide (UrlPathVariable, Settings):
+// tests that point them at their own listener must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TaldaTix.Tests
+{
+    public class ServicesTests : IDisposable
+    {
+        private readonly Listener server = new Listener();
+        private readonly string mainUrl = UrlPathVariable.mainUrl;
+        private readonly string identityUrl = UrlPathVariable.identityUrl;
+        private readonly string token = Settings.Default.token;
+        private readonly string refreshtoken = Settings.Default.refreshtoken;
+        private readonly string username = Settings.Default.username;
+
+        public ServicesTests()
+        {
+            UrlPathVariable.mainUrl = server.Url;
+            UrlPathVariable.identityUrl = server.Url;
+            Settings.Default.token = "access-1";
+        }
+
+        public void Dispose()
+        {
+            UrlPathVariable.mainUrl = mainUrl;
+            UrlPathVariable.identityUrl = identityUrl;
+            Settings.Default.token = token;
+            Settings.Default.refreshtoken = refreshtoken;
+            Settings.Default.username = username;
+            Settings.Default.Save();
+            server.Dispose();
+        }
+
+        private static string IdToken(string username) =>
+            "h." + Convert.ToBase64String(Encoding.UTF8.GetBytes($"{{\"preferred_username\":\"{username}\",\"email\":\"{username}@mail.test\"}}"))
+                .TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".s";
+
+        [Fact]
+        public void SignInExchangesTheCodeAndRefreshKeepsTheNewTokens()
+        {
+            OidcAuthService.DeviceName = "PC2025";
+            server.Answer = r => (200, JsonSerializer.Serialize(new { access_token = "access-" + r.Form["grant_type"], refresh_token = "r.e.f", id_token = IdToken("an") }));
+
+            var tokens = OidcAuthService.ExchangeCode("c0de", "http://127.0.0.1:9/oauth2/callback", "verifier");
+            Settings.Default.refreshtoken = "old.refresh.token";
+            var refreshed = OidcAuthService.RefreshTokens();
+
+            Assert.Equal("access-authorization_code", tokens.access_token);
+            Assert.Equal("/oauth2/token", server.Seen[0].Path);
+            Assert.Equal("c0de", server.Seen[0].Form["code"]);
+            Assert.Equal("verifier", server.Seen[0].Form["code_verifier"]);
+            Assert.Equal("PC2025", server.Seen[0].Headers["X-Device-Name"]);
+            Assert.True(refreshed);
+            Assert.Equal("old.refresh.token", server.Seen[1].Form["refresh_token"]);
+            Assert.Equal("access-refresh_token", Settings.Default.token);
+            Assert.Equal("r.e.f", Settings.Default.refreshtoken);
+            Assert.Equal("an", Settings.Default.username);
+        }
+
+        [Fact]
+        public void AnnouncementIsFetchedWithTheTokenAndOnlyPublishedOnesAreActive()
+        {
+            server.Answer = r => (200, "{\"success\":true,\"result\":{\"id\":\"a7\",\"title\":\"New\",\"content\":\"**Hi**\",\"status\":0}}");
+            var published = RevitAddinAnnouncementService.getTheLastAnnouncement();
+            server.Answer = r => (200, "{\"success\":true,\"result\":{\"id\":\"a8\",\"status\":1}}");
+            var cancelled = RevitAddinAnnouncementService.getTheLastAnnouncement();
+
+            Assert.Equal("Bearer access-1", server.Seen[0].Headers["Authorization"]);
+            Assert.Equal(HttpStatusCode.OK, published.statusCode);
+            Assert.Equal("a7", published.result.id);
+            Assert.Equal(RevitAddinAnnouncementModel.Status.Active, published.result.status);
+            Assert.NotEqual(RevitAddinAnnouncementModel.Status.Active, cancelled.result.status);
+        }
+
+        [Fact]
+        public async Task AnalyticsBatchIsHeldWhileSignedOutAndPostedUnderTheMainServer()
+        {
+            Settings.Default.token = null;
+            ToolAnalyticsService.Initialize("2025");
+            ToolAnalyticsService.TrackToolOpened("WallRebar");
+            await ToolAnalyticsService.FlushEvents();
+            Assert.Empty(server.Seen);
+
+            Settings.Default.token = "access-1";
+            server.Answer = r => (200, "{}");
+            await ToolAnalyticsService.FlushEvents();
+
+            var post = Assert.Single(server.Seen);
+            Assert.Equal("/revitplugin/log_tool_analytics", post.Path);
+            var events = JsonDocument.Parse(post.Body).RootElement.GetProperty("analytics_events");
+            Assert.Contains(events.EnumerateArray(), e => e.GetProperty("toolName").GetString() == "WallRebar"
+                && e.GetProperty("eventType").GetInt32() == (int)ToolEventType.ToolOpened);
+        }
+
+        [Fact]
+        public void RevitErrorsAreReportedAndRetriedOnceAfterAnExpiredToken()
+        {
+            Settings.Default.refreshtoken = "old.refresh.token";
+            server.Answer = r => r.Path == "/oauth2/token" ? (200, "{\"access_token\":\"access-2\"}")
+                : r.Headers["Authorization"] == "Bearer access-2" ? (200, "{\"success\":true}") : (401, "");
+
+            var response = RevitErrorsService.Posts(new List<RevitErrorPostModel> { new RevitErrorPostModel("Wall join failed", "Autodesk Revit 2025", "2025", "25.0") });
+
+            Assert.Equal(HttpStatusCode.OK, response.statusCode);
+            Assert.Equal(new[] { "/api/revittrickerror", "/oauth2/token", "/api/revittrickerror" }, server.Seen.Select(r => r.Path));
+            Assert.Equal("YOUR_API_KEY", server.Seen[2].Headers["api-key"]);
+            var report = JsonDocument.Parse(server.Seen[2].Body).RootElement[0];
+            Assert.Equal("Wall join failed", report.GetProperty("Description").GetString());
+            Assert.Equal("2025", report.GetProperty("RevitVersionNumber").GetString());
+        }
+
+        [Fact]
+        public void WishListPostCarriesTheTypeAndText()
+        {
+            server.Answer = r => (200, "{\"success\":true}");
+
+            var response = WishListErrorsService.Create(new WishListErrorsCreateModel { type = WishListErrorsType.ERRORS, content = "The wall rebar form closes when no wall is selected." });
+
+            Assert.Equal(HttpStatusCode.OK, response.statusCode);
+            Assert.Equal("/api/revittricksfeedback", server.Seen[0].Path);
+            Assert.Equal("Bearer access-1", server.Seen[0].Headers["Authorization"]);
+            Assert.Equal("{\"type\":1,\"content\":\"The wall rebar form closes when no wall is selected.\"}", server.Seen[0].Body);
+        }
+
+        [Fact]
+        public async Task ChatMessageIsSentToTheChannel()
+        {
+            server.Answer = r => (200, "");
+
+            var sent = await new DiscordBackendService().SendMessageAsync("general", "Hello from Revit");
+
+            Assert.True(sent);
+            Assert.Equal("/api/discord/channels/send", server.Seen[0].Path);
+            Assert.Equal("Bearer access-1", server.Seen[0].Headers["Authorization"]);
+            var body = JsonDocument.Parse(server.Seen[0].Body).RootElement;
+            Assert.Equal("general", body.GetProperty("channel").GetString());
+            Assert.Equal("Hello from Revit", body.GetProperty("message").GetString());
+        }
+
+        /// <summary>A server on this machine that records each request and answers as the test says.</summary>
+        private sealed class Listener : IDisposable
+        {
+            public record Request(string Method, string Path, NameValueCollection Query, NameValueCollection Headers, string Body, NameValueCollection Form);
+
+            private readonly HttpListener listener = new HttpListener();
+            public readonly List<Request> Seen = new List<Request>();
+            public Func<Request, (int, string)> Answer = r => (404, "");
+            public readonly string Url;
+
+            public Listener()
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
+                probe.Stop();
+                listener.Prefixes.Add(Url + "/");
+                listener.Start();
+                Task.Run(Serve);
+            }
+
+            private async Task Serve()
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = await listener.GetContextAsync(); }
+                    catch { return; }
+                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    var request = new Request(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString,
+                        context.Request.Headers, body, System.Web.HttpUtility.ParseQueryString(body));
+                    lock (Seen) Seen.Add(request);
+                    var (status, text) = Answer(request);
+                    var bytes = Encoding.UTF8.GetBytes(text);
+                    context.Response.StatusCode = status;
+                    context.Response.ContentType = "application/json";
+                    context.Response.OutputStream.Write(bytes);
+                    context.Response.Close();
+                }
+            }
+
+            public void Dispose()
+            {
+                listener.Close();
+            }
+        }
+    }
+}
