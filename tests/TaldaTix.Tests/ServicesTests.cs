@@ -12,6 +12,7 @@ using TaldaTix.HTTPServices.Auth;
 using TaldaTix.HTTPServices.Discord;
 using TaldaTix.Models.Announcement;
 using TaldaTix.Models.RevitError;
+using TaldaTix.Tools.Updates;
 using TaldaTix.Tools.WishListErrors;
 using Xunit;
 using Settings = TaldaTix.Properties.Settings;
@@ -125,6 +126,23 @@ namespace TaldaTix.Tests
             var report = JsonDocument.Parse(server.Seen[2].Body).RootElement[0];
             Assert.Equal("Wall join failed", report.GetProperty("Description").GetString());
             Assert.Equal("2025", report.GetProperty("RevitVersionNumber").GetString());
+        }
+
+        [Fact]
+        public void UpdateCheckFindsTheNewerReleaseAndStagesNoUnsignedSetup()
+        {
+            UpdateService.Folder = Path.Combine(Path.GetTempPath(), "taldatix-updates-" + Guid.NewGuid().ToString("N"));
+            server.Answer = r => r.Path == "/setup.exe" ? (200, "MZ not signed")
+                : (200, JsonSerializer.Serialize(new { version = "99.0.0", mandatory = true, notes = "Faster rebar", url = server.Url + "/setup.exe" }));
+
+            var staged = UpdateService.CheckNow();
+
+            Assert.Equal("/revitplugin/latest_version", server.Seen[0].Path);
+            Assert.Equal(UpdateService.CurrentVersion, server.Seen[0].Query["current"]);
+            Assert.Equal("/setup.exe", server.Seen[1].Path);
+            Assert.Null(staged);
+            Assert.Null(UpdateService.Load().Staged);
+            Assert.Empty(Directory.GetFiles(UpdateService.Folder, "*.exe"));
         }
 
         [Fact]
