@@ -28,6 +28,7 @@ namespace TaldaTix.Language
         public WishListErrorsFormModel WishListErrorsForm { get; set; }
         public FormworkAreaFormModel FormworkAreaForm { get; set; }
         public SupportUsFormModel SupportUsForm { get; set; }
+        public FormworkFormModel FormworkForm { get; set; }
         public FramingRebarFormModel FramingRebarForm { get; set; }
         public CommunityFormModel CommunityForm { get; set; } = new CommunityFormModel();
         public DiscordChatFormModel DiscordChatForm { get; set; }
