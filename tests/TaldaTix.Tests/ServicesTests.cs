@@ -31,6 +31,7 @@ namespace TaldaTix.Tests
         private readonly string token = Settings.Default.token;
         private readonly string refreshtoken = Settings.Default.refreshtoken;
         private readonly string username = Settings.Default.username;
+        private readonly string updateFolder = UpdateService.Folder;
 
         public ServicesTests()
         {
@@ -47,6 +48,7 @@ namespace TaldaTix.Tests
             Settings.Default.refreshtoken = refreshtoken;
             Settings.Default.username = username;
             Settings.Default.Save();
+            UpdateService.Folder = updateFolder;
             server.Dispose();
         }
 
@@ -135,12 +137,11 @@ namespace TaldaTix.Tests
             server.Answer = r => r.Path == "/setup.exe" ? (200, "MZ not signed")
                 : (200, JsonSerializer.Serialize(new { version = "99.0.0", mandatory = true, notes = "Faster rebar", url = server.Url + "/setup.exe" }));
 
-            var staged = UpdateService.CheckNow();
+            Assert.Throws<InvalidOperationException>(() => UpdateService.CheckNow());
 
             Assert.Equal("/revitplugin/latest_version", server.Seen[0].Path);
             Assert.Equal(UpdateService.CurrentVersion, server.Seen[0].Query["current"]);
             Assert.Equal("/setup.exe", server.Seen[1].Path);
-            Assert.Null(staged);
             Assert.Null(UpdateService.Load().Staged);
             Assert.Empty(Directory.GetFiles(UpdateService.Folder, "*.exe"));
         }

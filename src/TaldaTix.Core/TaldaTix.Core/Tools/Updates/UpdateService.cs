@@ -137,7 +137,8 @@ internal static class UpdateService
         return staged;
     }
 
-    /// <summary>Check and stage in one go: the staged update, or null when up to date.</summary>
+    /// <summary>Check and stage in one go: the staged update, or null when up to date.
+    /// Throws when the server cannot be asked or its setup is not trusted.</summary>
     public static StagedUpdate CheckNow()
     {
         Release release = Check();
@@ -145,7 +146,7 @@ internal static class UpdateService
         StagedUpdate staged = Load().Staged;
         return staged != null && staged.Version == release.Version && File.Exists(staged.SetupPath)
             ? staged
-            : Stage(release);
+            : Stage(release) ?? throw new InvalidOperationException("The setup is not signed by " + Publisher + ".");
     }
 
     public static void Later(string version)
