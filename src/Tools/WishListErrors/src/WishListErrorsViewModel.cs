@@ -69,7 +69,7 @@ namespace TaldaTix.Tools.WishListErrors
             {
                 type = WishListType[SelectedIndex].Type,
                 content = Content
-            }).IsNotNull())
+            }).statusCode == System.Net.HttpStatusCode.OK)
             {
                 BsDialog.Show("Ваше сообщение отправлено", null);
                 Content = "";
