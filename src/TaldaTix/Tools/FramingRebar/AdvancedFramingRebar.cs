@@ -1,5 +1,6 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
+using TaldaTix.Models.Licensing;
 
 namespace TaldaTix.Tools.FramingRebar;
 

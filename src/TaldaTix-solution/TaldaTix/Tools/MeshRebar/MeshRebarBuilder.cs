@@ -248,7 +248,7 @@ public class MeshRebarBuilder
     return list3.OrderByDescending<CurveLoop, double>((Func<CurveLoop, double>) (cl => Math.Abs(MeshRebarBuilder.SignedArea(MeshRebarBuilder.ToUv(cl, face))))).ToList<CurveLoop>();
   }
 
-  private static List<UV> ToUv(CurveLoop loop, PlanarFace face) => ((IEnumerable<XYZ>) loop.SelectMany<Curve, XYZ>((Func<Curve, IEnumerable<XYZ>>) (c => MeshRebarBuilder.Points(c))).Select<XYZ, UV>((Func<XYZ, UV>) (p => new UV((p - face.Origin).DotProduct(face.XVector), (p - face.Origin).DotProduct(face.YVector))))).ToList<UV>();
+  private static List<UV> ToUv(CurveLoop loop, PlanarFace face) => ((IEnumerable<XYZ>) loop.SelectMany<Curve, XYZ>((Func<Curve, IEnumerable<XYZ>>) (c => MeshRebarBuilder.Points(c)))).Select<XYZ, UV>((Func<XYZ, UV>) (p => new UV((p - face.Origin).DotProduct(face.XVector), (p - face.Origin).DotProduct(face.YVector)))).ToList<UV>();
 
   private static IEnumerable<XYZ> Points(Curve curve)
   {

@@ -14,4 +14,6 @@ public enum PreviewBarKind
     OpeningUBar,
     OpeningMainBar,
     OpeningDiagonal,
+    MainRound,
+    MainSquare,
 }

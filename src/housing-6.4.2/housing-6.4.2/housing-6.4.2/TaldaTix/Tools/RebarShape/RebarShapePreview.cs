@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
+using Color = System.Windows.Media.Color;
 
 namespace TaldaTix.Tools.RebarPreview
 {
@@ -34,6 +35,8 @@ namespace TaldaTix.Tools.RebarPreview
             { PreviewBarKind.OpeningUBar, Color.FromRgb(210, 50, 160) },
             { PreviewBarKind.OpeningMainBar, Color.FromRgb(30, 150, 60) },
             { PreviewBarKind.OpeningDiagonal, Color.FromRgb(140, 90, 30) },
+            { PreviewBarKind.MainRound, Color.FromRgb(220, 60, 60) },
+            { PreviewBarKind.MainSquare, Color.FromRgb(40, 110, 220) },
         };
 
         public static Color ColorOf(PreviewBarKind kind) => Palette[kind];
