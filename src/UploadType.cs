@@ -6,4 +6,5 @@ public enum BsTone
     Ok,
     Warn,
     Danger,
+    Confirm,
 }
