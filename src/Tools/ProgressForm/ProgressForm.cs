@@ -4,9 +4,9 @@ using System.Windows.Input;
 
 using TaldaTix.Models.MVVM;
 
-using Forms = System.Windows.Forms;
 
 namespace TaldaTix.Tools.ProgressForm;
+using Forms = System.Windows.Forms;
 
 public class ProgressFormViewModel : BaseViewModel
 {

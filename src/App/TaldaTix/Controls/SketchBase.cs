@@ -15,7 +15,7 @@ public abstract class SketchBase : FrameworkElement
 
     protected Brush B(string key) => TryFindResource(k.zv.oqm() + key) as Brush ?? Brushes.Gray;
 
-    protected Pen P(string key, double w, bool dash = false)
+    protected Pen P(string key, double w = 1, bool dash = false)
     {
         var pen = new Pen(B(key), w) { StartLineCap = PenLineCap.Round, EndLineCap = PenLineCap.Round, LineJoin = PenLineJoin.Round };
         if (dash) pen.DashStyle = new DashStyle(new[] { 2.5, 2.0 }, 0);
