@@ -9,9 +9,9 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Shell;
-using k = TaldaTix.Resources.Ks;
 
 namespace TaldaTix.Controls;
+using k = TaldaTix.Resources.Ks;
 
 public class BsWindow : Window
 {

@@ -1,8 +1,8 @@
 using System.Windows;
 using System.Windows.Media;
-using k = TaldaTix.Resources.Ks;
 
 namespace TaldaTix.Controls;
+using k = TaldaTix.Resources.Ks;
 
 public class DraftGrid : SketchBase
 {

@@ -1,9 +1,9 @@
 using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
-using k = TaldaTix.Resources.Ks;
 
 namespace TaldaTix.Controls;
+using k = TaldaTix.Resources.Ks;
 
 public abstract class SketchBase : FrameworkElement
 {

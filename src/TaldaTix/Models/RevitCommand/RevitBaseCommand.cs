@@ -40,7 +40,7 @@ namespace TaldaTix.Models.RevitCommand
 
             if (!string.IsNullOrEmpty(ProductKey) && !IsLicensed(ProductKey))
             {
-                message = Language.LanguageModel.Instance?.ToolForm?.LicenseForm?.StillLocked;
+                message = TaldaTix.Language.LanguageModel.Instance?.ToolForm?.LicenseForm?.StillLocked;
                 return Result.Failed;
             }
 
@@ -77,8 +77,8 @@ namespace TaldaTix.Models.RevitCommand
 
         public virtual IRevitBaseCommandResult PostExecute() => OkResult();
 
-        // Only the licensing server grants a licence: an active one, or a trial it has just started.
-        private static bool IsLicensed(string productKey) => Tools.Licensing.LicenseFlow.Unlock(productKey) is Tools.Licensing.ViewModel.LockedToolOutcome.Active or Tools.Licensing.ViewModel.LockedToolOutcome.TrialStarted;
+        // Only the licensing server grants a licence; no answer counts as none.
+        private static bool IsLicensed(string productKey) => Tools.Licensing.LicenseGate.IsActive(productKey);
 
         public IRevitBaseCommandResult OkResult() => new RevitBaseCommandResult { Result = RevitBaseCommandResponseResult.SUCCESS };
 
@@ -92,7 +92,7 @@ namespace TaldaTix.Models.RevitCommand
 
         public IRevitBaseCommandResult ErrorResult(RevitCommandErrorCode.RevitCommandErrorCode errorCode)
         {
-            object strings = Language.LanguageModel.Instance?.RevitCommandErrorCode;
+            object strings = TaldaTix.Language.LanguageModel.Instance?.RevitCommandErrorCode;
             string message = strings?.GetType().GetProperty(errorCode.ToString())?.GetValue(strings) as string;
             return new RevitBaseCommandResult
             {
