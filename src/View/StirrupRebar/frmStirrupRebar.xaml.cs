@@ -86,7 +86,7 @@ public partial class frmStirrupRebar : UserControl
         DroppedHint.Visibility = Visibility.Collapsed;
 
         // 截面变化：剔除不在新截面里的布箍
-        if (viewModel.SelectedSection.Shape == ColumnCanvasShape.Rectangle)
+        if (viewModel.SelectedSection.Shape == ColumnShape.Rectangle)
         {
             var layout = viewModel.SectionLayout();
             var outOfSection = SectionStirrups.Where(d => !layout.IsValid(d.Bars)).ToList();
