@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using TaldaTix.Models.ProjectParameterData;
 
@@ -84,7 +83,7 @@ namespace TaldaTix.Helper.RevitUtils
             });
         }
 
-        public static DefinitionFile SetAndOpenSharedParameterFile(Application application, string path)
+        public static DefinitionFile SetAndOpenSharedParameterFile(Autodesk.Revit.ApplicationServices.Application application, string path)
         {
             application.SharedParametersFilename = path;
             return application.OpenSharedParameterFile();
