@@ -1,4 +1,5 @@
 using TaldaTix.HTTPServices.Http;
+using TaldaTix.HTTP_Services.Static_File;
 using System.Net;
 using TaldaTix.Models.OSMBuilding;
 using System.Text.Json;
@@ -11,7 +12,7 @@ namespace TaldaTix.HTTPServices.OSMBuilding
         {
             var data = new OSMBuildingData();
 
-            var client = new RestClient("https://nominatim.openstreetmap.org/");
+            var client = new RestClient(UrlPathVariable.nominatimUrl);
 
             var request = new RestRequest($"reverse?lat={x.ToString().Replace(",", ".")}&lon={y.ToString().Replace(",", ".")}&format=json", Method.Get);
 

@@ -1,6 +1,5 @@
-using TaldaTix.Helper.RevitAPI;
 using TaldaTix.HTTPServices.Http;
-using TaldaTix.Models.Building;
+using TaldaTix.HTTP_Services.Static_File;
 using TaldaTix.Models.Map;
 using TaldaTix.Models.OSMELement;
 using TaldaTix.Models.OSMRelation;
@@ -15,7 +14,7 @@ namespace TaldaTix.HTTPServices.OSMElement
         {
             var data = new OSMElementData();
 
-            var client = new RestClient("https://lz4.overpass-api.de/api/");
+            var client = new RestClient(UrlPathVariable.overpassUrl);
 
             var request = new RestRequest($"interpreter/?data=%5Bout%3Ajson%5D%5Btimeout%3A25%5D%3B%28way%5B%22building%22%5D%28+{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}%29%3B%3E%3B%29%3Bout+body%3B%0A%0A", Method.Get);
 
@@ -33,7 +32,7 @@ namespace TaldaTix.HTTPServices.OSMElement
         {
             var data = new OSMElementData();
 
-            var client = new RestClient("https://lz4.overpass-api.de/api/");
+            var client = new RestClient(UrlPathVariable.overpassUrl);
 
             var bbText = $@"{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}";
 
@@ -67,7 +66,7 @@ out skel qt;", Method.Get);
         {
             var data = new OSMElementData();
 
-            var client = new RestClient("https://lz4.overpass-api.de/api/");
+            var client = new RestClient(UrlPathVariable.overpassUrl);
 
             var bbText = $@"{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}";
 
@@ -93,7 +92,7 @@ out skel qt;", Method.Get);
         {
             var data = new OSMRelationData();
 
-            var client = new RestClient("https://lz4.overpass-api.de/api/");
+            var client = new RestClient(UrlPathVariable.overpassUrl);
 
             var bbText = $@"{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}";
 
@@ -119,7 +118,7 @@ out skel qt;", Method.Get);
         {
             var data = new OSMElementData();
 
-            var client = new RestClient("https://lz4.overpass-api.de/api/");
+            var client = new RestClient(UrlPathVariable.overpassUrl);
 
             var request = new RestRequest($"interpreter/?data=%5Bout%3Ajson%5D%5Btimeout%3A25%5D%3B%28way%5B%22leisure%22%5D%28+{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}%29%3B%3E%3B%29%3Bout+body%3B%0A%0A", Method.Get);
 
@@ -137,7 +136,7 @@ out skel qt;", Method.Get);
         {
             var data = new OSMElementData();
 
-            var client = new RestClient("https://lz4.overpass-api.de/api/");
+            var client = new RestClient(UrlPathVariable.overpassUrl);
 
             var request = new RestRequest($"interpreter/?data=%5Bout%3Ajson%5D%5Btimeout%3A25%5D%3B%28way%5B%27waterway%27%3D%27dock%27%5D%28+{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}%29%3B%3E%3B%29%3Bout+body%3B%0A%0A", Method.Get);
 

@@ -1,7 +1,6 @@
-using TaldaTix.Models.Building;
-using TaldaTix.Helper.RevitAPI;
 using Autodesk.Revit.DB;
 using TaldaTix.HTTPServices.Http;
+using TaldaTix.HTTP_Services.Static_File;
 using TaldaTix.Models.OSMToposurface;
 using TaldaTix.Models.Map;
 using System.Net;
@@ -15,7 +14,7 @@ namespace TaldaTix.HTTPServices.OSMToposurface
         {
             var data = new OSMToposurfaceData();
 
-            var client = new RestClient("https://api.opentopodata.org/v1/");
+            var client = new RestClient(UrlPathVariable.openTopoDataUrl);
 
             var location = "locations=";
             foreach (var item in points)

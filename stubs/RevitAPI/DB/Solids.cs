@@ -40,7 +40,7 @@ namespace Autodesk.Revit.DB
             Transform = transform;
         }
 
-        internal GeometryElement SymbolGeometry { get; }
+        public GeometryElement SymbolGeometry { get; }
 
         public Transform Transform { get; }
 

@@ -57,15 +57,6 @@ namespace Autodesk.Revit.UI
 
         public void RefreshActiveView() { }
     }
-
-    public partial class ElementSet : System.Collections.IEnumerable
-    {
-        private readonly List<Element> items = new List<Element>();
-        public void Insert(Element element) => items.Add(element);
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-        public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
-    }
 }
 
 namespace Autodesk.Revit.UI.Selection
@@ -132,6 +123,15 @@ namespace Autodesk.Revit.UI.Selection
 
 namespace Autodesk.Revit.DB
 {
+    public partial class ElementSet : System.Collections.IEnumerable
+    {
+        private readonly List<Element> items = new List<Element>();
+        public void Insert(Element element) => items.Add(element);
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+        public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+
     public partial class Reference
     {
         public Reference(Element element) { ElementId = element.Id; }

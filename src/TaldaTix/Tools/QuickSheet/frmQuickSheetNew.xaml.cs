@@ -2,7 +2,6 @@ using TaldaTix.Controls;
 using TaldaTix.Helpers;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Nice3point.Revit.Extensions;
 using System;
 using System.Linq;
 using System.Windows;

@@ -11,5 +11,9 @@ namespace TaldaTix.HTTP_Services.Static_File
         public static string identityUrl = identityGlobalUrl;
 
         public static string identityClientId = "YOUR_IDENTITY_CLIENT_ID";
+
+        public static string overpassUrl = "https://lz4.overpass-api.de/api/";
+        public static string nominatimUrl = "https://nominatim.openstreetmap.org/";
+        public static string openTopoDataUrl = "https://api.opentopodata.org/v1/";
     }
 }

@@ -1,0 +1,101 @@
+// Stand-in for Revit's API (face edges and area, materials, tessellated shapes). These members are also
+// brought by the rebar stand-ins (Extrusions.cs, Faces.cs) and the architecture stand-ins (DirectShape.cs);
+// this file gives way to them once they are in the build. There is no kernel: a built shape is one solid
+// holding no faces, whose volume is the one the closed triangle set encloses.
+using System.Collections;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Edge : GeometryObject
+    {
+        private readonly Curve curve;
+
+        internal Edge(Curve curve) { this.curve = curve; }
+
+        public Curve AsCurve() => curve;
+    }
+
+    public partial class EdgeArray : IEnumerable<Edge>
+    {
+        private readonly List<Edge> items;
+        internal EdgeArray(IEnumerable<Edge> edges) { items = edges.ToList(); }
+        public int Size => items.Count;
+        public IEnumerator<Edge> GetEnumerator() => items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+    }
+
+    public abstract partial class Face
+    {
+        public virtual double Area
+        {
+            get { BoundingBoxUV b = GetBoundingBox(); return (b.Max.U - b.Min.U) * (b.Max.V - b.Min.V); }
+        }
+    }
+
+    public partial class Material : Element
+    {
+        public Material(Document document) : base(document) { }
+
+        public Color Color { get; set; }
+
+        public int Transparency { get; set; }
+
+        public static ElementId Create(Document document, string name)
+        {
+            document.AssertModifiable();
+            if (new FilteredElementCollector(document).OfClass(typeof(Material)).Any(m => m.Name == name))
+                throw new Exceptions.ArgumentException("A material of that name already exists.");
+            return new Material(document) { Name = name }.Id;
+        }
+    }
+
+    public enum TessellatedShapeBuilderFallback { Abort, Mesh, Salvage }
+
+    public enum TessellatedShapeBuilderTarget { AnyGeometry, Solid, Mesh }
+
+    public partial class TessellatedFace
+    {
+        public TessellatedFace(IList<XYZ> outerLoopVertices, ElementId materialId)
+        {
+            Vertices = outerLoopVertices.ToList();
+            MaterialId = materialId;
+        }
+
+        internal List<XYZ> Vertices { get; }
+
+        public ElementId MaterialId { get; }
+    }
+
+    public partial class TessellatedShapeBuilder
+    {
+        private readonly List<TessellatedFace> faces = new List<TessellatedFace>();
+        private TessellatedShapeBuilderResult result;
+
+        public TessellatedShapeBuilderFallback Fallback { get; set; } = TessellatedShapeBuilderFallback.Mesh;
+
+        public TessellatedShapeBuilderTarget Target { get; set; } = TessellatedShapeBuilderTarget.AnyGeometry;
+
+        public void OpenConnectedFaceSet(bool isSolid) { }
+
+        public void AddFace(TessellatedFace face) => faces.Add(face);
+
+        public void CloseConnectedFaceSet() { }
+
+        public void Build()
+        {
+            double volume = Math.Abs(faces.Where(f => f.Vertices.Count == 3).Sum(f => f.Vertices[0].DotProduct(f.Vertices[1].CrossProduct(f.Vertices[2])) / 6));
+            result = new TessellatedShapeBuilderResult(faces.Count == 0 ? new List<GeometryObject>() : new List<GeometryObject> { new Solid(Enumerable.Empty<Face>(), volume) });
+        }
+
+        public TessellatedShapeBuilderResult GetBuildResult() => result ?? throw new Exceptions.InvalidOperationException("The builder has not been built.");
+    }
+
+    public partial class TessellatedShapeBuilderResult
+    {
+        private readonly List<GeometryObject> objects;
+
+        internal TessellatedShapeBuilderResult(List<GeometryObject> objects) { this.objects = objects; }
+
+        public IList<GeometryObject> GetGeometricalObjects() => objects.ToList();
+    }
+}
