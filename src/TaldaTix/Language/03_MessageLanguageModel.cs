@@ -61,6 +61,7 @@ namespace TaldaTix.Language
     {
         public string DONT_HAVE_ANY_AREA_REINFORCEMENT_TYPE { get; set; }
         public string DONT_HAVE_ANY_ELEMENTS { get; set; }
+        public string DONT_HAVE_ANY_VIEW_SHEET { get; set; }
         public string GetElementFailed { get; set; }
         public string INVALID_DATA { get; set; }
         public string INVALID_LINE_STYLE { get; set; }
@@ -78,6 +79,7 @@ namespace TaldaTix.Language
         public string SELECT_FLOOR_BEFORE_RUN { get; set; }
         public string SELECT_REBAR_BEFORE_RUN { get; set; }
         public string SELECT_STRUCTURAL_COLUMN_BEFORE_RUN { get; set; }
+        public string SELECT_VIEW_BEFORE_RUN { get; set; }
         public string SELECT_WALL_BEFORE_RUN { get; set; }
         public string USER_SELECTION_NOT_FOUND { get; set; }
     }

@@ -35,6 +35,17 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
     }
 
+    public abstract partial class Curve
+    {
+        /// <summary>Lines meet as Line.Intersect works out; the stand-in finds no meeting with other curves.</summary>
+        public SetComparisonResult Intersect(Curve curve, out IntersectionResultArray resultArray)
+        {
+            if (this is Line line) return line.Intersect(curve, out resultArray);
+            resultArray = null;
+            return SetComparisonResult.Disjoint;
+        }
+    }
+
     public abstract partial class Face
     {
         public EdgeArrayArray EdgeLoops => new EdgeArrayArray(GetEdgeLoops());

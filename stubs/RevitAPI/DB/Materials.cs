@@ -19,6 +19,8 @@ namespace Autodesk.Revit.DB
         }
 
         public bool IsPainted(ElementId elementId, Face face) => paints.ContainsKey((elementId, face));
+
+        public Element GetElement(Reference reference) => GetElement(reference?.ElementId);
     }
 
     public partial class Element

@@ -9,6 +9,7 @@ namespace TaldaTix.Models.RevitCommandErrorCode
         NONE,
         DONT_HAVE_ANY_AREA_REINFORCEMENT_TYPE,
         DONT_HAVE_ANY_ELEMENTS,
+        DONT_HAVE_ANY_VIEW_SHEET,
         GetElementFailed,
         INVALID_DATA,
         INVALID_LINE_STYLE,
@@ -25,6 +26,7 @@ namespace TaldaTix.Models.RevitCommandErrorCode
         SELECT_FLOOR_BEFORE_RUN,
         SELECT_REBAR_BEFORE_RUN,
         SELECT_STRUCTURAL_COLUMN_BEFORE_RUN,
+        SELECT_VIEW_BEFORE_RUN,
         SELECT_WALL_BEFORE_RUN,
         USER_SELECTION_NOT_FOUND
     }

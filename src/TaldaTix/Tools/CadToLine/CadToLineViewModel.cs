@@ -34,7 +34,7 @@ namespace TaldaTix.Tools.CadToLine
 		{
 			CreateCommand = new Models.MVVM.RelayCommand<frmCadToLine>(Create);
 			CheckAllCommand = new Models.MVVM.RelayCommand<frmCadToLine>(window => Check());
-			CheckMultipleCommand = new Models.MVVM.RelayCommand(CheckMultiple);
+			CheckMultipleCommand = new RelayCommand(CheckMultiple);
 			this.ListLayer = _listLayer;
 		}
 

@@ -1,5 +1,4 @@
 using TaldaTix.Controls;
-using TaldaTix.Helpers;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using System;

@@ -14,7 +14,7 @@ namespace TaldaTix.Tools.BuildingGenerator.View
         {
             viewModel = _viewModel;
             this.InitializeComponent();
-            this.Title = Language.LanguageModel.Instance.ToolForm.BuildingGeneratorForm.Name;
+            this.Title = TaldaTix.Language.LanguageModel.Instance.ToolForm.BuildingGeneratorForm.Name;
             this.DataContext = _viewModel;
 
         }

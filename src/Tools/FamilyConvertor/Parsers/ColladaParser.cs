@@ -160,11 +160,11 @@ public static class ColladaParser
             float x = positions[i];
             float y = positions[i + 1];
             float z = positions[i + 2];
-            if (zUp)
+            if (!zUp)
             {
                 parsedMeshGroup.Vertices.Add(x);
-                parsedMeshGroup.Vertices.Add(z);
-                parsedMeshGroup.Vertices.Add(0f - y);
+                parsedMeshGroup.Vertices.Add(0f - z);
+                parsedMeshGroup.Vertices.Add(y);
             }
             else
             {

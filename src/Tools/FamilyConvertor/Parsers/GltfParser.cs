@@ -63,8 +63,8 @@ public static class GltfParser
                     foreach (Vector3 item in vertexAccessor.AsVector3Array())
                     {
                         parsedMeshGroup.Vertices.Add(item.X);
-                        parsedMeshGroup.Vertices.Add(item.Z);
-                        parsedMeshGroup.Vertices.Add(0f - item.Y);
+                        parsedMeshGroup.Vertices.Add(0f - item.Z);
+                        parsedMeshGroup.Vertices.Add(item.Y);
                     }
 
                     var indicesCollection = primitive.GetIndices();
