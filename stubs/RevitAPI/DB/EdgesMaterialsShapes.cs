@@ -1,37 +1,10 @@
-// Stand-in for Revit's API (face edges and area, materials, tessellated shapes). These members are also
-// brought by the rebar stand-ins (Extrusions.cs, Faces.cs) and the architecture stand-ins (DirectShape.cs);
-// this file gives way to them once they are in the build. There is no kernel: a built shape is one solid
-// holding no faces, whose volume is the one the closed triangle set encloses.
+// Stand-in for Revit's API (materials, tessellated shapes; face edges and area stand in Extrusions.cs and
+// Faces.cs). There is no kernel: a built shape is one solid holding no faces, whose volume is the one the
+// closed triangle set encloses.
 using System.Collections;
 
 namespace Autodesk.Revit.DB
 {
-    public partial class Edge : GeometryObject
-    {
-        private readonly Curve curve;
-
-        internal Edge(Curve curve) { this.curve = curve; }
-
-        public Curve AsCurve() => curve;
-    }
-
-    public partial class EdgeArray : IEnumerable<Edge>
-    {
-        private readonly List<Edge> items;
-        internal EdgeArray(IEnumerable<Edge> edges) { items = edges.ToList(); }
-        public int Size => items.Count;
-        public IEnumerator<Edge> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
-    }
-
-    public abstract partial class Face
-    {
-        public virtual double Area
-        {
-            get { BoundingBoxUV b = GetBoundingBox(); return (b.Max.U - b.Min.U) * (b.Max.V - b.Min.V); }
-        }
-    }
-
     public partial class Material : Element
     {
         public Material(Document document) : base(document) { }

@@ -46,14 +46,17 @@ namespace Autodesk.Revit.DB
             bool inside = options?.ResultType != SolidCurveIntersectionMode.CurveSegmentsOutside;
             const int samples = 400;
             List<Curve> segments = new List<Curve>();
+            double T(int i) => Math.Min(1, Math.Max(0, (i + 0.5) / (samples + 1)));
+            bool In(double t) => Contains(curve.Evaluate(t, true)) == inside;
             int runStart = -1;
             for (int i = 0; i <= samples + 1; i++)
             {
-                bool inRun = i <= samples && Contains(curve.Evaluate((i + 0.5) / (samples + 1), true)) == inside;
+                bool inRun = i <= samples && In(T(i));
                 if (inRun && runStart < 0) runStart = i;
                 if (!inRun && runStart >= 0)
                 {
-                    double a = Refine(curve, runStart / (double)(samples + 1), inside), b = Refine(curve, i / (double)(samples + 1), inside);
+                    double a = Boundary(In, runStart == 0 ? 0 : T(runStart - 1), T(runStart));
+                    double b = Boundary(In, i > samples ? 1 : T(i), T(i - 1));
                     XYZ p0 = curve.Evaluate(a, true), p1 = curve.Evaluate(b, true);
                     if (p0.DistanceTo(p1) > 1e-6)
                         segments.Add(curve is Line ? Line.CreateBound(p0, p1) : Arc.Create(p0, p1, curve.Evaluate((a + b) / 2, true)));
@@ -63,17 +66,16 @@ namespace Autodesk.Revit.DB
             return new SolidCurveIntersection(segments);
         }
 
-        private double Refine(Curve curve, double t, bool inside)
+        /// <summary>Where the curve enters the run: between a parameter maybe outside it and one inside it.</summary>
+        private static double Boundary(Func<double, bool> inRun, double outside, double within)
         {
-            double step = 1.0 / 401, lo = Math.Max(0, t - step), hi = Math.Min(1, t + step);
-            if (t <= 0 || t >= 1) return t;
-            bool loIn = Contains(curve.Evaluate(lo, true)) == inside;
-            for (int k = 0; k < 40; k++)
+            if (inRun(outside)) return outside;
+            for (int k = 0; k < 50; k++)
             {
-                double mid = (lo + hi) / 2;
-                if ((Contains(curve.Evaluate(mid, true)) == inside) == loIn) lo = mid; else hi = mid;
+                double mid = (outside + within) / 2;
+                if (inRun(mid)) within = mid; else outside = mid;
             }
-            return (lo + hi) / 2;
+            return within;
         }
 
         internal bool Contains(XYZ point)

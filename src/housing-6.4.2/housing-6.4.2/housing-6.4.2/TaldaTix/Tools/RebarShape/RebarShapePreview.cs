@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using Color = System.Windows.Media.Color;
+using Material = System.Windows.Media.Media3D.Material;
 
 namespace TaldaTix.Tools.RebarPreview
 {
