@@ -1,0 +1,157 @@
+// Stand-in for Autodesk Revit's API (families, family documents and their meshes): a loaded family
+// keeps its family document in memory; saving writes the plainest file that stands for it.
+using System.IO;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Family : Element
+    {
+        public Family(Document document) : base(document) { }
+
+        public Category FamilyCategory { get; set; }
+
+        public bool IsEditable { get; set; } = true;
+
+        /// <summary>Stand-in only: the family document that EditFamily hands out.</summary>
+        internal Document FamilyDocument { get; set; }
+    }
+
+    public partial class FamilySymbol : ElementType
+    {
+        public FamilySymbol(Document document, Family family) : base(document)
+        {
+            Family = family;
+            FamilyName = family.Name;
+            Category = family.FamilyCategory;
+        }
+
+        public Family Family { get; }
+    }
+
+    public partial class FamilyInstance : Element
+    {
+        /// <summary>Stand-in only: an instance of a symbol placed by a transform.</summary>
+        public FamilyInstance(Document document, FamilySymbol symbol, Transform transform) : base(document)
+        {
+            TypeId = symbol.Id;
+            Category = symbol.Category;
+            totalTransform = transform;
+        }
+
+        private readonly Transform totalTransform = Transform.Identity;
+
+        public Transform GetTotalTransform() => totalTransform;
+    }
+
+    public partial class GenericForm : Element
+    {
+        public GenericForm(Document document) : base(document) { }
+
+        public bool IsSolid { get; set; } = true;
+    }
+
+    public partial class FreeFormElement : Element
+    {
+        public FreeFormElement(Document document) : base(document) { }
+    }
+
+    public partial class ImportInstance : Element
+    {
+        public ImportInstance(Document document) : base(document) { }
+    }
+
+    public partial class SaveAsOptions
+    {
+        public bool OverwriteExistingFile { get; set; }
+    }
+
+    public partial class Document
+    {
+        /// <summary>The family a family document defines.</summary>
+        public Family OwnerFamily { get; set; }
+
+        /// <summary>
+        /// Loads the family file into the document: a family named after the file, with one type. False
+        /// when the file is missing or a family of that name is already loaded, as in Revit.
+        /// </summary>
+        public bool LoadFamily(string filename, out Family family)
+        {
+            AssertModifiable();
+            family = null;
+            string name = Path.GetFileNameWithoutExtension(filename);
+            if (!File.Exists(filename) || AllElements.OfType<Family>().Any(f => f.Name == name)) return false;
+            Document familyDocument = new Document(name) { IsFamilyDocument = true, PathName = filename };
+            family = new Family(this) { Name = name, FamilyDocument = familyDocument };
+            familyDocument.OwnerFamily = family;
+            new FamilySymbol(this, family) { Name = name };
+            return true;
+        }
+
+        /// <summary>The family's own document (kept in memory by the stand-in).</summary>
+        public Document EditFamily(Family family)
+        {
+            if (IsFamilyDocument || !family.IsEditable) throw new Exceptions.ArgumentException("The family is not editable.");
+            return family.FamilyDocument ??= new Document(family.Name) { IsFamilyDocument = true, OwnerFamily = family };
+        }
+
+        /// <summary>No file format here: writes the document's title as the plainest file that stands for it.</summary>
+        public void SaveAs(string filepath, SaveAsOptions options)
+        {
+            if (File.Exists(filepath) && !(options?.OverwriteExistingFile ?? false)) throw new Exceptions.InvalidOperationException("The file already exists.");
+            File.WriteAllText(filepath, Title);
+            PathName = filepath;
+        }
+
+        public bool Close(bool saveModified) => true;
+    }
+
+    public partial class Material : Element
+    {
+        public Material(Document document) : base(document) { }
+
+        public Color Color { get; set; }
+
+        public int Transparency { get; set; }
+    }
+
+    public abstract partial class Face
+    {
+        public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>The face as triangles: a plane's UV box as two; no kernel meshes curved faces, so they give null.</summary>
+        public Mesh Triangulate()
+        {
+            if (this is not PlanarFace face) return null;
+            BoundingBoxUV b = GetBoundingBox();
+            XYZ At(double u, double v) => face.Origin + face.XVector * u + face.YVector * v;
+            return new Mesh(new[] { At(b.Min.U, b.Min.V), At(b.Max.U, b.Min.V), At(b.Max.U, b.Max.V), At(b.Min.U, b.Max.V) }, new[] { 0, 1, 2, 0, 2, 3 });
+        }
+    }
+
+    public partial class Mesh : GeometryObject
+    {
+        private readonly int[] indices;
+
+        /// <summary>Stand-in only: a mesh of vertices and index triples.</summary>
+        public Mesh(IList<XYZ> vertices, int[] indices)
+        {
+            Vertices = vertices.ToList();
+            this.indices = indices;
+        }
+
+        public IList<XYZ> Vertices { get; }
+
+        public int NumTriangles => indices.Length / 3;
+
+        public MeshTriangle get_Triangle(int index) => new MeshTriangle(indices.Skip(index * 3).Take(3).ToArray());
+    }
+
+    public partial class MeshTriangle
+    {
+        private readonly int[] vertexIndices;
+
+        internal MeshTriangle(int[] vertexIndices) { this.vertexIndices = vertexIndices; }
+
+        public uint get_Index(int index) => (uint)vertexIndices[index];
+    }
+}

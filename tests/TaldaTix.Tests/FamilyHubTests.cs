@@ -1,0 +1,167 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using TaldaTix.HTTP_Services.FamilyHub;
+using TaldaTix.HTTP_Services.Static_File;
+using TaldaTix.HTTPServices.Render;
+using TaldaTix.Models.FamilyHub;
+using TaldaTix.Models.ModelessDialog;
+using TaldaTix.Models.Render;
+using TaldaTix.Tools.InternalExternalEvent;
+using TaldaTix.Tools.Render.Model;
+using Xunit;
+
+namespace TaldaTix.Tests
+{
+    /// <summary>
+    /// Family Hub, Render, project and model management against a listener on 127.0.0.1 that each test starts.
+    /// </summary>
+    public class FamilyHubTests
+    {
+        private sealed class HubServer : IDisposable
+        {
+            private readonly HttpListener listener = new HttpListener();
+            private readonly string mainUrl = UrlPathVariable.mainUrl;
+
+            /// <summary>"METHOD /path?query" → the request body as text.</summary>
+            public List<(string Request, string Body)> Requests { get; } = new();
+
+            public HubServer(Func<string, (int Status, byte[] Body)> answer)
+            {
+                var socket = new TcpListener(IPAddress.Loopback, 0);
+                socket.Start();
+                var port = ((IPEndPoint)socket.LocalEndpoint).Port;
+                socket.Stop();
+                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+                listener.Start();
+                UrlPathVariable.mainUrl = $"http://127.0.0.1:{port}/";
+                Task.Run(async () =>
+                {
+                    while (listener.IsListening)
+                    {
+                        var context = await listener.GetContextAsync();
+                        using var reader = new StreamReader(context.Request.InputStream, Encoding.Latin1);
+                        var request = $"{context.Request.HttpMethod} {context.Request.Url.PathAndQuery}";
+                        lock (Requests) Requests.Add((request, reader.ReadToEnd()));
+                        var (status, body) = answer(request);
+                        context.Response.StatusCode = status;
+                        await context.Response.OutputStream.WriteAsync(body);
+                        context.Response.Close();
+                    }
+                });
+            }
+
+            public void Dispose()
+            {
+                listener.Close();
+                UrlPathVariable.mainUrl = mainUrl;
+            }
+        }
+
+        private static byte[] Json(object value) => JsonSerializer.SerializeToUtf8Bytes(value);
+
+        private static UIApplication Revit(Document doc)
+        {
+            doc.ActiveView = new View(doc, ViewType.ThreeD) { Name = "{3D}" };
+            return new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) };
+        }
+
+        [Fact]
+        public void PaneDownloadsFamilyAndLoadsItIntoTheDocument()
+        {
+            var doc = new Document();
+            var handler = new RequestHandler();
+            using var server = new HubServer(r => r == "GET /revitplugin/download_family/42/download_family_file"
+                ? (200, Encoding.UTF8.GetBytes("rfa")) : (404, Array.Empty<byte>()));
+
+            handler.CurrentFamily = new FamilyModel { id = "42", familyFileNameWithoutExtension = "Office Chair" };
+            handler.Request.Make(RequestId.DownloadFamily);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+
+            var family = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>());
+            Assert.Equal("Office Chair", family.Name);
+            Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)));
+            Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "Office Chair.rfa")));
+        }
+
+        [Fact]
+        public void BatchUploadSendsFamilyThumbnailAndPreviewFilesWithTheCreateModel()
+        {
+            var doc = new Document();
+            var family = new Family(doc) { Name = "Desk", FamilyCategory = doc.GetCategory(BuiltInCategory.OST_GenericModel) };
+            var top = new PlanarFace(new XYZ(0, 0, 2), XYZ.BasisX, XYZ.BasisY, new BoundingBoxUV(0, 0, 4, 2));
+            new GenericForm(doc.EditFamily(family)).GeometryObjects.Add(new Solid(new[] { top }, 16));
+            var handler = new RequestHandler();
+            using var server = new HubServer(r => r.StartsWith("POST /revitplugin/upload_family")
+                ? (200, Json(new { success = true })) : (404, Array.Empty<byte>()));
+
+            List<BatchFamilyItem> scanned = null;
+            handler.OnScanComplete = families => scanned = families;
+            handler.Request.Make(RequestId.ScanDocumentFamilies);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+
+            var progress = new List<string>();
+            handler.SelectedFamilies = scanned;
+            handler.OnBatchUploadProgress = (name, status, level, inProgress) => progress.Add($"{level} {name}: {status}");
+            handler.Request.Make(RequestId.BatchUploadFamilies);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+
+            Assert.Equal("Desk", Assert.Single(scanned).FamilyName);
+            Assert.Contains("OK Desk: Lastet opp", progress);
+            Assert.StartsWith("GET /revitplugin/check_file_hash/", server.Requests[0].Request);
+            var upload = server.Requests[1].Body;
+            foreach (var part in new[] { "thumbnail", "family", "tracking", "geometry", "information", "createModel" })
+                Assert.Matches($"name=\"?{part}\"?", upload);
+            Assert.Contains("{\"familyRevitVersion\":2025,\"originalCategoryId\":" + (int)BuiltInCategory.OST_GenericModel + ",\"categories\":[\"GenericModel\"]}", upload);
+            Assert.Contains("\"Type\":\"hsc\"", upload);
+        }
+
+        [Fact]
+        public async Task SearchPagesThroughResults()
+        {
+            using var server = new HubServer(r => (200, Json(new
+            {
+                success = true,
+                result = new
+                {
+                    items = new[] { new { id = r.Contains("/0?") ? "a" : "b", familyFileNameWithoutExtension = "Chair" } },
+                    total = 2,
+                    pageIndex = r.Contains("/0?") ? 0 : 1
+                }
+            })));
+
+            var first = await FamilyHubService.GetFamilyByKeyWordAsync(0, "ghe go");
+            var second = await FamilyHubService.GetFamilyByKeyWordAsync(first.result.pageIndex + 1, "ghe go");
+
+            Assert.Equal("GET /revitplugin/get_all_families/1?search_keyword=ghe%20go", server.Requests[1].Request);
+            Assert.Equal(new[] { "a", "b" }, first.result.items.Concat(second.result.items).Select(f => f.id));
+            Assert.Equal(2, second.result.total);
+        }
+
+        [Fact]
+        public async Task RenderPostsThePromptAndScreenshotAndReadsTheAnswer()
+        {
+            var doc = new Document("Villa.rvt");
+            var handler = new RenderEventHandler();
+            handler.Request.Make(RequestId.Screenshot);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+            using var server = new HubServer(r => (200, Json(new { success = true, result = new { Image = "https://cdn.example/render.png", Type = "watercolor" } })));
+
+            var image = Convert.ToBase64String(File.ReadAllBytes(handler.ImagePath));
+            var response = await RenderService.Post(new RenderPostModel { Prompt = "Convert the design into watercolor", InputImageBase64 = image, Type = "watercolor" });
+
+            var (request, body) = Assert.Single(server.Requests);
+            Assert.Equal("POST /api/renders/model/add", request);
+            var sent = JsonSerializer.Deserialize<RenderPostModel>(body);
+            Assert.Equal(("Convert the design into watercolor", image, "watercolor"), (sent.Prompt, sent.InputImageBase64, sent.Type));
+            Assert.Equal("https://cdn.example/render.png", response.result.Image);
+        }
+    }
+}
