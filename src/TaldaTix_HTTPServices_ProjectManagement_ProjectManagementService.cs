@@ -13,7 +13,7 @@ namespace TaldaTix.HTTP_Services.ProjectManagement
         public static HttpResponseModel<ProjectResponseModel> Post(ProjectPostModel postModel)
         {
             string json1 = JsonSerializer.Serialize(postModel);
-            string token = LocalSetting.Default.token;
+            string token = Settings.Default.token;
 
             var client = new RestClient(UrlPathVariable.mainUrl);
 
@@ -34,7 +34,7 @@ namespace TaldaTix.HTTP_Services.ProjectManagement
         }
         public static HttpResponseModel<ProjectResponseModel> Get(string modelId)
         {
-            string token = LocalSetting.Default.token;
+            string token = Settings.Default.token;
 
             var client = new RestClient(UrlPathVariable.mainUrl);
 
@@ -55,7 +55,7 @@ namespace TaldaTix.HTTP_Services.ProjectManagement
         public static HttpResponseModel<ProjectResponseModel> Put(ProjectPutModel putModel)
         {
             string json1 = JsonSerializer.Serialize(putModel);
-            string token = LocalSetting.Default.token;
+            string token = Settings.Default.token;
 
             var client = new RestClient(UrlPathVariable.mainUrl);
 

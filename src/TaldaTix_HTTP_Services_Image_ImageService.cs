@@ -15,7 +15,7 @@ namespace TaldaTix.HTTP_Services.Image
         {
             HttpResponseModel<ImageResponseModel> result = new HttpResponseModel<ImageResponseModel>();
 
-            string token = LocalSetting.Default.token;
+            string token = Settings.Default.token;
 
             var client = new RestClient(UrlPathVariable.localUrl);
 

@@ -5,10 +5,13 @@ using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TaldaTix.HTTP_Services.FamilyHub;
+using TaldaTix.HTTP_Services.Image;
+using TaldaTix.HTTP_Services.ProjectManagement;
 using TaldaTix.HTTP_Services.Static_File;
 using TaldaTix.HTTPServices.Render;
 using TaldaTix.Models.FamilyHub;
 using TaldaTix.Models.ModelessDialog;
+using TaldaTix.Models.Project;
 using TaldaTix.Models.Render;
 using TaldaTix.Tools.InternalExternalEvent;
 using TaldaTix.Tools.Render.Model;
@@ -162,6 +165,27 @@ namespace TaldaTix.Tests
             var sent = JsonSerializer.Deserialize<RenderPostModel>(body);
             Assert.Equal(("Convert the design into watercolor", image, "watercolor"), (sent.Prompt, sent.InputImageBase64, sent.Type));
             Assert.Equal("https://cdn.example/render.png", response.result.Image);
+        }
+
+        [Fact]
+        public async Task ProjectIsCreatedWithTheModelIdAndTheUploadedImage()
+        {
+            var localUrl = UrlPathVariable.localUrl;
+            using var server = new HubServer(r => r == "POST /api/image/upload"
+                ? (200, Json(new { success = true, result = new { CloudinaryUrl = "https://cdn.example/p.png" } }))
+                : (200, Json(new { success = true, result = new { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa" } })));
+            UrlPathVariable.localUrl = UrlPathVariable.mainUrl;
+            var imagePath = Path.Combine(Path.GetTempPath(), "Project File.png");
+            File.WriteAllBytes(imagePath, new byte[] { 137, 80, 78, 71 });
+
+            var image = await ImageService.Upload(imagePath);
+            var project = ProjectManagementService.Post(new ProjectPostModel { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa", ImageUrl = image.result.CloudinaryUrl });
+            UrlPathVariable.localUrl = localUrl;
+
+            Assert.Matches("name=\"?file\"?", server.Requests[0].Body);
+            Assert.Equal("POST /api/project/", server.Requests[1].Request);
+            Assert.Equal("https://cdn.example/p.png", JsonSerializer.Deserialize<ProjectPostModel>(server.Requests[1].Body).ImageUrl);
+            Assert.Equal("Zx81Qa0PmR3tYc7", new ProjectModel(project.result).ModelId);
         }
     }
 }

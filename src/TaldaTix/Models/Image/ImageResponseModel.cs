@@ -1,0 +1,6 @@
+namespace TaldaTix.Models.Image;
+
+public class ImageResponseModel
+{
+    public string CloudinaryUrl { get; set; }
+}
