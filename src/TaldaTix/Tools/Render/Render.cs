@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TaldaTix.Extensions;
-using TaldaTix.Models.Messages;
 using TaldaTix.Models.RevitCommand;
 using TaldaTix.Tools.Render.Model;
 using TaldaTix.Tools.Render.View;

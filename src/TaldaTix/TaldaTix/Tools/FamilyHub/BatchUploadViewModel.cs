@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using Autodesk.Revit.UI;
 using TaldaTix.Models;
-using TaldaTix.Models.Extensions;
 using TaldaTix.Models.FamilyHub;
 using TaldaTix.Models.ModelessDialog;
 using TaldaTix.Models.MVVM;

@@ -104,7 +104,7 @@ namespace TaldaTix.Tools.Render.ViewModel
 
         public async Task Initial()
         {
-            var response = await RenderService.Gets();
+            var response = await RenderService.Gets(0);
 
             if (response.CheckConnect())
             {
