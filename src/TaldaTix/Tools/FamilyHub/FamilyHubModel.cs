@@ -8,7 +8,6 @@ using TaldaTix.HTTP_Services.FamilyHub;
 using TaldaTix.HTTP_Services.Model_Management;
 using TaldaTix.Models;
 using TaldaTix.Models.FamilyHub;
-using TaldaTix.Models.FamilyHubRequest;
 using TaldaTix.Models.ModelessDialog;
 using TaldaTix.Models.MVVM;
 using TaldaTix.Models.Pagination;
