@@ -1,5 +1,5 @@
 // Stand-in for Autodesk Revit's API (families, family documents and their meshes): a loaded family
-// keeps its family document in memory; saving writes the plainest file that stands for it.
+// keeps its family document in memory; planar faces mesh for real.
 using System.IO;
 
 namespace Autodesk.Revit.DB
@@ -50,21 +50,6 @@ namespace Autodesk.Revit.DB
         public bool IsSolid { get; set; } = true;
     }
 
-    public partial class FreeFormElement : Element
-    {
-        public FreeFormElement(Document document) : base(document) { }
-    }
-
-    public partial class ImportInstance : Element
-    {
-        public ImportInstance(Document document) : base(document) { }
-    }
-
-    public partial class SaveAsOptions
-    {
-        public bool OverwriteExistingFile { get; set; }
-    }
-
     public partial class Document
     {
         /// <summary>The family a family document defines.</summary>
@@ -93,25 +78,6 @@ namespace Autodesk.Revit.DB
             if (IsFamilyDocument || !family.IsEditable) throw new Exceptions.ArgumentException("The family is not editable.");
             return family.FamilyDocument ??= new Document(family.Name) { IsFamilyDocument = true, OwnerFamily = family };
         }
-
-        /// <summary>No file format here: writes the document's title as the plainest file that stands for it.</summary>
-        public void SaveAs(string filepath, SaveAsOptions options)
-        {
-            if (File.Exists(filepath) && !(options?.OverwriteExistingFile ?? false)) throw new Exceptions.InvalidOperationException("The file already exists.");
-            File.WriteAllText(filepath, Title);
-            PathName = filepath;
-        }
-
-        public bool Close(bool saveModified) => true;
-    }
-
-    public partial class Material : Element
-    {
-        public Material(Document document) : base(document) { }
-
-        public Color Color { get; set; }
-
-        public int Transparency { get; set; }
     }
 
     public abstract partial class Face
