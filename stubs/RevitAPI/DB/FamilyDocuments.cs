@@ -11,10 +11,11 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
-        /// <summary>The stand-in writes nothing: it records the path the document was saved to.</summary>
+        /// <summary>No file format here: writes the document's title as the plainest file that stands for it, and records the path.</summary>
         public void SaveAs(string filepath, SaveAsOptions options)
         {
             if (!options.OverwriteExistingFile && File.Exists(filepath)) throw new Exceptions.InvalidOperationException("The file already exists.");
+            File.WriteAllText(filepath, Title);
             PathName = filepath;
         }
 
