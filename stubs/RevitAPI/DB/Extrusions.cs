@@ -156,15 +156,6 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>The face's boundary loops; a face the stand-in knows only by its box answers with none.</summary>
         public virtual IList<CurveLoop> GetEdgesAsCurveLoops() => new List<CurveLoop>();
-
-        /// <summary>A fan of triangles over each boundary loop (enough for the convex faces the tools show).</summary>
-        public Mesh Triangulate()
-        {
-            List<XYZ[]> triangles = new List<XYZ[]>();
-            foreach (List<XYZ> ring in GetEdgesAsCurveLoops().Select(Solid.Ring))
-                for (int i = 1; i + 1 < ring.Count; i++) triangles.Add(new[] { ring[0], ring[i], ring[i + 1] });
-            return new Mesh(triangles);
-        }
     }
 
     public partial class PlanarFace
@@ -192,21 +183,6 @@ namespace Autodesk.Revit.DB
             XYZ[] corners = { P(b.Min.U, b.Min.V), P(b.Max.U, b.Min.V), P(b.Max.U, b.Max.V), P(b.Min.U, b.Max.V) };
             return new List<CurveLoop> { CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList()) };
         }
-    }
-
-    public partial class Mesh : GeometryObject
-    {
-        private readonly List<XYZ[]> triangles;
-        internal Mesh(List<XYZ[]> triangles) { this.triangles = triangles; }
-        public int NumTriangles => triangles.Count;
-        public MeshTriangle get_Triangle(int index) => new MeshTriangle(triangles[index]);
-    }
-
-    public partial class MeshTriangle
-    {
-        private readonly XYZ[] vertices;
-        internal MeshTriangle(XYZ[] vertices) { this.vertices = vertices; }
-        public XYZ get_Vertex(int index) => vertices[index];
     }
 
     public static partial class BooleanOperationsUtils

@@ -84,13 +84,19 @@ namespace Autodesk.Revit.DB
     {
         public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
 
-        /// <summary>The face as triangles: a plane's UV box as two; no kernel meshes curved faces, so they give null.</summary>
+        /// <summary>The face as triangles: a fan over each boundary of a plane (its UV box gives two); no kernel meshes curved faces, so they give null.</summary>
         public Mesh Triangulate()
         {
             if (this is not PlanarFace face) return null;
-            BoundingBoxUV b = GetBoundingBox();
-            XYZ At(double u, double v) => face.Origin + face.XVector * u + face.YVector * v;
-            return new Mesh(new[] { At(b.Min.U, b.Min.V), At(b.Max.U, b.Min.V), At(b.Max.U, b.Max.V), At(b.Min.U, b.Max.V) }, new[] { 0, 1, 2, 0, 2, 3 });
+            List<XYZ> vertices = new List<XYZ>();
+            List<int> indices = new List<int>();
+            foreach (List<XYZ> ring in face.GetEdgesAsCurveLoops().Select(Solid.Ring))
+            {
+                int first = vertices.Count;
+                vertices.AddRange(ring);
+                for (int i = 1; i + 1 < ring.Count; i++) indices.AddRange(new[] { first, first + i, first + i + 1 });
+            }
+            return new Mesh(vertices, indices.ToArray());
         }
     }
 
@@ -109,15 +115,18 @@ namespace Autodesk.Revit.DB
 
         public int NumTriangles => indices.Length / 3;
 
-        public MeshTriangle get_Triangle(int index) => new MeshTriangle(indices.Skip(index * 3).Take(3).ToArray());
+        public MeshTriangle get_Triangle(int index) => new MeshTriangle(indices.Skip(index * 3).Take(3).ToArray(), Vertices);
     }
 
     public partial class MeshTriangle
     {
         private readonly int[] vertexIndices;
+        private readonly IList<XYZ> vertices;
 
-        internal MeshTriangle(int[] vertexIndices) { this.vertexIndices = vertexIndices; }
+        internal MeshTriangle(int[] vertexIndices, IList<XYZ> vertices) { this.vertexIndices = vertexIndices; this.vertices = vertices; }
 
         public uint get_Index(int index) => (uint)vertexIndices[index];
+
+        public XYZ get_Vertex(int index) => vertices[vertexIndices[index]];
     }
 }
