@@ -159,7 +159,19 @@ namespace TaldaTix.Tools.ColumnRebar.Model
         public ColumnCanvasSection CanvasSection()
         {
             ColumnSectionChoice section = SelectedSection ?? throw new InvalidOperationException();
-            if (section.Describe != null) { return section.Describe(); }
+            if (section.Describe != null)
+            {
+                // a described section brings its outline and bars; its frame is the choice's size
+                ColumnCanvasSection described = section.Describe();
+                if (described != null && described.WidthMm <= 0)
+                {
+                    described.WidthMm = section.SizeXMm;
+                    described.HeightMm = section.SizeYMm;
+                    described.CoverMm = section.CoverMm;
+                    described.StirrupDiameterMm = StirrupDiameterMm();
+                }
+                return described;
+            }
             MainRebarViewModel main = MainRebarViewModel;
             double inset = section.CoverMm + StirrupDiameterMm() + MaxMainDiameterMm(ColumnShape.Rectangle) / 2d;
             return new ColumnCanvasSection
