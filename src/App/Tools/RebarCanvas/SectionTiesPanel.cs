@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using TaldaTix.Controls;
 using TaldaTix.Language;
 
 namespace TaldaTix.Tools.RebarCanvas
