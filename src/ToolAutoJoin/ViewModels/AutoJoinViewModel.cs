@@ -152,7 +152,7 @@ namespace TaldaTix.Tools.AutoJoin
             this.AddNewRule = new RelayCommand<frmAutoJoin>(NewRule);
             this.RemoveRule = new RelayCommand<AutoJoinRuleModel>(RemoveRuleFromList);
             this.CheckAllCommand = new RelayCommand<frmAutoJoin>(CheckRuleAll);
-            this.CheckMultipleCommand = new RelayCommand(CheckRules);
+            this.CheckMultipleCommand = new RelayCommand<object>(CheckRules);
             this.MoveUpCommand = new RelayCommand<AutoJoinRuleModel>(MoveRuleUp, CanMoveRuleUp);
             this.MoveDownCommand = new RelayCommand<AutoJoinRuleModel>(MoveRuleDown, CanMoveRuleDown);
             this.DuplicateRuleCommand = new RelayCommand<AutoJoinRuleModel>(DuplicateRuleAction);

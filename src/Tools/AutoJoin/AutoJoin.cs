@@ -9,7 +9,6 @@ using TaldaTix.Models.RevitCommandErrorCode;
 using TaldaTix.Tools.AutoJoin.Models;
 using TaldaTix.Tools.AutoJoin.Views;
 using System.Diagnostics;
-using TaldaTix.Models.Windows;
 
 namespace TaldaTix.Tools.AutoJoin;
 
@@ -85,7 +84,7 @@ public class AutoJoin : RevitBaseCommand
                     list1 = GetElementFollowCategory(cate1, list1);
                     var list2 = new FilteredElementCollector(doc, listElementInView.Select(x => x.Id).ToList()).OfCategoryId(new ElementId(cate2.categoryId)).ToElements();
                     list2 = GetElementFollowCategory(cate2, list2);
-                    if (item.Action == AutoJoinAction.JOIN)
+                    if (item.Action == JoinAction.Join)
                     {
                         JoinElement(doc, list1, list2, item.Priority);
                     }

@@ -67,7 +67,7 @@ namespace TaldaTix.Tools.LocationByGrid
                     if (line1 == null || line2 == null) continue;
                     if (line1.Intersect(line2, out IntersectionResultArray results) != SetComparisonResult.Overlap || results == null || results.Size == 0) continue;
                     var name = string.Join("-", new[] { listGrid[i].Name, listGrid[j].Name }.OrderBy(x => int.TryParse(x, out _)));
-                    result.Add(new KeyValuePair<XYZ, string>(results.get_Item(0).XYZPoint, name));
+                    result.Add(new KeyValuePair<XYZ, string>(results.Cast<IntersectionResult>().First().XYZPoint, name));
                 }
             }
             return result;

@@ -197,11 +197,3 @@ namespace Autodesk.Revit.Creation
         }
     }
 }
-
-namespace Autodesk.Revit.DB
-{
-    public partial class IntersectionResultArray
-    {
-        public IntersectionResult get_Item(int index) => items[index];
-    }
-}

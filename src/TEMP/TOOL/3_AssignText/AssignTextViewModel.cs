@@ -64,7 +64,7 @@ namespace TaldaTix.Tools.AssignText
             {
                 using (StreamReader file = new StreamReader(StringExtensions.SaveSettingJsonPath(DataStaticTools.AssignText)))
                 {
-                    var setting = JsonSerializer.Deserialize<JsonAssignTextData>(file.ReadToEnd());
+                    var setting = JsonSerializer.Deserialize<AssignTextSaveModel>(file.ReadToEnd());
                     CategorySelectedIndex = setting.categorySeletedIndex;
                     ParameterSelectedIndex = setting.parameterSeletedIndex;
                     CheckDetailLine = setting.detailLineCheck;
@@ -98,7 +98,7 @@ namespace TaldaTix.Tools.AssignText
             }
 
             //save file setting
-            string json = JsonSerializer.Serialize(new JsonAssignTextData {categorySeletedIndex = CategorySelectedIndex,
+            string json = JsonSerializer.Serialize(new AssignTextSaveModel {categorySeletedIndex = CategorySelectedIndex,
                                 parameterSeletedIndex = ParameterSelectedIndex,
                                 detailLineCheck = CheckDetailLine});
             File.WriteAllText(StringExtensions.SaveSettingJsonPath(DataStaticTools.AssignText), json.ToString());

@@ -434,7 +434,7 @@ namespace TaldaTix.Tools.QuickSelect
                 var tag = rb.Tag?.ToString();
                 this.mode = tag switch
                 {
-                    "Select" => ElementActionMode.Isolate,
+                    "Isolate" => ElementActionMode.Isolate,
                     "Hide" => ElementActionMode.Hide,
                     _ => ElementActionMode.Select
                 };

@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using TaldaTix.Extensions;
 using TaldaTix.Helper.RevitUtils;
 using TaldaTix.Models.RevitCommand;
+using TaldaTix.Models.RevitCommandErrorCode;
 
 namespace TaldaTix.Tools.AssignText;
 

@@ -31,19 +31,19 @@ namespace TaldaTix.Tools.ChangeLanguage
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             // 检查当前语言设置并进行切换
-            if (Properties.Settings.Default.language == "中文")
+            if (Properties.Settings.Default.language != Env.EN)
             {
                 // 切换到英文
-                Properties.Settings.Default.language = "英文";
+                Properties.Settings.Default.language = Env.EN;
                 Properties.Settings.Default.Save();
                 BsDialog.Show("The language has changed to English", null, BsTone.Info, null);
             }
             else
             {
                 // 切换到中文
-                Properties.Settings.Default.language = "中文";
+                Properties.Settings.Default.language = "vi";
                 Properties.Settings.Default.Save();
-                BsDialog.Show("语言已调整为中文", null, BsTone.Info, null);
+                BsDialog.Show("Ngôn ngữ đã chuyển sang tiếng Việt", null, BsTone.Info, null);
             }
             return Result.Succeeded;
         }
