@@ -153,8 +153,8 @@ namespace TaldaTix.Tools.AutoJoin
             this.RemoveRule = new RelayCommand<AutoJoinRuleModel>(RemoveRuleFromList);
             this.CheckAllCommand = new RelayCommand<frmAutoJoin>(CheckRuleAll);
             this.CheckMultipleCommand = new RelayCommand<object>(CheckRules);
-            this.MoveUpCommand = new RelayCommand<AutoJoinRuleModel>(MoveRuleUp, CanMoveRuleUp);
-            this.MoveDownCommand = new RelayCommand<AutoJoinRuleModel>(MoveRuleDown, CanMoveRuleDown);
+            this.MoveUpCommand = new RelayCommand<AutoJoinRuleModel>(MoveRuleUp, (Predicate<AutoJoinRuleModel>)CanMoveRuleUp);
+            this.MoveDownCommand = new RelayCommand<AutoJoinRuleModel>(MoveRuleDown, (Predicate<AutoJoinRuleModel>)CanMoveRuleDown);
             this.DuplicateRuleCommand = new RelayCommand<AutoJoinRuleModel>(DuplicateRuleAction);
             this.SaveRulesCommand = new RelayCommand<object>(SaveRules);
             this.LoadRulesCommand = new RelayCommand<object>(LoadRules);

@@ -80,9 +80,9 @@ public class AutoJoin : RevitBaseCommand
                         continue;
                     }
 
-                    var list1 = new FilteredElementCollector(doc, listElementInView.Select(x => x.Id).ToList()).OfCategoryId(new ElementId(cate1.categoryId)).ToElements();
+                    ICollection<Element> list1 = new FilteredElementCollector(doc, listElementInView.Select(x => x.Id).ToList()).OfCategoryId(new ElementId(cate1.categoryId)).ToElements();
                     list1 = GetElementFollowCategory(cate1, list1);
-                    var list2 = new FilteredElementCollector(doc, listElementInView.Select(x => x.Id).ToList()).OfCategoryId(new ElementId(cate2.categoryId)).ToElements();
+                    ICollection<Element> list2 = new FilteredElementCollector(doc, listElementInView.Select(x => x.Id).ToList()).OfCategoryId(new ElementId(cate2.categoryId)).ToElements();
                     list2 = GetElementFollowCategory(cate2, list2);
                     if (item.Action == JoinAction.Join)
                     {

@@ -83,13 +83,13 @@ public class ColorByParameter : RevitBaseCommand
     {
         if (string.IsNullOrWhiteSpace(viewModel.ParameterName))
         {
-            BsDialog.Warn(Resources.Please_enter_a_parameter_name);
+            BsDialog.Warn(Properties.Resources.Please_enter_a_parameter_name);
             return;
         }
 
         parameterName = viewModel.ParameterName;
         viewModel.IsProcessing = true;
-        viewModel.ProgressText = Resources.Getting_elements;
+        viewModel.ProgressText = Properties.Resources.Getting_elements;
         Application.DoEvents();
 
         var elements = new FilteredElementCollector(currentDoc, currentDoc!.ActiveView.Id)
@@ -100,7 +100,7 @@ public class ColorByParameter : RevitBaseCommand
         if (elements.Count == 0)
         {
             viewModel.IsProcessing = false;
-            BsDialog.Warn(Resources.No_elements_found_with_this_parameter);
+            BsDialog.Warn(Properties.Resources.No_elements_found_with_this_parameter);
             return;
         }
 
@@ -116,7 +116,7 @@ public class ColorByParameter : RevitBaseCommand
             paramKey = firstParam.Definition;
         }
 
-        viewModel.ProgressText = Resources.Collecting_distinct_values;
+        viewModel.ProgressText = Properties.Resources.Collecting_distinct_values;
         Application.DoEvents();
 
         var distinctValues = elements
@@ -134,7 +134,7 @@ public class ColorByParameter : RevitBaseCommand
         foreach (var value in distinctValues)
         {
             var groupValue = (string)value;
-            viewModel.ProgressText = $"{Resources.Processing__}{colorIndex + 1}{Resources._of_}{distinctValues.Count}";
+            viewModel.ProgressText = $"{Properties.Resources.Processing__}{colorIndex + 1}{Properties.Resources._of_}{distinctValues.Count}";
             viewModel.CurrentProgress = colorIndex++;
             Application.DoEvents();
 
@@ -153,6 +153,6 @@ public class ColorByParameter : RevitBaseCommand
         }
 
         viewModel.IsProcessing = false;
-        viewModel.ProgressText = Resources.Ready;
+        viewModel.ProgressText = Properties.Resources.Ready;
     }
 }

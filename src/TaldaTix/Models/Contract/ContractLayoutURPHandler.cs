@@ -5,6 +5,6 @@ namespace TaldaTix.Models
     /// </summary>
     public static class ContractLayoutURPHandler
     {
-        public static string GetDisplayMissingParametr() => Language.LanguageModel.lok();
+        public static string GetDisplayMissingParametr() => TaldaTix.Language.LanguageModel.lok();
     }
 }

@@ -40,7 +40,7 @@ namespace TaldaTix.Models.RevitCommand
 
             if (!string.IsNullOrEmpty(ProductKey) && !IsLicensed(ProductKey))
             {
-                message = Language.LanguageModel.Instance?.ToolForm?.LicenseForm?.StillLocked;
+                message = TaldaTix.Language.LanguageModel.Instance?.ToolForm?.LicenseForm?.StillLocked;
                 return Result.Failed;
             }
 
@@ -92,7 +92,7 @@ namespace TaldaTix.Models.RevitCommand
 
         public IRevitBaseCommandResult ErrorResult(RevitCommandErrorCode.RevitCommandErrorCode errorCode)
         {
-            object strings = Language.LanguageModel.Instance?.RevitCommandErrorCode;
+            object strings = TaldaTix.Language.LanguageModel.Instance?.RevitCommandErrorCode;
             string message = strings?.GetType().GetProperty(errorCode.ToString())?.GetValue(strings) as string;
             return new RevitBaseCommandResult
             {

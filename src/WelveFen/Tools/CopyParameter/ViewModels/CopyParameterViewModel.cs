@@ -61,11 +61,12 @@ namespace TaldaTix.Tools.CopyParameter
             _sourceNames = parameters.Select(x => x.Definition.Name).Distinct().OrderBy(x => x).ToList();
             _targetNames = parameters.Where(x => !x.IsReadOnly).Select(x => x.Definition.Name).Distinct().OrderBy(x => x).ToList();
             StatusText = Strings.Modeless;
-            CopyCommand = new RelayCommand<object>(Copy, _ => !string.IsNullOrEmpty(SelectedSource) && !string.IsNullOrEmpty(SelectedTarget) && SelectedSource != SelectedTarget);
+            CopyCommand = new RelayCommand<object>(Copy);
         }
 
         private void Copy(object obj)
         {
+            if (string.IsNullOrEmpty(SelectedSource) || string.IsNullOrEmpty(SelectedTarget) || SelectedSource == SelectedTarget) return;
             _handler.SetData(_elements.Select(x => x.Id).ToList(), SelectedSource, SelectedTarget, this);
             _externalEvent.Raise();
         }

@@ -19,7 +19,7 @@ namespace TaldaTix.Tools.ColorByParameter
 
         public frmColorByParameter(UIDocument uidoc, ColorByParameterHandler handler, ExternalEvent externalEvent)
         {
-            Title = Language.LanguageModel.Instance.ToolForm.ColorByParameterForm.Name;
+            Title = TaldaTix.Language.LanguageModel.Instance.ToolForm.ColorByParameterForm.Name;
 
             InitializeComponent();
             DataContext = new TaldaTix.Tools.ColorByParameter.ColorByParameterViewModel();

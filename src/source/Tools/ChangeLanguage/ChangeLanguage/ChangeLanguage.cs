@@ -1,11 +1,9 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using TaldaTix.BackUpRevit;
 using TaldaTix.Controls;
 using TaldaTix.Extensions;
 using TaldaTix.Helper;
-using TaldaTix.Helper.CachePersistence;
 using TaldaTix.Helper.RevitUtils;
 using TaldaTix.Language;
 using TaldaTix.Models;
