@@ -48,7 +48,7 @@ namespace TaldaTix.Tests
 
             Assert.Contains(k.zv.nkz(), keys);
             Assert.Equal(names.OrderBy(a => a), keys.OrderBy(a => a));
-            Assert.Equal(66, names.Count);
+            Assert.Equal(73, names.Count);
         }
     }
 }

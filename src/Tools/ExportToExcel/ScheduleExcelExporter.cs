@@ -86,7 +86,8 @@ namespace TaldaTix.Tools.ExportToExcel
 
         private static string GetSafeFileName(string name)
         {
-            return new string(name.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
+            // the characters Windows refuses in file names, whatever the machine
+            return new string(name.Select(c => c < ' ' || "<>:\"/\\|?*".Contains(c) ? '_' : c).ToArray());
         }
     }
 }

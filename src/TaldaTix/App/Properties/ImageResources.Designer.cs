@@ -8,7 +8,7 @@ namespace TaldaTix.Properties {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal partial class Resources {
+    internal class Resources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
@@ -703,6 +703,69 @@ namespace TaldaTix.Properties {
             get {
                 object obj = ResourceManager.GetObject(k.zv.nml(), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please enter a parameter name.
+        /// </summary>
+        internal static string Please_enter_a_parameter_name {
+            get {
+                return ResourceManager.GetString("Please_enter_a_parameter_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Getting elements...
+        /// </summary>
+        internal static string Getting_elements {
+            get {
+                return ResourceManager.GetString("Getting_elements", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No elements found with this parameter.
+        /// </summary>
+        internal static string No_elements_found_with_this_parameter {
+            get {
+                return ResourceManager.GetString("No_elements_found_with_this_parameter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Collecting distinct values...
+        /// </summary>
+        internal static string Collecting_distinct_values {
+            get {
+                return ResourceManager.GetString("Collecting_distinct_values", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Processing
+        /// </summary>
+        internal static string Processing__ {
+            get {
+                return ResourceManager.GetString("Processing__", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to of
+        /// </summary>
+        internal static string _of_ {
+            get {
+                return ResourceManager.GetString("_of_", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ready
+        /// </summary>
+        internal static string Ready {
+            get {
+                return ResourceManager.GetString("Ready", resourceCulture);
             }
         }
     }
