@@ -36,7 +36,7 @@ namespace TaldaTix.Tests
 
         private static Element NewElement(Document doc, BuiltInCategory category, Location location = null)
         {
-            Element element = location == null ? new Element(doc) : new FamilyInstance(doc, location);
+            Element element = location == null ? new Element(doc) : new FamilyInstance(doc) { Location = location };
             element.Category = doc.GetCategory(category);
             element.AddParameter("Comments", StorageType.String, null, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS);
             return element;

@@ -98,31 +98,13 @@ namespace Autodesk.Revit.DB
         public string GetDescriptionText() => Description;
     }
 
-    public partial class FamilyInstance : Element
-    {
-        /// <summary>Stand-in only: an instance with its location (Revit places them from a family symbol).</summary>
-        public FamilyInstance(Document document, Location location) : base(document) { Location = location; }
-    }
-
     public partial class TextElement : Element
     {
-        public TextElement(Document document) : base(document) { }
+        protected TextElement(Document document) : base(document) { }
 
         public XYZ Coord { get; set; }
 
         public string Text { get; set; }
-    }
-
-    public partial class TextNote : TextElement
-    {
-        /// <summary>Stand-in only: a text note at a point of a view.</summary>
-        public TextNote(Document document, ElementId viewId, XYZ coord, string text) : base(document)
-        {
-            OwnerViewId = viewId;
-            Coord = coord;
-            Text = text;
-            Category = document.GetCategory(BuiltInCategory.OST_TextNotes);
-        }
     }
 
     public partial class DetailCurve : Element
@@ -147,12 +129,12 @@ namespace Autodesk.Revit.DB
 
     public enum SectionType { None = -1, Header = 0, Body = 1, Summary = 2, Footer = 3 }
 
-    public partial class ViewSchedule : View
+    public partial class ViewSchedule
     {
-        private readonly List<List<string>> body;
+        private readonly List<List<string>> body = new List<List<string>>();
 
         /// <summary>Stand-in only: a schedule whose body is the given rows of cell texts, the heading row first.</summary>
-        public ViewSchedule(Document document, string name, IEnumerable<IEnumerable<string>> rows) : base(document, ViewType.Schedule)
+        public ViewSchedule(Document document, string name, IEnumerable<IEnumerable<string>> rows) : this(document)
         {
             Name = name;
             body = rows.Select(r => r.ToList()).ToList();
