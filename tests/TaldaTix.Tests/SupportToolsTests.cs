@@ -127,7 +127,7 @@ namespace TaldaTix.Tests
         {
             Document doc = NewProject();
             Element a = NewElement(doc, BuiltInCategory.OST_Walls), b = NewElement(doc, BuiltInCategory.OST_Walls), c = NewElement(doc, BuiltInCategory.OST_Walls);
-            doc.AddWarning("Highlighted walls overlap.", a.Id, b.Id);
+            doc.AddWarning(a.Id, b.Id);
             Settings.Default.HighlightWarning = false;
             try
             {

@@ -1,5 +1,5 @@
 // Stand-in for Autodesk Revit's API (the members the support tools call): hidden elements per view,
-// joined geometry as a record of pairs and their order, text notes, grids, warnings and schedules
+// joined geometry as a record of pairs and their order, text elements, detail curves, grids, warnings and schedules
 // whose cells are a table the stand-in holds. Nothing is drawn and no geometry is cut.
 namespace Autodesk.Revit.DB
 {
@@ -74,9 +74,9 @@ namespace Autodesk.Revit.DB
         public IList<FailureMessage> GetWarnings() => warnings.ToList();
 
         /// <summary>Stand-in only: a warning the model carries (Revit posts them as elements are changed).</summary>
-        public FailureMessage AddWarning(string description, params ElementId[] failingElements)
+        public FailureMessage AddWarning(params ElementId[] failingElements)
         {
-            FailureMessage warning = new FailureMessage(description, failingElements);
+            FailureMessage warning = new FailureMessage(failingElements);
             warnings.Add(warning);
             return warning;
         }
@@ -87,15 +87,11 @@ namespace Autodesk.Revit.DB
         private readonly List<ElementId> failing;
         private readonly List<ElementId> additional = new List<ElementId>();
 
-        internal FailureMessage(string description, IEnumerable<ElementId> failingElements) { Description = description; failing = failingElements.ToList(); }
-
-        public string Description { get; }
+        internal FailureMessage(IEnumerable<ElementId> failingElements) { failing = failingElements.ToList(); }
 
         public ICollection<ElementId> GetFailingElements() => failing.ToList();
 
         public ICollection<ElementId> GetAdditionalElements() => additional.ToList();
-
-        public string GetDescriptionText() => Description;
     }
 
     public partial class TextElement : Element
