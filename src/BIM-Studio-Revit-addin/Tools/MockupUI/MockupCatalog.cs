@@ -173,7 +173,7 @@ namespace TaldaTix.Tools.MockupUI
                 Add(P.SharedDialogs, P.GroupSelection, P.NameSelectElements, P.DescSelectElements,
                     () => new SelectElementsMockup(),
                     new[] { P.NoteSelectElements1, P.NoteSelectElements2, P.NoteSelectElements3 });
-                Add(P.SharedDialogs, P.GroupProgress, P.NameProgress, P.DescSpaceSeparation,
+                Add(P.SharedDialogs, P.GroupProgress, P.NameProgress, P.DescProgress,
                     () => new ProgressMockup(),
                     new[] { P.NoteProgress1, P.NoteProgress2 });
                 Add(P.SharedDialogs, P.GroupConfirm, P.NameConfirm, P.DescConfirm,

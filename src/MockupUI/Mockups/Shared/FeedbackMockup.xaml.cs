@@ -35,7 +35,7 @@ public partial class FeedbackMockup : UserControl
 
     private void Confirm_Click(object s, RoutedEventArgs e)
         => _q.Enqueue(BsDialog.Confirm("Delete 12 sheets?", "This can't be undone.",
-            "Delete", "Cancel", destructive: true) ? "Deleted" : "Cancelled");
+            "Delete", "Cancel", danger: true) ? "Deleted" : "Cancelled");
 
     private void Error_Click(object s, RoutedEventArgs e)
         => BsDialog.Error("Renumber failed", "The sheet list changed while I was running.", null);

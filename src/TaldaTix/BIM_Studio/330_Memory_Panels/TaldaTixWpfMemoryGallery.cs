@@ -12,16 +12,16 @@ namespace TaldaTix.Tools.MockupUI {
 		private readonly string _group;
 		private readonly string _title;
 		private readonly string _description;
-		private readonly string _source;
+		private readonly string _tab;
 		private readonly Func<FrameworkElement> _create;
 		private readonly string[] _notes;
 		private bool _migrated;
 
-		public MockupEntry(string group, string title, string description, string source, Func<FrameworkElement> create, params string[] notes) {
+		public MockupEntry(string tab, string group, string title, string description, Func<FrameworkElement> create, params string[] notes) {
 			_group = group;
 			_title = title;
 			_description = description;
-			_source = source;
+			_tab = tab;
 			_create = create;
 			_notes = notes;
 		}
@@ -29,7 +29,7 @@ namespace TaldaTix.Tools.MockupUI {
 		public string Group { get { return _group; } }
 		public string Title { get { return _title; } }
 		public string Description { get { return _description; } }
-		public string Source { get { return _source; } }
+		public string Tab { get { return _tab; } }
 		public Func<FrameworkElement> Create { get { return _create; } }
 		public string[] Notes { get { return _notes; } }
 		public bool Migrated { get { return _migrated; } set { _migrated = value; } }

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace TaldaTix.Tools.MockupUI.Mockups.FamilyHub;
+
+public partial class FamilyHubMockup : UserControl
+{
+    public FamilyHubMockup()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace TaldaTix.Tools.MockupUI.Mockups.Support;
+
+public partial class QuickSelectMockup : UserControl
+{
+    public QuickSelectMockup()
+    {
+        InitializeComponent();
+    }
+}
