@@ -1,6 +1,7 @@
 using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
 using System.Text.RegularExpressions;
+using TaldaTix.Controls;
 using TaldaTix.Tools.MockupUI;
 using Xunit;
 
@@ -37,6 +38,24 @@ namespace TaldaTix.Tests
                 Assert.Contains(entry.Groups[5].Value, views);
                 Assert.All(entry.Groups[6].Value.Split(','), note => Assert.False(string.IsNullOrEmpty(Text(note.Trim()[2..]))));
             }
+        }
+
+        [Fact]
+        public async Task ToastQueueShowsFeedbackToastsOneAfterAnother()
+        {
+            // FeedbackMockup's queue, with a host listening and a short spacing
+            var queue = new BsToastQueue(TimeSpan.FromMilliseconds(50));
+            var shown = new List<BsToast>();
+            queue.Shown += shown.Add;
+
+            queue.Enqueue("Renumber sheets failed", BsTone.Danger, "Why?", () => { });
+            queue.Enqueue("Checked again — all good.");
+
+            Assert.Single(shown);
+            Assert.Equal("Why?", shown[0].ActionText);
+            await Task.Delay(500);
+            Assert.Equal(new[] { BsTone.Danger, BsTone.Info }, shown.Select(t => t.Tone));
+            Assert.Equal(2, queue.Messages.Count);
         }
 
         private static string Text(string name) => typeof(P).GetField(name)?.GetRawConstantValue() as string;
