@@ -77,8 +77,8 @@ namespace TaldaTix.Models.RevitCommand
 
         public virtual IRevitBaseCommandResult PostExecute() => OkResult();
 
-        // Only the licensing server grants a licence; no answer counts as none.
-        private static bool IsLicensed(string productKey) => Tools.Licensing.LicenseGate.IsActive(productKey);
+        // Only the licensing server grants a licence: an active one, or a trial it has just started.
+        private static bool IsLicensed(string productKey) => Tools.Licensing.LicenseFlow.Unlock(productKey) is Tools.Licensing.ViewModel.LockedToolOutcome.Active or Tools.Licensing.ViewModel.LockedToolOutcome.TrialStarted;
 
         public IRevitBaseCommandResult OkResult() => new RevitBaseCommandResult { Result = RevitBaseCommandResponseResult.SUCCESS };
 
