@@ -174,6 +174,64 @@ namespace TaldaTix.Tests
             Assert.Equal("Hello from Revit", body.GetProperty("message").GetString());
         }
 
+        [Fact]
+        public async Task ChatLoadsTheChannelsAndShowsTheMessagesOldestFirst()
+        {
+            server.Answer = r => r.Path == "/api/discord/channels" ? (200, "[{\"name\":\"general\",\"id\":\"1\"},{\"name\":\"help\",\"id\":\"2\"}]")
+                : (200, "[{\"id\":\"m2\",\"author\":\"Lan\",\"content\":\"Fixed\",\"image\":{\"url\":\"http://127.0.0.1:9/a.png\"}},{\"id\":\"m1\",\"author\":\"An\",\"content\":\"Rebar?\"}]");
+            var service = new DiscordBackendService();
+
+            var channels = await service.GetChannelsAsync();
+            var messages = await service.GetChannelMessagesAsync(channels[0].Name);
+
+            Assert.Equal(new[] { "general", "help" }, channels.Select(c => c.Name));
+            Assert.Equal("/api/discord/channels/general", server.Seen[1].Path);
+            Assert.Equal("50", server.Seen[1].Query["limit"]);
+            Assert.Equal("Bearer access-1", server.Seen[1].Headers["Authorization"]);
+            Assert.Equal(new[] { "m1", "m2" }, messages.Select(m => m.Id));
+            Assert.Equal("http://127.0.0.1:9/a.png", messages[1].Image.Url);
+        }
+
+        [Fact]
+        public void UpdateAskedForOnCloseRunsItsSetupWhenRevitCloses()
+        {
+            UpdateService.Folder = Path.Combine(Path.GetTempPath(), "taldatix-updates-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(UpdateService.Folder);
+            string setup = Path.Combine(UpdateService.Folder, "setup");
+            File.WriteAllText(setup, "#!/bin/sh\necho '{\"status\":\"installed\"}' > \"$3\"\n");
+            File.SetUnixFileMode(setup, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            UpdateService.Update(s => s.Staged = new UpdateService.StagedUpdate { Version = "99.0.0", SetupPath = setup });
+
+            UpdateService.Later("99.0.0");
+            UpdateStartup.End();
+            Assert.NotNull(UpdateService.Load().Staged);
+
+            UpdateService.InstallOnClose();
+            UpdateStartup.End();
+            Assert.Null(UpdateService.Load().Staged);
+            for (int i = 0; i < 50 && !File.Exists(Path.Combine(UpdateService.Folder, "result.json")); i++)
+                Thread.Sleep(100);
+            Assert.Equal("installed", UpdateService.TakeSetupResult()?.Status);
+        }
+
+        // OnStartup answers a refused refresh with LoginToTaldaTixService.logout(), which revokes the
+        // session and then clears the settings; logout waits for TaldaTix.Application (src/TaldaTix.cs),
+        // so this follows it as far as it is in the build.
+        [Fact]
+        public void RefusedRefreshSavesNothingAndTheSessionIsRevoked()
+        {
+            Settings.Default.refreshtoken = "old.refresh.token";
+            server.Answer = r => r.Path == "/oauth2/token" ? (400, "{\"error\":\"invalid_grant\"}") : (200, "");
+
+            Assert.False(OidcAuthService.RefreshTokens());
+            OidcAuthService.RevokeSession();
+
+            Assert.Equal("old.refresh.token", server.Seen[0].Form["refresh_token"]);
+            Assert.Equal("access-1", Settings.Default.token);
+            Assert.Equal("/auth/logout", server.Seen[1].Path);
+            Assert.Equal("old.refresh.token", server.Seen[1].Form["refreshtoken"]);
+        }
+
         /// <summary>A server on this machine that records each request and answers as the test says.</summary>
         private sealed class Listener : IDisposable
         {

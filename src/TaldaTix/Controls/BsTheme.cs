@@ -24,7 +24,7 @@ public static class BsTheme
     private static ResourceDictionary Styles => styles ??= Load("BsStyles");
 
     private static ResourceDictionary Load(string name) =>
-        (ResourceDictionary)Application.LoadComponent(new Uri("/TaldaTix;component/TaldaTix/Controls/Themes/" + name + ".xaml", UriKind.Relative));
+        (ResourceDictionary)System.Windows.Application.LoadComponent(new Uri("/TaldaTix;component/TaldaTix/Controls/Themes/" + name + ".xaml", UriKind.Relative));
 
     /// <summary>Takes Revit's current UI theme (light or dark); raises Changed when it differs.</summary>
     public static void FollowRevit()

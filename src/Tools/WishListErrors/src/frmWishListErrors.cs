@@ -8,7 +8,7 @@ namespace TaldaTix.Tools.WishListErrors
         public frmWishListErrors()
         {
             InitializeComponent();
-            Title = Language.LanguageModel.Instance.ToolForm.WishListErrorsForm.Name;
+            Title = TaldaTix.Language.LanguageModel.Instance.ToolForm.WishListErrorsForm.Name;
             DataContext = new WishListErrorsViewModel();
         }
     }

@@ -15,9 +15,9 @@ namespace TaldaTix.Tools.RemindModal;
 /// </summary>
 public partial class frmRemindModal : BsWindow
 {
-   public string OkButtonContent { get; set; } = Language.LanguageModel.Instance.ToolForm.RemindForm.OkButton;
-   public string LaterButtonContent { get; set; } = Language.LanguageModel.Instance.ToolForm.RemindForm.CancelButton;
-   public string DontShowAgainText { get; set; } = Language.LanguageModel.Instance.ToolForm.RemindForm.DontShowAgain;
+   public string OkButtonContent { get; set; } = TaldaTix.Language.LanguageModel.Instance.ToolForm.RemindForm.OkButton;
+   public string LaterButtonContent { get; set; } = TaldaTix.Language.LanguageModel.Instance.ToolForm.RemindForm.CancelButton;
+   public string DontShowAgainText { get; set; } = TaldaTix.Language.LanguageModel.Instance.ToolForm.RemindForm.DontShowAgain;
 
    public string TitleText { get; set; }
    public string MainContent { get; set; }
@@ -26,7 +26,7 @@ public partial class frmRemindModal : BsWindow
    public frmRemindModal()
    {
       InitializeComponent();
-      Title = Language.LanguageModel.Instance?.ToolForm?.RemindForm?.Name ?? ObfuscateTable.get().get("frmRemindModalJularinf");
+      Title = TaldaTix.Language.LanguageModel.Instance?.ToolForm?.RemindForm?.Name ?? ObfuscateTable.get().get("frmRemindModalJularinf");
       DataContext = this;
 
       Loaded += OnLoaded;

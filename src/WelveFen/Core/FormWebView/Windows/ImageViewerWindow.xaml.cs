@@ -217,7 +217,7 @@ namespace TaldaTix.Tools.DiscordChat
                 {
                     using var httpClient = new HttpClient();
                     var imageBytes = await httpClient.GetByteArrayAsync(ImageSource);
-                    File.WriteAllBytes(saveDialog.FileName, imageBytes);
+                    System.IO.File.WriteAllBytes(saveDialog.FileName, imageBytes);
                     
                     BsDialog.Show(ChatResources.SuccessTitle_Image, ChatResources.SuccessMessage_ImageSaved, BsTone.Ok);
                 }
