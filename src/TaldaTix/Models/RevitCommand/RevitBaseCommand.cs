@@ -44,7 +44,7 @@ namespace TaldaTix.Models.RevitCommand
                 return Result.Failed;
             }
 
-            t = new Transaction(doc, GetType().Name);
+            t = doc == null ? null : new Transaction(doc, GetType().Name);
             IRevitBaseCommandResult result;
             try
             {
@@ -58,8 +58,8 @@ namespace TaldaTix.Models.RevitCommand
             }
             finally
             {
-                if (t.HasStarted()) t.RollBack();
-                t.Dispose();
+                if (t?.HasStarted() == true) t.RollBack();
+                t?.Dispose();
             }
 
             message = result.Message;
