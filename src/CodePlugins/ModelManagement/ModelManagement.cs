@@ -6,7 +6,6 @@ using TaldaTix.Controls;
 using TaldaTix.Extensions;
 using TaldaTix.Helper.RevitUtils;
 using TaldaTix.HTTP_Services.Extensions;
-using TaldaTix.Localization.Tools;
 using TaldaTix.Models.RevitCommand;
 using TaldaTix.Properties;
 using TaldaTix.Services.Model_Management;
@@ -14,6 +13,7 @@ using TaldaTix.Services.Model_Management;
 using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace TaldaTix.Tools.ModelManagement;
+using Language = Localization.Language;
 
 [Transaction(TransactionMode.Manual)]
 public class ModelManagement : RevitBaseCommand
@@ -22,7 +22,7 @@ public class ModelManagement : RevitBaseCommand
     {
         if (!SchemaBaseUtils.SchemaExist(Language.model_id))
         {
-            var bsMessage = Setting.Default.language == Language.Vietnam ? Language.start_creating_new_model_Vietnam : Language.start_creating_new_model_English;
+            var bsMessage = Settings.Default.language == Language.Vietnam ? Language.start_creating_new_model_Vietnam : Language.start_creating_new_model_English;
             if (BsDialog.Confirm(bsMessage, Language.display_confirm))
             {
                 var modelId = StringExtensions.RandomString(15);

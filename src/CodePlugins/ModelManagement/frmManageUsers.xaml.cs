@@ -13,6 +13,7 @@ using TaldaTix.Tools.ModelManagement.Localization;
 using Resources = TaldaTix.Properties.Resources;
 
 namespace TaldaTix.Tools.ModelManagement;
+using Language = Localization.Language;
 
 /// <summary>
 /// Interaction logic for frmManageUsers.xaml

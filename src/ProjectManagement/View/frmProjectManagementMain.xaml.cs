@@ -1,5 +1,6 @@
 #region
 
+using System.IO;
 using System.Linq;
 using System.Windows.Controls;
 

@@ -17,11 +17,11 @@ using TaldaTix.Models.MVVM;
 using TaldaTix.Models.Project;
 using TaldaTix.Tools.ProjectManagement.View;
 
-using Forms = System.Windows.Forms;
 
 #endregion
 
 namespace TaldaTix.Tools.ProjectManagement.ViewModel;
+using Forms = System.Windows.Forms;
 
 public class ProjectInformationViewModel : BaseViewModel
 {

@@ -26,6 +26,7 @@ namespace TaldaTix.Language
         public ColorByParameterFormModel ColorByParameterForm { get; set; }
         public ColorByCategoryFormModel ColorByCategoryForm { get; set; }
         public WishListErrorsFormModel WishListErrorsForm { get; set; }
+        public UploadFamilyFormModel UploadFamilyForm { get; set; }
         public FormworkAreaFormModel FormworkAreaForm { get; set; }
         public SupportUsFormModel SupportUsForm { get; set; }
         public FormworkFormModel FormworkForm { get; set; }

@@ -89,7 +89,7 @@ namespace TaldaTix.Tools.FamilyHub
             var response = await FamilyHubService.UploadFamilyAsync(thumbnailPath, revitFamilyPath, body, trackingPath, geometryPath, informationPath);
             if (response.CheckConnect())
             {
-                BsDialog.Show(TaldaTix.Language.Resources.UploadFamilySuccessHeaderHighlight, TaldaTix.Language.Resources.UploadFamilySuccessHeaderDesc, BsTone.Ok);
+                BsDialog.Show(TaldaTix.Language.LanguageModel.Instance.ToolForm.UploadFamilyForm.UploadFamilySuccessHeaderHighlight, TaldaTix.Language.LanguageModel.Instance.ToolForm.UploadFamilyForm.UploadFamilySuccessHeaderDesc, BsTone.Ok);
                 (parameter as Window).Close();
             }
             IsEnabled = true;

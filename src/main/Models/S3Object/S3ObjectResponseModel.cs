@@ -16,7 +16,7 @@ namespace TaldaTix.Models.S3Object
         private string _alternativeName;
         private string _extension;
         private string _alternativeFileName;
-        private List<IS3ObjectBaseModel> _versions = new List<IS3ObjectBaseModel>();
+        private List<S3ObjectResponseModel> _versions = new List<S3ObjectResponseModel>();
         private DateTime _lastModified;
 
 
@@ -30,7 +30,7 @@ namespace TaldaTix.Models.S3Object
         public string AlternativeName { get => _alternativeName; set { _alternativeName = value; } }
         public string Extension { get => _extension; set { _extension = value; } }
         public string AlternativeFileName { get => _alternativeFileName; set { _alternativeFileName = value; } }
-        public List<IS3ObjectBaseModel> Versions { get => _versions; set { _versions = value; } }
+        public List<S3ObjectResponseModel> Versions { get => _versions; set { _versions = value; } }
         public DateTime LastModified { get => _lastModified; set { _lastModified = value; } }
     }
 }

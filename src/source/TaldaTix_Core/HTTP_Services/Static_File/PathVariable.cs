@@ -18,5 +18,8 @@ namespace TaldaTix.HTTP_Services.Static_File
 
         public static string UploadImage() => "api/image/upload";
         public static string ProjectApiUrl() => "api/project/";
+
+        public static string ModelManagementApiUrl() => "api/modelmanagement/";
+        public static string ModelManagementUsers(string modelId) => ModelManagementApiUrl() + modelId + "/users/";
     }
 }

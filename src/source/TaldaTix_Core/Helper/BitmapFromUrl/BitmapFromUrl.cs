@@ -1,6 +1,5 @@
 using System;
 
-using static TaldaTix.Public.TaldaTixApp;
 using System.Windows.Media.Imaging;
 
 namespace TaldaTix.Helper.BitmapFromUrl
@@ -9,7 +8,7 @@ namespace TaldaTix.Helper.BitmapFromUrl
     {
         public static BitmapImage GetFromUrl(string url)
         {
-            string fileUrl = string.Format("pack://siteoforigin:,,,/Resources/Icons/{0}", url);
+            string fileUrl = System.IO.Path.IsPathRooted(url) ? url : string.Format("pack://siteoforigin:,,,/Resources/Icons/{0}", url);
             BitmapImage image = new BitmapImage();
             image.BeginInit();
             image.UriSource = new Uri(fileUrl, UriKind.Absolute);
