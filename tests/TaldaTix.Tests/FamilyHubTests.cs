@@ -13,6 +13,8 @@ using TaldaTix.Models.FamilyHub;
 using TaldaTix.Models.ModelessDialog;
 using TaldaTix.Models.Project;
 using TaldaTix.Models.Render;
+using TaldaTix.Services.Model_Management;
+using TaldaTix.Tools.ModelManagement;
 using TaldaTix.Tools.InternalExternalEvent;
 using TaldaTix.Tools.Render.Model;
 using Xunit;
@@ -186,6 +188,58 @@ namespace TaldaTix.Tests
             Assert.Equal("POST /api/project/", server.Requests[1].Request);
             Assert.Equal("https://cdn.example/p.png", JsonSerializer.Deserialize<ProjectPostModel>(server.Requests[1].Body).ImageUrl);
             Assert.Equal("Zx81Qa0PmR3tYc7", new ProjectModel(project.result).ModelId);
+        }
+
+        [Fact]
+        public async Task UploadSendsTheOpenFamilyItsThumbnailAndPreviewFilesWithTheCreateModel()
+        {
+            var doc = new Document();
+            var family = new Family(doc) { Name = "Lamp", FamilyCategory = doc.GetCategory(BuiltInCategory.OST_GenericModel) };
+            var familyDoc = doc.EditFamily(family);
+            var top = new PlanarFace(new XYZ(0, 0, 1), XYZ.BasisX, XYZ.BasisY, new BoundingBoxUV(0, 0, 1, 1));
+            new GenericForm(familyDoc).GeometryObjects.Add(new Solid(new[] { top }, 1));
+            var handler = new RequestHandler();
+            using var server = new HubServer(r => r == "POST /revitplugin/upload_family"
+                ? (200, Json(new { success = true })) : (404, Array.Empty<byte>()));
+
+            // What the pane's upload button sets in motion up to the window, then what the window's Upload button sends.
+            var files = handler.PrepareFamilyUpload(Revit(familyDoc)).Value;
+            var body = new FamilyCreateModel { familyRevitVersion = files.FamilyRevitVersion, originalCategoryId = files.OriginalCategoryId, categories = new List<string> { "Lighting" } };
+            var response = await FamilyHubService.UploadFamilyAsync(files.ThumbnailPath, files.FamilyPath, body, files.TrackingPath, files.GeometryPath, files.InformationPath);
+
+            Assert.True(response.success);
+            Assert.Equal(Path.Combine(Path.GetTempPath(), "Lamp.rfa"), files.FamilyPath);
+            var upload = Assert.Single(server.Requests).Body;
+            foreach (var part in new[] { "thumbnail", "family", "tracking", "geometry", "information", "createModel" })
+                Assert.Matches($"name=\"?{part}\"?", upload);
+            Assert.Matches("filename=\"?Lamp.rfa", upload);
+            Assert.Contains("{\"familyRevitVersion\":2025,\"originalCategoryId\":" + (int)BuiltInCategory.OST_GenericModel + ",\"categories\":[\"Lighting\"]}", upload);
+        }
+
+        [Fact]
+        public void UploadIsRefusedOutsideAFamilyDocument()
+        {
+            Assert.Null(new RequestHandler().PrepareFamilyUpload(Revit(new Document())));
+        }
+
+        [Fact]
+        public void RoleUpdateSendsTheChosenPermissionsOfTheSelectedUser()
+        {
+            using var server = new HubServer(r => (200, Json(new { success = true })));
+            var user = new ModelManagementUserUIModel(new ModelManagementUserResponseModel { userId = "u-7", userName = "linh", modelId = "Zx81Qa0PmR3tYc7" });
+            user.allowCreateIssue = true;
+            user.allowAddUser = true;
+
+            var response = ModelManagementService.updateUserRole(new ModelManagementUserUpdateRoleModel(user));
+
+            Assert.True(response.success);
+            var (request, body) = Assert.Single(server.Requests);
+            Assert.Equal("PUT /api/modelmanagement/Zx81Qa0PmR3tYc7/users/role", request);
+            var sent = JsonDocument.Parse(body).RootElement;
+            Assert.Equal(("u-7", "Zx81Qa0PmR3tYc7", false, true, false, true, false),
+                (sent.GetProperty("userId").GetString(), sent.GetProperty("modelId").GetString(), sent.GetProperty("isAdmin").GetBoolean(),
+                 sent.GetProperty("allowCreateIssue").GetBoolean(), sent.GetProperty("allowCheckedIssue").GetBoolean(),
+                 sent.GetProperty("allowAddUser").GetBoolean(), sent.GetProperty("allowRemoveUser").GetBoolean()));
         }
     }
 }
