@@ -13,7 +13,6 @@ using TaldaTix.Tools.ModelManagement.Localization;
 using Resources = TaldaTix.Properties.Resources;
 
 namespace TaldaTix.Tools.ModelManagement;
-using Language = Localization.Language;
 
 /// <summary>
 /// Interaction logic for frmManageUsers.xaml
@@ -139,7 +138,7 @@ public partial class frmManageUsers : BsWindow, INotifyPropertyChanged
             return;
         }
 
-        if (BsDialog.Confirm("Do you want remove this user to this project ?", $"{Language.display_confirm}", "No", null, true))
+        if (BsDialog.Confirm("Do you want remove this user to this project ?", $"{Localization.Language.display_confirm}", "No", null, true))
         {
             var userName = (sender as Button)?.DataContext
                 is ModelManagementUserUIModel
@@ -181,7 +180,7 @@ public partial class frmManageUsers : BsWindow, INotifyPropertyChanged
     {
         if (currentUser is not null && ModelManagementService
                 .updateUserRole(new ModelManagementUserUpdateRoleModel(currentUser)).CheckConnect(true))
-            BsDialog.Show("Update unsuccess", $"{Language.display_confirm}", BsTone.Ok, null);
+            BsDialog.Show("Update success", $"{Localization.Language.display_confirm}", BsTone.Ok, null);
     }
 
     private void AddAll_Clicked(object sender, RoutedEventArgs e)
