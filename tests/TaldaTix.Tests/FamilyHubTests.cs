@@ -8,6 +8,9 @@ using TaldaTix.HTTP_Services.FamilyHub;
 using TaldaTix.HTTP_Services.Image;
 using TaldaTix.HTTP_Services.ProjectManagement;
 using TaldaTix.HTTP_Services.Static_File;
+using TaldaTix.HTTPServices.S3Object;
+using TaldaTix.Models.AmazonS3;
+using TaldaTix.Models.S3Object;
 using TaldaTix.HTTPServices.Render;
 using TaldaTix.Models.FamilyHub;
 using TaldaTix.Models.ModelessDialog;
@@ -240,6 +243,27 @@ namespace TaldaTix.Tests
                 (sent.GetProperty("userId").GetString(), sent.GetProperty("modelId").GetString(), sent.GetProperty("isAdmin").GetBoolean(),
                  sent.GetProperty("allowCreateIssue").GetBoolean(), sent.GetProperty("allowCheckedIssue").GetBoolean(),
                  sent.GetProperty("allowAddUser").GetBoolean(), sent.GetProperty("allowRemoveUser").GetBoolean()));
+        }
+
+        [Fact]
+        public void CdnRecordsTheUploadedObjectAndReadsItsVersions()
+        {
+            var localUrl = UrlPathVariable.localUrl;
+            using var server = new HubServer(r => (200, Json(new
+            {
+                success = true,
+                result = new { ObjectKey = "families/lamp.rfa", VersionId = "v2", Versions = new[] { new { ObjectKey = "families/lamp.rfa", VersionId = "v1", Size = 12.0 } } }
+            })));
+            UrlPathVariable.localUrl = UrlPathVariable.mainUrl;
+
+            var response = S3ObjectService.Post(new S3ObjectPostModel(new AmazonS3ResponseModel { ObjectKey = "families/lamp.rfa", FolderName = "families", Extension = ".rfa" }));
+            UrlPathVariable.localUrl = localUrl;
+
+            var (request, body) = Assert.Single(server.Requests);
+            Assert.Equal("POST /Cdn", request);
+            Assert.Equal("families", JsonDocument.Parse(body).RootElement.GetProperty("FolderName").GetString());
+            Assert.Equal("v2", response.result.VersionId);
+            Assert.Equal(("v1", 12.0), (Assert.Single(response.result.Versions).VersionId, response.result.Versions[0].Size));
         }
     }
 }
