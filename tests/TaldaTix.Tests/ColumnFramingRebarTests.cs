@@ -61,14 +61,19 @@ namespace TaldaTix.Tests
         private static FamilyInstance NewColumn(Document doc, IList<Curve> profile, double heightMm = 3000)
             => NewMember(doc, BuiltInCategory.OST_StructuralColumns, new LocationPoint(XYZ.Zero), 25, (profile, XYZ.BasisZ, Mm(heightMm)));
 
+        /// <summary>The command as it stands after PreExecute: its document, run log and (for columns) empty type caches.</summary>
         private static T Command<T>(Document doc) where T : RevitBaseCommand, new()
         {
             var command = new T();
-            typeof(RevitBaseCommand).GetField("doc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, doc);
-            var own = typeof(T).GetField("rebarLog", BindingFlags.Instance | BindingFlags.NonPublic) == null ? typeof(T).BaseType : typeof(T);
-            own.GetField("rebarLog", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, RebarLog.Start(typeof(T).Name, doc));
-            foreach (var name in new[] { "rebarBarTypes", "rebarHookTypes" })
-                own.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(command, Activator.CreateInstance(own.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).FieldType));
+            void Set(Type type, string name, object value) => type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, value);
+            Set(typeof(RevitBaseCommand), "doc", doc);
+            var own = typeof(T).BaseType == typeof(RevitBaseCommand) ? typeof(T) : typeof(T).BaseType;
+            Set(own, "rebarLog", RebarLog.Start(typeof(T).Name, doc));
+            if (own == typeof(ColumnRebar))
+            {
+                Set(own, "rebarBarTypes", new List<RebarBarType>());
+                Set(own, "rebarHookTypes", new List<RebarHookType>());
+            }
             return command;
         }
 
@@ -203,7 +208,7 @@ namespace TaldaTix.Tests
         }
 
         [Fact]
-        public void CommonCommandsLeavePolygonSlantedArcAndFlangedMembersToTheAdvancedOnes()
+        public void CommonCommandsLeavePolygonColumnsAndFlangedBeamsToTheAdvancedOnes()
         {
             var doc = NewProject();
             var polygon = NewColumn(doc, new List<Curve>
