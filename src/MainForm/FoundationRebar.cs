@@ -4,14 +4,11 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using TaldaTix.Language;
-using TaldaTix.Logic.Model;
 using TaldaTix.Models.Language.Tool_Form;
 using TaldaTix.Tools.FoundationRebar.Model;
 using TaldaTix.Tools.FoundationRebar.View;
 using TaldaTix.Tools.FoundationRebar.ViewModel;
 using TaldaTix.Tools.RebarCanvas;
-using TaldaTix.Tools.RebarWeight;
-using Nice3point.Revit.Extensions;
 
 namespace TaldaTix.Tools.FoundationRebar;
 
@@ -20,7 +17,7 @@ namespace TaldaTix.Tools.FoundationRebar;
 /// </summary>
 [Transaction(TransactionMode.Manual)]
 public class CommonFoundationRebar : FoundationRebarCommand {
-    private readonly FoundationKind[] _kinds = [FoundationKind.Footing, FoundationKind.Strip, FoundationKind.Beam, FoundationKind.Slab];
+    private readonly FoundationKind[] _kinds = [FoundationKind.Footing, FoundationKind.Pad, FoundationKind.Strip, FoundationKind.Beam, FoundationKind.Slab];
     private readonly FoundationKind[] _handOverKinds = [FoundationKind.Pile];
 
     protected override FoundationKind[] Kinds => _kinds;

@@ -682,7 +682,7 @@ internal static class OpeningRebarGeometry
         {
             if (Enumerable.Range(0, plane.LoopsUv.Count).Count(other =>
                         other != i &&
-                        MeshRebarBuilder.dgi(plane.LoopsUv[other], plane.LoopsUv[i][0])) %
+                        MeshRebarBuilder.Contains(plane.LoopsUv[other], plane.LoopsUv[i][0])) %
                     2 == 0)
                 continue;
 
@@ -691,7 +691,7 @@ internal static class OpeningRebarGeometry
             OpeningBounds item = BoundsOf(boundaryUV, loopPlane);
             double width = item.MaxU - item.MinU;
             double height = item.MaxV - item.MinV;
-            (plane.LoopIsPolygon[i] && Math.Abs(Math.Abs(MeshRebarBuilder.dgi(boundaryUV)) - width * height) <
+            (plane.LoopIsPolygon[i] && Math.Abs(Math.Abs(MeshRebarBuilder.SignedArea(boundaryUV)) - width * height) <
              OneMm * Math.Max(width, height) ? list : list2).Add(item);
         }
 
@@ -907,7 +907,7 @@ internal static class OpeningRebarGeometry
 
         public bool Contains(UV a)
         {
-            return LoopsUv.Count(loop => MeshRebarBuilder.dgi(loop, a)) % 2 == 1;
+            return LoopsUv.Count(loop => MeshRebarBuilder.Contains(loop, a)) % 2 == 1;
         }
 
         public void SetXAxis(XYZ a)

@@ -52,7 +52,7 @@ namespace TaldaTix.Tools.OpeningRebar
             ElementSelectionResult _selection = ElementSelectionHelper.Select(uiDoc, new ElementFilter(),
                 LanguageModel.Instance.ToolForm.ElementSelectionForm.Openings,
                 ElementSelectionHelper.ApplyKeyword,
-                _e => OpeningRebarHelper.GetOpenings(_e).Any());
+                _e => OpeningRebarGeometry.GetHosts(_e).Any());
 
             if (_selection.Cancelled)
             {
@@ -64,7 +64,7 @@ namespace TaldaTix.Tools.OpeningRebar
             {
                 bool _isSolid = _e is Wall || _e is Floor;
 
-                foreach (Element _opening in OpeningRebarHelper.GetOpenings(_e))
+                foreach (Element _opening in OpeningRebarGeometry.GetHosts(_e))
                 {
                     if (!_hostMap.TryGetValue(_opening.Id, out OpeningHost _h))
                     {
@@ -79,7 +79,7 @@ namespace TaldaTix.Tools.OpeningRebar
                     }
                     else
                     {
-                        _h.Profiles?.Add(OpeningRebarHelper.OpeningProfile(_e));
+                        _h.Profiles?.Add(OpeningRebarGeometry.GetInsertPoints(_e));
                     }
                 }
             }
@@ -110,7 +110,7 @@ namespace TaldaTix.Tools.OpeningRebar
                 {
                     try
                     {
-                        OpeningRebarHelper.ApplyOpening(_builder, _settings, _h.Element, _h.Profiles);
+                        OpeningRebarGeometry.CreateRebar(_builder, _settings, _h.Element, _h.Profiles);
                     }
                     catch (Exception)
                     {
@@ -126,7 +126,7 @@ namespace TaldaTix.Tools.OpeningRebar
             {
                 try
                 {
-                    _openingInfos.AddRange(OpeningRebarHelper.GetOpeningInfo(_h.Element, _h.Profiles));
+                    _openingInfos.AddRange(OpeningRebarGeometry.GetOpeningInfos(_h.Element, _h.Profiles));
                 }
                 catch (Exception)
                 {
@@ -161,7 +161,7 @@ namespace TaldaTix.Tools.OpeningRebar
                     _subTrans.Start();
                     try
                     {
-                        List<string> _warnings = OpeningRebarHelper.ApplyOpening(_builder, _settings, _h.Element, _h.Profiles);
+                        List<string> _warnings = OpeningRebarGeometry.CreateRebar(_builder, _settings, _h.Element, _h.Profiles);
 
                         _subTrans.Commit();
                         _successCount++;

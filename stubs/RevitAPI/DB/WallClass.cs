@@ -2,7 +2,7 @@
 // own stand-in brings their constructor and creation; this piece only declares the class.
 namespace Autodesk.Revit.DB
 {
-    public partial class Wall : Element
+    public partial class Wall : HostObject
     {
         private Wall() : base(null) { }
     }

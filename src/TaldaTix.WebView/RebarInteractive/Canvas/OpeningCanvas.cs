@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using TaldaTix.Tools.RebarEditor;
 
 /// <summary>Small opening diagram for the design card: the loop polygon, the
 /// opening's bounding rectangle, the four sides and the four corners, each

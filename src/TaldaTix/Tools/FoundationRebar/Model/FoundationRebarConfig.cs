@@ -6,7 +6,8 @@ public enum FoundationKind
     Beam,
     Pile,
     Strip,
-    Slab
+    Slab,
+    Pad
 }
 
 public enum PileTieStyle

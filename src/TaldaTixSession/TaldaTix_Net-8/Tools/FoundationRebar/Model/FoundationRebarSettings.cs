@@ -2,6 +2,43 @@ using TaldaTix.Tools.MeshRebar.Model;
 
 namespace TaldaTix.Tools.FoundationRebar.Model;
 
+public class FoundationRebarSettings
+{
+    private FootingRebarSettings footing = new();
+    private StripRebarSettings strip = new();
+    private FoundationBeamRebarSettings beam = new();
+    private PileRebarSettings pile = new();
+    private MeshRebarSettings slab = new();
+    private Dictionary<string, List<List<string>>> sectionTies = new();
+    private bool solidInView;
+    private bool unobscuredInView = true;
+
+    public FootingRebarSettings Footing { get => footing; set => footing = value; }
+
+    public StripRebarSettings Strip { get => strip; set => strip = value; }
+
+    public FoundationBeamRebarSettings Beam { get => beam; set => beam = value; }
+
+    public PileRebarSettings Pile { get => pile; set => pile = value; }
+
+    public MeshRebarSettings Slab { get => slab; set => slab = value; }
+
+    /// <summary>Cross tie groups (bar keys) per section key.</summary>
+    public Dictionary<string, List<List<string>>> SectionTies { get => sectionTies; set => sectionTies = value; }
+
+    public bool SolidInView { get => solidInView; set => solidInView = value; }
+
+    public bool UnobscuredInView { get => unobscuredInView; set => unobscuredInView = value; }
+
+    /// <summary>The slab mesh settings, shown in the view as the other foundation bars.</summary>
+    public MeshRebarSettings SlabSettings()
+    {
+        slab.UnobscuredInView = unobscuredInView;
+        slab.SolidInView = solidInView;
+        return slab;
+    }
+}
+
 public class FootingRebarSettings
 {
     private MeshDirectionSettings bottomLong = new()

@@ -5,7 +5,6 @@ using System.Text.Json;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Media3D;
-using TaldaTix.Commons;
 using TaldaTix.Controls;
 using TaldaTix.Extensions;
 using TaldaTix.Helper.RevitUtils;
