@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using TaldaTix.Extensions;
 using TaldaTix.Helper.RevitUtils;
+using TaldaTix.Models.RevitCommand;
 
 using System;
 using System.Collections.Generic;
@@ -36,7 +37,7 @@ namespace TaldaTix.Tools.DivideFloor
             progressForm.Show();
             foreach (var element in collection)
             {
-                double value = 100 / collection.Count();
+                double value = 100.0 / collection.Count();
                 var type = (element as Floor).FloorType;
                 var levelElement = doc.GetElement(element.LevelId);
                 var sencondLevel = levelElement as Level;

@@ -35,7 +35,7 @@ namespace Autodesk.Revit.DB
     {
         private BindingMap parameterBindings;
 
-        public BindingMap ParameterBindings => parameterBindings ??= new BindingMap();
+        public BindingMap ParameterBindings => parameterBindings ??= new BindingMap { Document = this };
     }
 
     public partial class DefinitionFile

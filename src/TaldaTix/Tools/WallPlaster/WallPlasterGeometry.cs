@@ -18,7 +18,7 @@ public static class WallPlasterGeometry
         new FilteredElementCollector(doc)
             .OfClass(typeof(WallType))
             .Cast<WallType>()
-            .FirstOrDefault(wt => wt.FamilyName + " — " + wt.Name == name);
+            .FirstOrDefault(wt => wt.FamilyName + " : " + wt.Name == name);
 
     public static double GetWidth(WallType wallType)
     {

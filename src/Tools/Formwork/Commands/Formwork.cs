@@ -17,7 +17,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Nice3point.Revit.Extensions;
 
 namespace TaldaTix.Tools.Formwork.Commands
 {
@@ -438,7 +437,7 @@ namespace TaldaTix.Tools.Formwork.Commands
 
             FormworkRunSummary summary = new FormworkRunSummary();
             var result = formwork.RunCreateFormwork(vm, filtered, null, null, summary);
-            if (result.Result != TaldaTix.Models.RevitCommand.EnumRevitResult.Successed)
+            if (result.Result != TaldaTix.Models.RevitCommand.RevitBaseCommandResponseResult.SUCCESS)
                 return new Dictionary<string, object>
                 {
                     { "isSuccess", false },
@@ -503,49 +502,49 @@ namespace TaldaTix.Tools.Formwork.Commands
                     if (eleCategory.Id.Value == (long)BuiltInCategory.OST_StructuralFraming
                         && (Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 1 && formworkFace.FramingTopFaceChecked == false
                             || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == -1 && formworkFace.FramingBottomFaceChecked == false
-                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).X) != 0 && formworkFace.FramingSideFaceChecked == false))
+                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 0 && formworkFace.FramingSideFaceChecked == false))
                         continue;
 
                     // check foundation
                     if (eleCategory.Id.Value == (long)BuiltInCategory.OST_StructuralFoundation
                         && (Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 1 && formworkFace.FoundationTopFaceChecked == false
                             || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == -1 && formworkFace.FoundationBottomFaceChecked == false
-                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).X) != 0 && formworkFace.FoundationSideFaceChecked == false))
+                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 0 && formworkFace.FoundationSideFaceChecked == false))
                         continue;
 
                     // check column
                     if (eleCategory.Id.Value == (long)BuiltInCategory.OST_StructuralColumns
                         && (Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 1 && formworkFace.ColumnTopFaceChecked == false
                             || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == -1 && formworkFace.ColumnBottomFaceChecked == false
-                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).X) != 0 && formworkFace.ColumnSideFaceChecked == false))
+                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 0 && formworkFace.ColumnSideFaceChecked == false))
                         continue;
 
                     // check floor
                     if (eleCategory.Id.Value == (long)BuiltInCategory.OST_Floors
                         && (Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 1 && formworkFace.FloorTopFaceChecked == false
                             || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == -1 && formworkFace.FloorBottomFaceChecked == false
-                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).X) != 0 && formworkFace.FloorSideFaceChecked == false))
+                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 0 && formworkFace.FloorSideFaceChecked == false))
                         continue;
 
                     // check stair
                     if (eleCategory.Id.Value == (long)BuiltInCategory.OST_Stairs
                         && (Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 1 && formworkFace.StairTopFaceChecked == false
                             || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == -1 && formworkFace.StairBottomFaceChecked == false
-                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).X) != 0 && formworkFace.StairSideFaceChecked == false))
+                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 0 && formworkFace.StairSideFaceChecked == false))
                         continue;
 
                     // check walls
                     if (eleCategory.Id.Value == (long)BuiltInCategory.OST_Walls
                         && (Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 1 && formworkFace.WallTopFaceChecked == false
                             || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == -1 && formworkFace.WallBottomFaceChecked == false
-                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).X) != 0 && formworkFace.WallSideFaceChecked == false))
+                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 0 && formworkFace.WallSideFaceChecked == false))
                         continue;
 
                     // check generic model
                     if (eleCategory.Id.Value == (long)BuiltInCategory.OST_GenericModel
                         && (Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 1 && formworkFace.GenericModelTopFaceChecked == false
                             || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == -1 && formworkFace.GenericModelBottomFaceChecked == false
-                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).X) != 0 && formworkFace.GenericModelSideFaceChecked == false))
+                            || Math.Round(GeometryBaseUtils.NormalOfFace(f).Z) == 0 && formworkFace.GenericModelSideFaceChecked == false))
                         continue;
 
                     facesResult.Add(f);
@@ -976,7 +975,7 @@ namespace TaldaTix.Tools.Formwork.Commands
 
             for (int i = 0; i < lines.Length; i++)
             {
-                if (lines[i].StartsWith("PARAM:"))
+                if (lines[i].StartsWith("PARAM\t"))
                 {
                     var fields = lines[i].Split('\t');
                     if (fields.Length >= 3)
@@ -995,7 +994,7 @@ namespace TaldaTix.Tools.Formwork.Commands
                         }
                     }
                 }
-                else if (lines[i].StartsWith("ParameterType:"))
+                else if (lines[i].StartsWith("GROUP\t"))
                 {
                     var fields = lines[i].Split('\t');
                     if (fields.Length >= 3)
