@@ -25,9 +25,14 @@ namespace TaldaTix.Models.RevitCommand
         protected Document doc;
         protected Transaction t;
         private frmProgress _progressForm;
+        private bool _withoutProgressForm;
 
-        /// <summary>The progress window, made when a command first shows it.</summary>
-        protected frmProgress progressForm => _progressForm ??= new frmProgress();
+        /// <summary>The progress window, made when a command first shows it; a run without windows sets it to null.</summary>
+        protected frmProgress progressForm
+        {
+            get => _withoutProgressForm ? null : _progressForm ??= new frmProgress();
+            set { _progressForm = value; _withoutProgressForm = value == null; }
+        }
 
         /// <summary>The licensed product the command belongs to; null for the free tools.</summary>
         protected virtual string ProductKey => null;
