@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using Autodesk.Revit.DB;
 using Color = System.Windows.Media.Color;
+using Material = System.Windows.Media.Media3D.Material;
 
 namespace TaldaTix.Tools.PlasterPreview
 {

@@ -32,7 +32,7 @@ namespace TaldaTix.Tools.WallPlaster
         {
             MessageQueue = new BsToastQueue();
             PreviewCommand = new RelayCommand<object>(_ => RequestPreview());
-            CreateCommand = new RelayCommand<object>(_ => RequestCreate(), _ => !IsProcessing);
+            CreateCommand = new RelayCommand<object>(_ => RequestCreate(), new Predicate<object>(_ => !IsProcessing));
         }
 
         public Document Document { get; set; }

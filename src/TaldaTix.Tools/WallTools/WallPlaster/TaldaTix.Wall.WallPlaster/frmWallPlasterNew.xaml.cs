@@ -11,6 +11,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Windows;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 
 namespace TaldaTix.Tools.WallPlaster
 {

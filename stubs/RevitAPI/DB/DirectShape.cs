@@ -1,0 +1,176 @@
+// Stand-in for Revit's API (direct shapes, their types and library, materials, tessellated shapes,
+// linked models): creation methods add the element and return it; a direct shape keeps the geometry it is
+// given. There is no kernel: a tessellated shape builds into a mesh of its faces (what Revit gives back
+// when the faces do not close a solid) and a boolean operation gives back the first solid uncut.
+namespace Autodesk.Revit.DB
+{
+    public partial class DirectShape
+    {
+        /// <summary>Stand-in only: the geometry SetShape was given.</summary>
+        public IList<GeometryObject> Shape { get; private set; } = new List<GeometryObject>();
+
+        public static DirectShape CreateElementInstance(Document document, ElementId typeId, ElementId categoryId, string definitionId, Transform transform)
+        {
+            document.AssertModifiable();
+            if (document.GetElement(typeId) is not DirectShapeType)
+                throw new Exceptions.ArgumentException("The direct shape type is not valid.");
+            DirectShape shape = new DirectShape(document) { TypeId = typeId, Category = document.GetCategory((BuiltInCategory)categoryId.Value) };
+            document.ParameterBindings.Apply(shape);
+            return shape;
+        }
+
+        public void SetShape(IList<GeometryObject> shape)
+        {
+            Document.AssertModifiable();
+            Shape = shape.ToList();
+            GeometryObjects.Clear();
+            GeometryObjects.AddRange(Shape);
+        }
+    }
+
+    public partial class DirectShapeType : ElementType
+    {
+        public DirectShapeType(Document document) : base(document) { }
+
+        public static DirectShapeType Create(Document document, string name, ElementId categoryId)
+        {
+            document.AssertModifiable();
+            return new DirectShapeType(document) { Name = name, Category = document.GetCategory((BuiltInCategory)categoryId.Value) };
+        }
+    }
+
+    public partial class DirectShapeLibrary
+    {
+        private readonly Dictionary<string, ElementId> definitionTypes = new Dictionary<string, ElementId>();
+
+        public static DirectShapeLibrary GetDirectShapeLibrary(Document document) => document.DirectShapeLibrary ??= new DirectShapeLibrary();
+
+        public ElementId FindDefinitionType(string id) => definitionTypes.TryGetValue(id, out ElementId typeId) ? typeId : ElementId.InvalidElementId;
+
+        public void AddDefinitionType(string id, ElementId typeId) => definitionTypes[id] = typeId;
+    }
+
+    public partial class Document
+    {
+        internal DirectShapeLibrary DirectShapeLibrary;
+
+        public Element GetElement(Reference reference) => GetElement(reference?.ElementId);
+    }
+
+    public partial class Material : Element
+    {
+        public Material(Document document) : base(document) { }
+
+        public Color Color { get; set; }
+
+        public static ElementId Create(Document document, string name)
+        {
+            document.AssertModifiable();
+            if (new FilteredElementCollector(document).OfClass(typeof(Material)).Any(m => m.Name == name))
+                throw new Exceptions.ArgumentException("A material of that name already exists.");
+            return new Material(document) { Name = name }.Id;
+        }
+    }
+
+    public partial class Category
+    {
+        public Material Material { get; set; }
+    }
+
+    public enum TessellatedShapeBuilderFallback { Abort, Mesh, Salvage }
+
+    public enum TessellatedShapeBuilderTarget { AnyGeometry, Solid, Mesh }
+
+    public partial class TessellatedFace
+    {
+        public TessellatedFace(IList<XYZ> outerLoopVertices, ElementId materialId)
+        {
+            Vertices = outerLoopVertices.ToList();
+            MaterialId = materialId;
+        }
+
+        internal List<XYZ> Vertices { get; }
+
+        public ElementId MaterialId { get; }
+    }
+
+    public partial class TessellatedShapeBuilder
+    {
+        private readonly List<TessellatedFace> faces = new List<TessellatedFace>();
+        private bool open;
+        private TessellatedShapeBuilderResult result;
+
+        public TessellatedShapeBuilderFallback Fallback { get; set; } = TessellatedShapeBuilderFallback.Mesh;
+
+        public TessellatedShapeBuilderTarget Target { get; set; } = TessellatedShapeBuilderTarget.AnyGeometry;
+
+        public void OpenConnectedFaceSet(bool isSolid) => open = true;
+
+        public void AddFace(TessellatedFace face)
+        {
+            if (!open) throw new Exceptions.InvalidOperationException("No connected face set is open.");
+            faces.Add(face);
+        }
+
+        public void CloseConnectedFaceSet() => open = false;
+
+        /// <summary>The faces fanned into one mesh: the stand-in cannot close a solid, so the fallback's mesh is what it builds.</summary>
+        public void Build()
+        {
+            List<XYZ[]> triangles = faces.SelectMany(f => Enumerable.Range(1, Math.Max(0, f.Vertices.Count - 2))
+                .Select(i => new[] { f.Vertices[0], f.Vertices[i], f.Vertices[i + 1] })).ToList();
+            List<GeometryObject> objects = new List<GeometryObject>();
+            if (triangles.Count > 0 && Fallback != TessellatedShapeBuilderFallback.Abort) objects.Add(new Mesh(triangles));
+            result = new TessellatedShapeBuilderResult(objects);
+        }
+
+        public TessellatedShapeBuilderResult GetBuildResult() => result ?? throw new Exceptions.InvalidOperationException("The builder has not been built.");
+    }
+
+    public partial class TessellatedShapeBuilderResult
+    {
+        private readonly List<GeometryObject> objects;
+
+        internal TessellatedShapeBuilderResult(List<GeometryObject> objects) { this.objects = objects; }
+
+        public IList<GeometryObject> GetGeometricalObjects() => objects.ToList();
+    }
+
+    public enum BooleanOperationsType { Union, Difference, Intersect }
+
+    public static partial class BooleanOperationsUtils
+    {
+        /// <summary>No kernel: the first solid comes back uncut.</summary>
+        public static Solid ExecuteBooleanOperation(Solid solid0, Solid solid1, BooleanOperationsType booleanType) => SolidUtils.Clone(solid0);
+    }
+
+    public static partial class SolidUtils
+    {
+        public static Solid Clone(Solid solid) => new Solid(solid.Faces, solid.Volume);
+    }
+
+    public partial class Solid
+    {
+        /// <summary>The area of the faces, summed over their triangles.</summary>
+        public double SurfaceArea => Faces.Sum(f =>
+        {
+            Mesh mesh = f.Triangulate();
+            return Enumerable.Range(0, mesh.NumTriangles).Select(mesh.get_Triangle)
+                .Sum(t => (t.get_Vertex(1) - t.get_Vertex(0)).CrossProduct(t.get_Vertex(2) - t.get_Vertex(0)).GetLength() / 2);
+        });
+    }
+
+    public partial class RevitLinkInstance : Element
+    {
+        public RevitLinkInstance(Document document) : base(document) { }
+
+        /// <summary>Stand-in only: the linked model and where it is placed.</summary>
+        public Document LinkDocument { get; set; }
+
+        public Transform TotalTransform { get; set; } = Transform.Identity;
+
+        public Document GetLinkDocument() => LinkDocument;
+
+        public Transform GetTotalTransform() => TotalTransform;
+    }
+}
