@@ -22,7 +22,7 @@ public class FormworkViewModel : BaseViewModel
     /// <summary>
     ///     按图元类别细分
     /// </summary>
-    public bool RenderByCategoryChecked { get; set; } = true;
+    public bool RenderByCategoryChecked { get; set; }
 
     /// <summary>
     ///     按特殊设备类别细分
