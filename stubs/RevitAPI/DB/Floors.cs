@@ -50,8 +50,6 @@ namespace Autodesk.Revit.DB
 
         public void Append(Curve curve) => items.Add(curve);
 
-        public Curve get_Item(int index) => items[index];
-
         public IEnumerator<Curve> GetEnumerator() => items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();

@@ -36,26 +36,23 @@ namespace Autodesk.Revit.DB
         public string Description { get; set; } = string.Empty;
         public Guid GUID { get; set; } = Guid.NewGuid();
         public bool UserModifiable { get; set; } = true;
-        public bool Visible { get; set; } = true;
     }
 
     public partial class ExternalDefinition : Definition
     {
-        internal ExternalDefinition(string name, Guid guid, string dataType, string description, bool userModifiable, bool visible, DefinitionGroup group) : base(name)
+        internal ExternalDefinition(string name, Guid guid, string dataType, string description, bool userModifiable, bool visible) : base(name)
         {
             GUID = guid;
             DataTypeName = dataType;
             Description = description;
             UserModifiable = userModifiable;
             Visible = visible;
-            OwnerGroup = group;
         }
 
         public Guid GUID { get; }
-        public string Description { get; }
-        public bool UserModifiable { get; }
-        public bool Visible { get; }
-        public DefinitionGroup OwnerGroup { get; }
+        internal string Description { get; }
+        internal bool UserModifiable { get; }
+        internal bool Visible { get; }
         internal string DataTypeName { get; }
     }
 
@@ -101,14 +98,10 @@ namespace Autodesk.Revit.DB
             foreach (string[] f in lines.Select(l => l.Split('\t')).Where(f => f[0] == "PARAM" && f.Length >= 9))
             {
                 DefinitionGroup group = groups.items.FirstOrDefault(g => g.Id.ToString() == f[5]);
-                group?.Definitions.Items.Add(new ExternalDefinition(f[2], Guid.Parse(f[1]), f[3], f[7], f[8] == "1", f[6] == "1", group));
+                group?.Definitions.Items.Add(new ExternalDefinition(f[2], Guid.Parse(f[1]), f[3], f[7], f[8] == "1", f[6] == "1"));
             }
             return groups;
         }
-
-        public int Size => items.Count;
-
-        public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
 
         public DefinitionGroup Create(string name)
         {
@@ -130,7 +123,7 @@ namespace Autodesk.Revit.DB
         {
             Id = id;
             Name = name;
-            Definitions = new Definitions(file, this);
+            Definitions = new Definitions(file);
         }
 
         internal int Id { get; }
@@ -143,14 +136,9 @@ namespace Autodesk.Revit.DB
     public partial class Definitions : IEnumerable<Definition>
     {
         private readonly DefinitionFile file;
-        private readonly DefinitionGroup group;
         internal readonly List<Definition> Items = new List<Definition>();
 
-        internal Definitions(DefinitionFile file, DefinitionGroup group) { this.file = file; this.group = group; }
-
-        public int Size => Items.Count;
-
-        public Definition get_Item(string name) => Items.FirstOrDefault(d => d.Name == name);
+        internal Definitions(DefinitionFile file) { this.file = file; }
 
         /// <summary>A new definition in the group; Revit refuses a name or GUID the file already has.</summary>
         public Definition Create(ExternalDefinitionCreationOptions options)
@@ -158,7 +146,7 @@ namespace Autodesk.Revit.DB
             if (file.Groups.SelectMany(g => g.Definitions.Items).Cast<ExternalDefinition>().Any(d => d.GUID == options.GUID || d.Name == options.Name))
                 throw new Exceptions.ArgumentException("The shared parameter file already has a parameter of that name or GUID.");
             string dataType = options.DataType == SpecTypeId.Area ? "AREA" : "TEXT";
-            ExternalDefinition definition = new ExternalDefinition(options.Name, options.GUID, dataType, options.Description, options.UserModifiable, options.Visible, group);
+            ExternalDefinition definition = new ExternalDefinition(options.Name, options.GUID, dataType, options.Description, options.UserModifiable, true);
             Items.Add(definition);
             file.Save();
             return definition;
@@ -172,10 +160,6 @@ namespace Autodesk.Revit.DB
     public partial class CategorySet : IEnumerable<Category>
     {
         private readonly List<Category> items = new List<Category>();
-
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
 
         public bool Insert(Category category)
         {

@@ -13,18 +13,14 @@ namespace Autodesk.Revit.DB
 
         public Wall(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_Walls); }
 
-        public WallType WallType => Document?.GetElement(TypeId) as WallType;
-
-        public bool Flipped { get; private set; }
-
         /// <summary>A wall of the type on the level along the curve, from the level raised by the offset up by the height.</summary>
         public static Wall Create(Document document, Curve curve, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural)
         {
             document.AssertModifiable();
-            if (document.GetElement(wallTypeId) is not DB.WallType || document.GetElement(levelId) is not Level level)
+            if (document.GetElement(wallTypeId) is not WallType || document.GetElement(levelId) is not Level level)
                 throw new Exceptions.ArgumentException("The wall type or the level is not valid.");
             if (height <= 0) throw new Exceptions.ArgumentException("The height must be positive.");
-            Wall wall = new Wall(document) { TypeId = wallTypeId, LevelId = levelId, Location = new LocationCurve(curve), Flipped = flip };
+            Wall wall = new Wall(document) { TypeId = wallTypeId, LevelId = levelId, Location = new LocationCurve(curve) };
             wall.AddParameter("Unconnected Height", StorageType.Double, height);
             wall.AddParameter("Base Offset", StorageType.Double, offset, BuiltInParameter.WALL_BASE_OFFSET);
             wall.AddParameter("Structural", StorageType.Integer, structural ? 1 : 0, BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT);
