@@ -1,7 +1,7 @@
-// Stand-in for Revit's API (direct shapes, their types and library, materials, tessellated shapes,
-// linked models): creation methods add the element and return it; a direct shape keeps the geometry it is
-// given. There is no kernel: a tessellated shape builds into a mesh of its faces (what Revit gives back
-// when the faces do not close a solid) and a boolean operation gives back the first solid uncut.
+// Stand-in for Revit's API (direct shapes, their types and library, a category's material, solid
+// cloning and surface area, linked models; materials and tessellated shapes stand in
+// EdgesMaterialsShapes.cs): creation methods add the element and return it; a direct shape keeps the
+// geometry it is given. There is no kernel: a boolean operation gives back the first solid uncut.
 namespace Autodesk.Revit.DB
 {
     public partial class DirectShape
@@ -53,87 +53,11 @@ namespace Autodesk.Revit.DB
     public partial class Document
     {
         internal DirectShapeLibrary DirectShapeLibrary;
-
-        public Element GetElement(Reference reference) => GetElement(reference?.ElementId);
-    }
-
-    public partial class Material : Element
-    {
-        public Material(Document document) : base(document) { }
-
-        public Color Color { get; set; }
-
-        public static ElementId Create(Document document, string name)
-        {
-            document.AssertModifiable();
-            if (new FilteredElementCollector(document).OfClass(typeof(Material)).Any(m => m.Name == name))
-                throw new Exceptions.ArgumentException("A material of that name already exists.");
-            return new Material(document) { Name = name }.Id;
-        }
     }
 
     public partial class Category
     {
         public Material Material { get; set; }
-    }
-
-    public enum TessellatedShapeBuilderFallback { Abort, Mesh, Salvage }
-
-    public enum TessellatedShapeBuilderTarget { AnyGeometry, Solid, Mesh }
-
-    public partial class TessellatedFace
-    {
-        public TessellatedFace(IList<XYZ> outerLoopVertices, ElementId materialId)
-        {
-            Vertices = outerLoopVertices.ToList();
-            MaterialId = materialId;
-        }
-
-        internal List<XYZ> Vertices { get; }
-
-        public ElementId MaterialId { get; }
-    }
-
-    public partial class TessellatedShapeBuilder
-    {
-        private readonly List<TessellatedFace> faces = new List<TessellatedFace>();
-        private bool open;
-        private TessellatedShapeBuilderResult result;
-
-        public TessellatedShapeBuilderFallback Fallback { get; set; } = TessellatedShapeBuilderFallback.Mesh;
-
-        public TessellatedShapeBuilderTarget Target { get; set; } = TessellatedShapeBuilderTarget.AnyGeometry;
-
-        public void OpenConnectedFaceSet(bool isSolid) => open = true;
-
-        public void AddFace(TessellatedFace face)
-        {
-            if (!open) throw new Exceptions.InvalidOperationException("No connected face set is open.");
-            faces.Add(face);
-        }
-
-        public void CloseConnectedFaceSet() => open = false;
-
-        /// <summary>The faces fanned into one mesh: the stand-in cannot close a solid, so the fallback's mesh is what it builds.</summary>
-        public void Build()
-        {
-            List<XYZ[]> triangles = faces.SelectMany(f => Enumerable.Range(1, Math.Max(0, f.Vertices.Count - 2))
-                .Select(i => new[] { f.Vertices[0], f.Vertices[i], f.Vertices[i + 1] })).ToList();
-            List<GeometryObject> objects = new List<GeometryObject>();
-            if (triangles.Count > 0 && Fallback != TessellatedShapeBuilderFallback.Abort) objects.Add(new Mesh(triangles));
-            result = new TessellatedShapeBuilderResult(objects);
-        }
-
-        public TessellatedShapeBuilderResult GetBuildResult() => result ?? throw new Exceptions.InvalidOperationException("The builder has not been built.");
-    }
-
-    public partial class TessellatedShapeBuilderResult
-    {
-        private readonly List<GeometryObject> objects;
-
-        internal TessellatedShapeBuilderResult(List<GeometryObject> objects) { this.objects = objects; }
-
-        public IList<GeometryObject> GetGeometricalObjects() => objects.ToList();
     }
 
     public enum BooleanOperationsType { Union, Difference, Intersect }

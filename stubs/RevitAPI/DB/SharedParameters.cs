@@ -210,12 +210,6 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public partial class Settings
-    {
-        internal Settings(Document document) { Categories = new Categories(document); }
-
-        public Categories Categories { get; }
-    }
 
     public partial class Categories
     {
@@ -228,9 +222,17 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
-        private Settings settings;
+        private DocumentSettings settings;
 
-        public Settings Settings => settings ??= new Settings(this);
+        public DocumentSettings Settings => settings ??= new DocumentSettings(this);
+
+        /// <summary>Revit's Autodesk.Revit.DB.Settings; nested here so that it does not hide TaldaTix's own Settings where both namespaces are used.</summary>
+        public partial class DocumentSettings
+        {
+            internal DocumentSettings(Document document) { Categories = new Categories(document); }
+
+            public Categories Categories { get; }
+        }
     }
 }
 

@@ -1,5 +1,5 @@
-// Stand-in for Revit's API (walls, wall types and geometry joins): Wall.Create adds a wall along its
-// curve; joins are recorded on the document, nothing is cut.
+// Stand-in for Revit's API (walls and wall types; geometry joins stand in SupportTools.cs): Wall.Create
+// adds a wall along its curve.
 namespace Autodesk.Revit.DB
 {
     public partial class WallType : ElementType
@@ -43,25 +43,6 @@ namespace Autodesk.Revit.DB
         {
             wall.Document.AssertModifiable();
             wall.JoinAllowed[end] = true;
-        }
-    }
-
-    public partial class Document
-    {
-        internal readonly HashSet<(ElementId, ElementId)> JoinedPairs = new HashSet<(ElementId, ElementId)>();
-    }
-
-    public static partial class JoinGeometryUtils
-    {
-        public static bool AreElementsJoined(Document document, Element firstElement, Element secondElement)
-            => document.JoinedPairs.Contains((firstElement.Id, secondElement.Id)) || document.JoinedPairs.Contains((secondElement.Id, firstElement.Id));
-
-        public static void JoinGeometry(Document document, Element firstElement, Element secondElement)
-        {
-            document.AssertModifiable();
-            if (AreElementsJoined(document, firstElement, secondElement))
-                throw new Exceptions.ArgumentException("The elements are already joined.");
-            document.JoinedPairs.Add((firstElement.Id, secondElement.Id));
         }
     }
 }

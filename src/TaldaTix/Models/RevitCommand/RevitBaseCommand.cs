@@ -49,7 +49,7 @@ namespace TaldaTix.Models.RevitCommand
                 return Result.Failed;
             }
 
-            t = new Transaction(doc, GetType().Name);
+            t = doc == null ? null : new Transaction(doc, GetType().Name);
             IRevitBaseCommandResult result;
             try
             {
@@ -63,8 +63,8 @@ namespace TaldaTix.Models.RevitCommand
             }
             finally
             {
-                if (t.HasStarted()) t.RollBack();
-                t.Dispose();
+                if (t?.HasStarted() == true) t.RollBack();
+                t?.Dispose();
             }
 
             message = result.Message;
@@ -82,8 +82,8 @@ namespace TaldaTix.Models.RevitCommand
 
         public virtual IRevitBaseCommandResult PostExecute() => OkResult();
 
-        // Only the licensing server grants a licence; no answer counts as none.
-        private static bool IsLicensed(string productKey) => Tools.Licensing.LicenseGate.IsActive(productKey);
+        // Only the licensing server grants a licence: an active one, or a trial it has just started.
+        private static bool IsLicensed(string productKey) => Tools.Licensing.LicenseFlow.Unlock(productKey) is Tools.Licensing.ViewModel.LockedToolOutcome.Active or Tools.Licensing.ViewModel.LockedToolOutcome.TrialStarted;
 
         public IRevitBaseCommandResult OkResult() => new RevitBaseCommandResult { Result = RevitBaseCommandResponseResult.SUCCESS };
 

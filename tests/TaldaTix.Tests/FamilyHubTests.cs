@@ -1,0 +1,269 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using TaldaTix.HTTP_Services.FamilyHub;
+using TaldaTix.HTTP_Services.Image;
+using TaldaTix.HTTP_Services.ProjectManagement;
+using TaldaTix.HTTP_Services.Static_File;
+using TaldaTix.HTTPServices.S3Object;
+using TaldaTix.Models.AmazonS3;
+using TaldaTix.Models.S3Object;
+using TaldaTix.HTTPServices.Render;
+using TaldaTix.Models.FamilyHub;
+using TaldaTix.Models.ModelessDialog;
+using TaldaTix.Models.Project;
+using TaldaTix.Models.Render;
+using TaldaTix.Services.Model_Management;
+using TaldaTix.Tools.ModelManagement;
+using TaldaTix.Tools.InternalExternalEvent;
+using TaldaTix.Tools.Render.Model;
+using Xunit;
+
+namespace TaldaTix.Tests
+{
+    /// <summary>
+    /// Family Hub, Render, project and model management against a listener on 127.0.0.1 that each test starts.
+    /// </summary>
+    public class FamilyHubTests
+    {
+        private sealed class HubServer : IDisposable
+        {
+            private readonly HttpListener listener = new HttpListener();
+            private readonly string mainUrl = UrlPathVariable.mainUrl;
+
+            /// <summary>"METHOD /path?query" → the request body as text.</summary>
+            public List<(string Request, string Body)> Requests { get; } = new();
+
+            public HubServer(Func<string, (int Status, byte[] Body)> answer)
+            {
+                var socket = new TcpListener(IPAddress.Loopback, 0);
+                socket.Start();
+                var port = ((IPEndPoint)socket.LocalEndpoint).Port;
+                socket.Stop();
+                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+                listener.Start();
+                UrlPathVariable.mainUrl = $"http://127.0.0.1:{port}/";
+                Task.Run(async () =>
+                {
+                    while (listener.IsListening)
+                    {
+                        var context = await listener.GetContextAsync();
+                        using var reader = new StreamReader(context.Request.InputStream, Encoding.Latin1);
+                        var request = $"{context.Request.HttpMethod} {context.Request.Url.PathAndQuery}";
+                        lock (Requests) Requests.Add((request, reader.ReadToEnd()));
+                        var (status, body) = answer(request);
+                        context.Response.StatusCode = status;
+                        await context.Response.OutputStream.WriteAsync(body);
+                        context.Response.Close();
+                    }
+                });
+            }
+
+            public void Dispose()
+            {
+                listener.Close();
+                UrlPathVariable.mainUrl = mainUrl;
+            }
+        }
+
+        private static byte[] Json(object value) => JsonSerializer.SerializeToUtf8Bytes(value);
+
+        private static UIApplication Revit(Document doc)
+        {
+            doc.ActiveView = new View(doc, ViewType.ThreeD) { Name = "{3D}" };
+            return new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) };
+        }
+
+        [Fact]
+        public void PaneDownloadsFamilyAndLoadsItIntoTheDocument()
+        {
+            var doc = new Document();
+            var handler = new RequestHandler();
+            using var server = new HubServer(r => r == "GET /revitplugin/download_family/42/download_family_file"
+                ? (200, Encoding.UTF8.GetBytes("rfa")) : (404, Array.Empty<byte>()));
+
+            handler.CurrentFamily = new FamilyModel { id = "42", familyFileNameWithoutExtension = "Office Chair" };
+            handler.Request.Make(RequestId.DownloadFamily);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+
+            var family = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>());
+            Assert.Equal("Office Chair", family.Name);
+            Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)));
+            Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "Office Chair.rfa")));
+        }
+
+        [Fact]
+        public void BatchUploadSendsFamilyThumbnailAndPreviewFilesWithTheCreateModel()
+        {
+            var doc = new Document();
+            var family = new Family(doc) { Name = "Desk", FamilyCategory = doc.GetCategory(BuiltInCategory.OST_GenericModel) };
+            var top = new PlanarFace(new XYZ(0, 0, 2), XYZ.BasisX, XYZ.BasisY, new BoundingBoxUV(0, 0, 4, 2));
+            new GenericForm(doc.EditFamily(family)).GeometryObjects.Add(new Solid(new[] { top }, 16));
+            var handler = new RequestHandler();
+            using var server = new HubServer(r => r.StartsWith("POST /revitplugin/upload_family")
+                ? (200, Json(new { success = true })) : (404, Array.Empty<byte>()));
+
+            List<BatchFamilyItem> scanned = null;
+            handler.OnScanComplete = families => scanned = families;
+            handler.Request.Make(RequestId.ScanDocumentFamilies);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+
+            var progress = new List<string>();
+            handler.SelectedFamilies = scanned;
+            handler.OnBatchUploadProgress = (name, status, level, inProgress) => progress.Add($"{level} {name}: {status}");
+            handler.Request.Make(RequestId.BatchUploadFamilies);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+
+            Assert.Equal("Desk", Assert.Single(scanned).FamilyName);
+            Assert.Contains("OK Desk: Lastet opp", progress);
+            Assert.StartsWith("GET /revitplugin/check_file_hash/", server.Requests[0].Request);
+            var upload = server.Requests[1].Body;
+            foreach (var part in new[] { "thumbnail", "family", "tracking", "geometry", "information", "createModel" })
+                Assert.Matches($"name=\"?{part}\"?", upload);
+            Assert.Contains("{\"familyRevitVersion\":2025,\"originalCategoryId\":" + (int)BuiltInCategory.OST_GenericModel + ",\"categories\":[\"GenericModel\"]}", upload);
+            Assert.Contains("\"Type\":\"hsc\"", upload);
+        }
+
+        [Fact]
+        public async Task SearchPagesThroughResults()
+        {
+            using var server = new HubServer(r => (200, Json(new
+            {
+                success = true,
+                result = new
+                {
+                    items = new[] { new { id = r.Contains("/0?") ? "a" : "b", familyFileNameWithoutExtension = "Chair" } },
+                    total = 2,
+                    pageIndex = r.Contains("/0?") ? 0 : 1
+                }
+            })));
+
+            var first = await FamilyHubService.GetFamilyByKeyWordAsync(0, "ghe go");
+            var second = await FamilyHubService.GetFamilyByKeyWordAsync(first.result.pageIndex + 1, "ghe go");
+
+            Assert.Equal("GET /revitplugin/get_all_families/1?search_keyword=ghe%20go", server.Requests[1].Request);
+            Assert.Equal(new[] { "a", "b" }, first.result.items.Concat(second.result.items).Select(f => f.id));
+            Assert.Equal(2, second.result.total);
+        }
+
+        [Fact]
+        public async Task RenderPostsThePromptAndScreenshotAndReadsTheAnswer()
+        {
+            var doc = new Document("Villa.rvt");
+            var handler = new RenderEventHandler();
+            handler.Request.Make(RequestId.Screenshot);
+            ExternalEvent.Create(handler).Raise();
+            ExternalEvent.RunPending(Revit(doc));
+            using var server = new HubServer(r => (200, Json(new { success = true, result = new { Image = "https://cdn.example/render.png", Type = "watercolor" } })));
+
+            var image = Convert.ToBase64String(File.ReadAllBytes(handler.ImagePath));
+            var response = await RenderService.Post(new RenderPostModel { Prompt = "Convert the design into watercolor", InputImageBase64 = image, Type = "watercolor" });
+
+            var (request, body) = Assert.Single(server.Requests);
+            Assert.Equal("POST /api/renders/model/add", request);
+            var sent = JsonSerializer.Deserialize<RenderPostModel>(body);
+            Assert.Equal(("Convert the design into watercolor", image, "watercolor"), (sent.Prompt, sent.InputImageBase64, sent.Type));
+            Assert.Equal("https://cdn.example/render.png", response.result.Image);
+        }
+
+        [Fact]
+        public async Task ProjectIsCreatedWithTheModelIdAndTheUploadedImage()
+        {
+            var localUrl = UrlPathVariable.localUrl;
+            using var server = new HubServer(r => r == "POST /api/image/upload"
+                ? (200, Json(new { success = true, result = new { CloudinaryUrl = "https://cdn.example/p.png" } }))
+                : (200, Json(new { success = true, result = new { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa" } })));
+            UrlPathVariable.localUrl = UrlPathVariable.mainUrl;
+            var imagePath = Path.Combine(Path.GetTempPath(), "Project File.png");
+            File.WriteAllBytes(imagePath, new byte[] { 137, 80, 78, 71 });
+
+            var image = await ImageService.Upload(imagePath);
+            var project = ProjectManagementService.Post(new ProjectPostModel { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa", ImageUrl = image.result.CloudinaryUrl });
+            UrlPathVariable.localUrl = localUrl;
+
+            Assert.Matches("name=\"?file\"?", server.Requests[0].Body);
+            Assert.Equal("POST /api/project/", server.Requests[1].Request);
+            Assert.Equal("https://cdn.example/p.png", JsonSerializer.Deserialize<ProjectPostModel>(server.Requests[1].Body).ImageUrl);
+            Assert.Equal("Zx81Qa0PmR3tYc7", new ProjectModel(project.result).ModelId);
+        }
+
+        [Fact]
+        public async Task UploadSendsTheOpenFamilyItsThumbnailAndPreviewFilesWithTheCreateModel()
+        {
+            var doc = new Document();
+            var family = new Family(doc) { Name = "Lamp", FamilyCategory = doc.GetCategory(BuiltInCategory.OST_GenericModel) };
+            var familyDoc = doc.EditFamily(family);
+            var top = new PlanarFace(new XYZ(0, 0, 1), XYZ.BasisX, XYZ.BasisY, new BoundingBoxUV(0, 0, 1, 1));
+            new GenericForm(familyDoc).GeometryObjects.Add(new Solid(new[] { top }, 1));
+            var handler = new RequestHandler();
+            using var server = new HubServer(r => r == "POST /revitplugin/upload_family"
+                ? (200, Json(new { success = true })) : (404, Array.Empty<byte>()));
+
+            // What the pane's upload button sets in motion up to the window, then what the window's Upload button sends.
+            var files = handler.PrepareFamilyUpload(Revit(familyDoc)).Value;
+            var body = new FamilyCreateModel { familyRevitVersion = files.FamilyRevitVersion, originalCategoryId = files.OriginalCategoryId, categories = new List<string> { "Lighting" } };
+            var response = await FamilyHubService.UploadFamilyAsync(files.ThumbnailPath, files.FamilyPath, body, files.TrackingPath, files.GeometryPath, files.InformationPath);
+
+            Assert.True(response.success);
+            Assert.Equal(Path.Combine(Path.GetTempPath(), "Lamp.rfa"), files.FamilyPath);
+            var upload = Assert.Single(server.Requests).Body;
+            foreach (var part in new[] { "thumbnail", "family", "tracking", "geometry", "information", "createModel" })
+                Assert.Matches($"name=\"?{part}\"?", upload);
+            Assert.Matches("filename=\"?Lamp.rfa", upload);
+            Assert.Contains("{\"familyRevitVersion\":2025,\"originalCategoryId\":" + (int)BuiltInCategory.OST_GenericModel + ",\"categories\":[\"Lighting\"]}", upload);
+        }
+
+        [Fact]
+        public void UploadIsRefusedOutsideAFamilyDocument()
+        {
+            Assert.Null(new RequestHandler().PrepareFamilyUpload(Revit(new Document())));
+        }
+
+        [Fact]
+        public void RoleUpdateSendsTheChosenPermissionsOfTheSelectedUser()
+        {
+            using var server = new HubServer(r => (200, Json(new { success = true })));
+            var user = new ModelManagementUserUIModel(new ModelManagementUserResponseModel { userId = "u-7", userName = "linh", modelId = "Zx81Qa0PmR3tYc7" });
+            user.allowCreateIssue = true;
+            user.allowAddUser = true;
+
+            var response = ModelManagementService.updateUserRole(new ModelManagementUserUpdateRoleModel(user));
+
+            Assert.True(response.success);
+            var (request, body) = Assert.Single(server.Requests);
+            Assert.Equal("PUT /api/modelmanagement/Zx81Qa0PmR3tYc7/users/role", request);
+            var sent = JsonDocument.Parse(body).RootElement;
+            Assert.Equal(("u-7", "Zx81Qa0PmR3tYc7", false, true, false, true, false),
+                (sent.GetProperty("userId").GetString(), sent.GetProperty("modelId").GetString(), sent.GetProperty("isAdmin").GetBoolean(),
+                 sent.GetProperty("allowCreateIssue").GetBoolean(), sent.GetProperty("allowCheckedIssue").GetBoolean(),
+                 sent.GetProperty("allowAddUser").GetBoolean(), sent.GetProperty("allowRemoveUser").GetBoolean()));
+        }
+
+        [Fact]
+        public void CdnRecordsTheUploadedObjectAndReadsItsVersions()
+        {
+            var localUrl = UrlPathVariable.localUrl;
+            using var server = new HubServer(r => (200, Json(new
+            {
+                success = true,
+                result = new { ObjectKey = "families/lamp.rfa", VersionId = "v2", Versions = new[] { new { ObjectKey = "families/lamp.rfa", VersionId = "v1", Size = 12.0 } } }
+            })));
+            UrlPathVariable.localUrl = UrlPathVariable.mainUrl;
+
+            var response = S3ObjectService.Post(new S3ObjectPostModel(new AmazonS3ResponseModel { ObjectKey = "families/lamp.rfa", FolderName = "families", Extension = ".rfa" }));
+            UrlPathVariable.localUrl = localUrl;
+
+            var (request, body) = Assert.Single(server.Requests);
+            Assert.Equal("POST /Cdn", request);
+            Assert.Equal("families", JsonDocument.Parse(body).RootElement.GetProperty("FolderName").GetString());
+            Assert.Equal("v2", response.result.VersionId);
+            Assert.Equal(("v1", 12.0), (Assert.Single(response.result.Versions).VersionId, response.result.Versions[0].Size));
+        }
+    }
+}
