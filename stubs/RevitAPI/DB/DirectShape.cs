@@ -75,13 +75,8 @@ namespace Autodesk.Revit.DB
 
     public partial class Solid
     {
-        /// <summary>The area of the faces, summed over their triangles.</summary>
-        public double SurfaceArea => Faces.Sum(f =>
-        {
-            Mesh mesh = f.Triangulate();
-            return Enumerable.Range(0, mesh.NumTriangles).Select(mesh.get_Triangle)
-                .Sum(t => (t.get_Vertex(1) - t.get_Vertex(0)).CrossProduct(t.get_Vertex(2) - t.get_Vertex(0)).GetLength() / 2);
-        });
+        /// <summary>The area of the faces.</summary>
+        public double SurfaceArea => Faces.Sum(f => f.Area);
     }
 
     public partial class RevitLinkInstance : Element
