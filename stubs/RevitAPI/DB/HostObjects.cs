@@ -1,7 +1,7 @@
 // Stand-in for Revit's API (host objects and what they hold, as the floor, wall, opening and foundation
 // rebar tools read them): walls and floors are host objects whose inserts are the elements hosted in them;
 // an opening keeps its host and boundary; a wall its type, width and exterior side; a family instance its
-// host and nested components. The walls' and floors' own stand-in brings their creation.
+// host and nested components. Walls.cs and Floors.cs bring their creation.
 namespace Autodesk.Revit.DB
 {
     public partial class HostObject : Element
@@ -21,17 +21,13 @@ namespace Autodesk.Revit.DB
         Stacked = 2
     }
 
-    public partial class WallType : ElementType
+    public partial class WallType
     {
-        public WallType(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_Walls); }
-
         public WallKind Kind { get; set; } = WallKind.Basic;
     }
 
     public partial class Wall
     {
-        public Wall(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_Walls); }
-
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
 
         /// <summary>Stand-in only: the thickness Revit reads from the wall type's layers.</summary>
@@ -50,38 +46,12 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public partial class Floor : HostObject
+    public partial class Opening
     {
-        public Floor(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_Floors); }
-    }
-
-    public partial class Opening : Element
-    {
-        public Opening(Document document) : base(document) { }
-
-        public Element Host { get; set; }
-
         public bool IsRectBoundary { get; set; }
 
         /// <summary>The two corners of a rectangular boundary.</summary>
         public IList<XYZ> BoundaryRect { get; set; } = new List<XYZ>();
-
-        public CurveArray BoundaryCurves { get; set; } = new CurveArray();
-    }
-
-    public partial class CurveArray : IEnumerable<Curve>
-    {
-        private readonly List<Curve> items = new List<Curve>();
-
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
-
-        public void Append(Curve curve) => items.Add(curve);
-
-        public IEnumerator<Curve> GetEnumerator() => items.GetEnumerator();
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => items.GetEnumerator();
     }
 
     public partial class FamilyInstance
