@@ -6,6 +6,7 @@ using Autodesk.Revit.UI;
 using TaldaTix.Helper.RevitUtils;
 using TaldaTix.HTTP_Services.Static_File;
 using TaldaTix.Language;
+using TaldaTix.Models.Licensing;
 using TaldaTix.Models.RevitCommand;
 using TaldaTix.Tools.FloorRebar;
 using TaldaTix.Tools.FoundationRebar;
@@ -223,6 +224,10 @@ namespace TaldaTix.Tests
             Assert.Equal(Result.Failed, new PileRebar().Execute(new ExternalCommandData(app), ref message, new ElementSet()));
             Assert.Equal(LanguageModel.Instance.ToolForm.LicenseForm.StillLocked, message);
             Assert.Empty(All<Rebar>(doc));
+            // the product refused is the one the common command hands its piles over to
+            string Key(RevitBaseCommand command, string name) => (string)command.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(command);
+            Assert.Equal(new[] { ProductKeys.PileRebar, ProductKeys.PileRebar }, new[] { Key(new PileRebar(), "ProductKey"), Key(new CommonFoundationRebar(), "HandOverProductKey") });
+            Assert.Null(Key(new CommonFoundationRebar(), "ProductKey"));
         }
     }
 }
