@@ -5,8 +5,6 @@ using System.Windows;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using TaldaTix.Authentication;
-using TaldaTix.Helpers;
 using TaldaTix.Tools.MCPConnector;
 
 namespace TaldaTix.Tools.MCPConnector

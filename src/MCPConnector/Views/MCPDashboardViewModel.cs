@@ -10,6 +10,7 @@ using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using TaldaTix.Tools.MCPConnector;
+using TaldaTix.Tools.MCPConnector.Localization;
 
 namespace TaldaTix.Tools.MCPConnector.Views;
 
@@ -128,6 +129,14 @@ public class MCPDashboardViewModel : INotifyPropertyChanged
 
     public ObservableCollection<LogEntry>         Logs           => _logs;
     public ObservableCollection<ConfigStatusItem> ConfigStatuses => _configStatuses;
+
+    // ── Localization ─────────────────────────────────────────────────────────
+
+    public void applyLocalization()
+    {
+        ServerStatus = LocalizationManager.L(IsServerRunning ? "MCPConnector.UI.ServerStatus.Running" : "MCPConnector.UI.ServerStatus.Stopped");
+        HealthStatus = LocalizationManager.L("MCPConnector.UI.HealthStatus.Unknown");
+    }
 
     // ── Log methods ──────────────────────────────────────────────────────────
 

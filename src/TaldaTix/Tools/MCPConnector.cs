@@ -6,7 +6,6 @@ using Microsoft.Web.WebView2.Core;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
-using TaldaTix.Helpers;
 using TaldaTix.Services;
 
 namespace TaldaTix.Tools.MCPConnector

@@ -92,8 +92,8 @@ public class SetParameterValueCommand : RevitMCPCommandBase
         return new Dictionary<string, object>
         {
             [RevitStrings.Get(RevitStringKey.KeySuccess)] = true,
-            [RevitStrings.Get(RevitStringKey.ModelKeyUnchanged)] = updated,
-            [RevitStrings.Get(RevitStringKey.ModelKeyUpdated)] = skipped.Take(50).ToList(),
+            [RevitStrings.Get(RevitStringKey.ModelKeyUpdated)] = updated,
+            [RevitStrings.Get(RevitStringKey.ModelKeyUnchanged)] = skipped.Take(50).ToList(),
             [RevitStrings.Get(RevitStringKey.KeyMessage)] = $"MCP set parameter {parameterName} to {value}: updated {updated} element(s)." + (skipped.Count > 0 ? $" Skipped {skipped.Count} element(s)." : string.Empty)
         };
     }

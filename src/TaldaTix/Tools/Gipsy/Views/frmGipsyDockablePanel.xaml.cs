@@ -16,7 +16,7 @@ public partial class frmGipsyDockablePanel : Page, IDockablePaneProvider
 
     static frmGipsyDockablePanel current;
     State state;
-    Gipsy.GipsyClient client;
+    GipsyWebView client;
 
     public static frmGipsyDockablePanel Current { get => current; private set => current = value; }
 
@@ -70,28 +70,28 @@ public partial class frmGipsyDockablePanel : Page, IDockablePaneProvider
     }
     async Task<bool> TryStartCore()
     {
-        if (Gipsy.Gipsy.Views == null)
+        if (GipsyWebView.RuntimeVersion() == null)
         {
-            ShowMessage(TaldaTix.Resources.GipsyLibNotInstalled, TaldaTix.Resources.DownloadAndInstallIt, true);
+            ShowMessage(Strings.GipsyLibNotInstalled, Strings.DownloadAndInstallIt, true);
             return false;
         }
-        if (!Account.Account.IsSignedIn)
+        if (!GipsyServer.IsSignedIn)
         {
             ShowSignIn();
             return false;
         }
-        ShowMessage(TaldaTix.Resources.Starting, TaldaTix.Resources.PleaseWait);
-        try { await Task.Run(Gipsy.Gipsy.Initialize); }
+        ShowMessage(Strings.Starting, Strings.PleaseWait);
+        try { await Task.Run(GipsyServer.EnsureStarted); }
         catch (InvalidOperationException ex)
         {
             ShowMessage(Strings.Error, ex.Message, true);
             return false;
         }
         Unload();
-        client = new Gipsy.GipsyClient(Dispatcher);
+        client = new GipsyWebView(Dispatcher);
         bim.Child = client.View;
         ShowBim();
-        await client.SignIn(Account.Account.LaunchUrl);
+        await client.StartAsync(GipsyServer.LaunchUrl);
         return true;
     }
 
@@ -103,7 +103,7 @@ public partial class frmGipsyDockablePanel : Page, IDockablePaneProvider
     }
     void ShowSignIn()
     {
-        ShowMessage(TaldaTix.Resources.SignIn, TaldaTix.Resources.PleaseSignInToTaldaTix, true);
+        ShowMessage(Strings.SignIn, Strings.PleaseSignInToTaldaTix, true);
     }
     void ShowMessage(string header, string description, bool showSignIn=false)
     {
