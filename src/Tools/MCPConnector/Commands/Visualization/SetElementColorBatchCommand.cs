@@ -414,6 +414,6 @@ public class SetElementColorBatchCommand : RevitMCPCommandBase
     /// </summary>
     private FillPatternElement GetSolidFillPattern(Document doc, string patternName)
     {
-        return new FilteredElementCollector(doc).OfClass(typeof(FillPatternElement)).Cast<FillPatternElement>().FirstOrDefault(fp => fp.Name.Equals(patternName, System.StringComparison.OrdinalIgnoreCase));
+        return new FilteredElementCollector(doc).OfClass(typeof(FillPatternElement)).Cast<FillPatternElement>().FirstOrDefault(fp => fp.GetFillPattern().IsSolidFill || fp.Name.Equals(patternName, System.StringComparison.OrdinalIgnoreCase));
     }
 }
