@@ -121,13 +121,9 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public partial class TextNote : Element
+    public partial class TextNote : TextElement
     {
         private TextNote(Document document) : base(document) { Category = document.GetCategory(BuiltInCategory.OST_TextNotes); }
-
-        public XYZ Coord { get; set; }
-
-        public string Text { get; set; }
 
         public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
         {
