@@ -39,6 +39,7 @@ public static class Program
         ("run_formwork", "Creates formwork for elements ('elementIds')."),
     };
 
+    private static readonly object Gate = new object();
     private static string _token;
     private static string _session;
     private static bool _launched;
@@ -135,7 +136,7 @@ public static class Program
     // One-time exchange: the token in the pane's first URL becomes a session cookie.
     private static void Launch(HttpListenerRequest request, HttpListenerResponse response)
     {
-        lock (Pending)
+        lock (Gate)
         {
             if (_launched || request.QueryString["token"] != _token)
             {
