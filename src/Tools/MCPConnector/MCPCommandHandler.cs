@@ -49,6 +49,7 @@ namespace TaldaTix.Tools.MCPConnector
                 { "capture_view", new CaptureViewCommand() },
                 { k.zv.moo(), new SetParameterValueCommand() },
                 { "apply_changes", new ApplyChangesCommand(Run) },
+                { k.zv.moy(), new RunFormworkCommand() },
             };
 
             WebSocketService.Instance.MessageReceived += OnMessageReceived;

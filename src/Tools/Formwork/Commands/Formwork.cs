@@ -431,7 +431,7 @@ namespace TaldaTix.Tools.Formwork.Commands
             if (!filtered.Any())
                 return new Dictionary<string, object>
                 {
-                    { "isSuccess", false },
+                    { "success", false },
                     { "error", LanguageModel.Instance.ToolForm.FormworkForm.NoFormworkableElements }
                 };
 
@@ -440,7 +440,7 @@ namespace TaldaTix.Tools.Formwork.Commands
             if (result.Result != TaldaTix.Models.RevitCommand.RevitBaseCommandResponseResult.SUCCESS)
                 return new Dictionary<string, object>
                 {
-                    { "isSuccess", false },
+                    { "success", false },
                     { "error", result.Message ?? result.ErrorCode.ToString() }
                 };
 
@@ -449,7 +449,7 @@ namespace TaldaTix.Tools.Formwork.Commands
 
             return new Dictionary<string, object>
             {
-                { "isSuccess", true },
+                { "success", true },
                 { "processedElementCount", summary.Elements.Count },
                 { "totalFormworkAreaM2", totalFormworkArea },
                 { "elementAreas", summary.Elements.Take(200).ToList() },

@@ -13,7 +13,7 @@ namespace TaldaTix.Tools.MCPConnector.Commands.Model
 {
     public class RunFormworkCommand : RevitMCPCommandBase
     {
-        private static readonly Dictionary<string, string> FaceGroups = new()
+        private static readonly Dictionary<string, string> FaceGroups = new(StringComparer.OrdinalIgnoreCase)
         {
             { "top", "FormworkTop" }, { "bottom", "FormworkBottom" }, { "side", "FormworkSide" },
             { "end", "FormworkEnd" }, { "void", "FormworkVoid" }, { "flatVoidVertical", "FlatVoidVertical" }, { "flatVoid", "FlatVoid" }
