@@ -87,7 +87,6 @@ namespace TaldaTix.Tests
         public async Task ToolCallThroughTheHubIsRunByTheHandlerAndAnswered()
         {
             UIApplication app = OpenModel(out _);
-            MCPCommandHandler.Instance.EnsureExternalEvent();
             string token = Guid.NewGuid().ToString("N");
             int port = FreePort();
             using Process gipsy = StartGipsy(port, token);
@@ -102,11 +101,12 @@ namespace TaldaTix.Tests
                 call.Headers.Add(McpSettingsStore.SESSION_HEADER, session);
                 Task<HttpResponseMessage> answer = http.PostAsync("/mcp", call);
 
-                // Revit's idle loop: run the raised event until the answer is back.
+                // What Revit does when idle: run the handler until the answer is back. (ExternalEvent.RunPending
+                // would also run the events other tests raise at the same time, with this test's model.)
                 var clock = Stopwatch.StartNew();
                 while (!answer.IsCompleted && clock.Elapsed < TimeSpan.FromSeconds(30))
                 {
-                    ExternalEvent.RunPending(app);
+                    MCPCommandHandler.Instance.Execute(app);
                     await Task.Delay(20);
                 }
 
