@@ -13,4 +13,5 @@ public static class DirectShapeDefinitionId
     public const string GENERIC_MODEL = "TaldaTix_Formwork_GenericModel";
     public const string STAIR = "TaldaTix_Formwork_Stair";
     public const string SPECIALITY_EQUIPMENT = "TaldaTix_Formwork_SpecialityEquipment";
+    public const string GENERAL_CITY_GENERATOR = "TaldaTix_General_CityGenerator";
 }

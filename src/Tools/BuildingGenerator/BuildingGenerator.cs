@@ -16,6 +16,7 @@ using TaldaTix.Models.Map;
 using TaldaTix.Helper.OSMBuildingUtils;
 using TaldaTix.Models.OSMRelation;
 using TaldaTix.Helper.RevitUtils;
+using TaldaTix.Properties;
 
 namespace TaldaTix.Tools.BuildingGenerator
 {

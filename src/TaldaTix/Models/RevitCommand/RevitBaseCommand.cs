@@ -24,6 +24,8 @@ namespace TaldaTix.Models.RevitCommand
         protected UIDocument uiDoc;
         protected Document doc;
         protected Transaction t;
+        protected Transaction transaction => t;
+        protected TransactionGroup transactionGroup;
         private frmProgress _progressForm;
         private bool _withoutProgressForm;
 
@@ -50,6 +52,7 @@ namespace TaldaTix.Models.RevitCommand
             }
 
             t = doc == null ? null : new Transaction(doc, GetType().Name);
+            transactionGroup = doc == null ? null : new TransactionGroup(doc, GetType().Name);
             IRevitBaseCommandResult result;
             try
             {
@@ -65,6 +68,7 @@ namespace TaldaTix.Models.RevitCommand
             {
                 if (t?.HasStarted() == true) t.RollBack();
                 t?.Dispose();
+                transactionGroup?.Dispose();
             }
 
             message = result.Message;

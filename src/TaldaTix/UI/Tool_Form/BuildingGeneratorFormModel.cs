@@ -13,4 +13,12 @@ public class BuildingGeneratorFormModel
     public string Water { get; set; }
     public string GreenLand { get; set; }
     public string CommandButton { get; set; }
+    public string Step01 { get; set; }
+    public string Step02 { get; set; }
+    public string Step03 { get; set; }
+    public string Step04 { get; set; }
+    public string Step05 { get; set; }
+    public string Step06 { get; set; }
+    public string Step07 { get; set; }
+    public string InvalidPointList { get; set; }
 }
