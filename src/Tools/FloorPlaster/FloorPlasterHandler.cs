@@ -119,7 +119,7 @@ namespace TaldaTix.Tools.FloorPlaster
                             try
                             {
                                 // внешний контур — создание перекрытия
-                                var floor = CreateFloorFromLoop(item.Loops[0], floorType, item.LevelId);
+                                var floor = CreateFloorFromLoop(_doc, item.Loops[0], floorType, item.LevelId);
                                 if (floor == null)
                                 {
                                     warnings.Add($"{item.Label}{Resources.Tools.Tools.FloorPlaster_creationReturnedNull}");
@@ -178,7 +178,7 @@ namespace TaldaTix.Tools.FloorPlaster
             }
         }
 
-        private Floor CreateFloorFromLoop(List<Curve> loop, FloorType floorType, ElementId levelId)
+        internal static Floor CreateFloorFromLoop(Document _doc, List<Curve> loop, FloorType floorType, ElementId levelId)
         {
             var curveLoop = new CurveLoop();
             foreach (var curve in loop) curveLoop.Append(curve);
