@@ -1,10 +1,12 @@
 using System.Net;
+using System.Reflection;
 using System.Text;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TaldaTix.HTTP_Services.Static_File;
 using TaldaTix.HTTPServices.OSMElement;
 using TaldaTix.Models.Map;
+using TaldaTix.Models.RevitCommand;
 using TaldaTix.Tools.FamilyConvertor.Parsers;
 using TaldaTix.Tools.QuickSheet;
 using Xunit;
@@ -94,6 +96,96 @@ namespace TaldaTix.Tests
                 Assert.Equal("12.5", building.Tags.Height);
             }
             finally { UrlPathVariable.overpassUrl = saved; }
+        }
+
+        private static Document Ready(RevitBaseCommand command, Document doc)
+        {
+            if (TaldaTix.Language.LanguageModel.Instance == null)
+            {
+                using var stream = typeof(TaldaTix.Language.LanguageModel).Assembly.GetManifestResourceStream(Env.EN_language_path);
+                using var reader = new StreamReader(stream);
+                TaldaTix.Language.LanguageModel.Instance = System.Text.Json.JsonSerializer.Deserialize<TaldaTix.Language.LanguageModel>(reader.ReadToEnd());
+            }
+            typeof(RevitBaseCommand).GetField("doc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, doc);
+            typeof(RevitBaseCommand).GetField("t", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, new Transaction(doc));
+            return doc;
+        }
+
+        private static List<Curve> Lines(params XYZ[] points)
+            => points.Zip(points.Skip(1), (a, b) => (Curve)Line.CreateBound(a, b)).ToList();
+
+        [Fact]
+        public void LineToSlab_MakesAFloorFromAClosedLoop_AndRefusesAnOpenOne()
+        {
+            const double mm = 1 / 304.8;
+            TaldaTix.Tools.LineToSlab.LineToSlab command = new TaldaTix.Tools.LineToSlab.LineToSlab();
+            Document doc = Ready(command, new Document());
+            FloorType floorType = new FloorType(doc) { Name = "Generic 200mm" };
+            Level level = new Level(doc) { Name = "Level 1" };
+            // a 10 x 6 loop, drawn in the wrong order, one side split in two and one corner 3 mm apart
+            List<Curve> lines = new List<Curve>
+            {
+                Line.CreateBound(new XYZ(10, 0, 0), new XYZ(10, 6, 0)),
+                Line.CreateBound(new XYZ(0, 0, 0), new XYZ(4, 0, 0)),
+                Line.CreateBound(new XYZ(0, 6, 0), new XYZ(10, 6, 0)),
+                Line.CreateBound(new XYZ(4, 0, 0), new XYZ(10, 0, 0)),
+                Line.CreateBound(new XYZ(0, 6, 0), new XYZ(0, 3 * mm, 0)),
+            };
+
+            IRevitBaseCommandResult result = command.CreateFloors(lines, floorType, level, 150, 5);
+
+            Assert.Equal(RevitBaseCommandResponseResult.SUCCESS, result.Result);
+            Floor floor = new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().Single();
+            Assert.Equal(level.Id, floor.LevelId);
+            Assert.Same(floorType, floor.FloorType);
+            CurveLoop loop = Assert.Single(floor.Profile);
+            Assert.Equal(4, loop.NumberOfCurves());
+            Assert.False(loop.IsOpen());
+            Assert.Equal(32, loop.GetExactLength(), 2);
+            Assert.Equal(150 * mm, floor.get_Parameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM).AsDouble(), 9);
+
+            IRevitBaseCommandResult open = command.CreateFloors(Lines(new XYZ(20, 0, 0), new XYZ(30, 0, 0), new XYZ(30, 6, 0), new XYZ(20, 6, 0)), floorType, level, 0, 5);
+            Assert.Equal(RevitBaseCommandResponseResult.FAILURE, open.Result);
+            Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Floor)));
+        }
+
+        [Fact]
+        public void LineToColumn_PlacesAColumnOfTheRectanglesSize_TurnedWithIt_BetweenTheLevels()
+        {
+            const double mm = 1 / 304.8;
+            TaldaTix.Tools.LineToColumn.LineToColumn command = new TaldaTix.Tools.LineToColumn.LineToColumn();
+            Document doc = Ready(command, new Document());
+            Level level1 = new Level(doc) { Name = "Level 1" }, level2 = new Level(doc) { Name = "Level 2", Elevation = 3600 * mm };
+            FamilySymbol column300 = new FamilySymbol(doc) { Category = doc.GetCategory(BuiltInCategory.OST_StructuralColumns), FamilyName = "Concrete-Rectangular", Name = "300 x 450mm" };
+            column300.AddParameter("b", StorageType.Double, 300 * mm);
+            column300.AddParameter("h", StorageType.Double, 450 * mm);
+            // a 400 x 600 rectangle centred at (5, 5), its 400 side turned 30 degrees from X
+            XYZ u = new XYZ(Math.Cos(Math.PI / 6), Math.Sin(Math.PI / 6), 0), v = new XYZ(-u.Y, u.X, 0), c = new XYZ(5, 5, 0);
+            XYZ p0 = c - u * (200 * mm) - v * (300 * mm), p1 = p0 + u * (400 * mm), p2 = p1 + v * (600 * mm), p3 = p0 + v * (600 * mm);
+            List<Curve> lines = Lines(p0, p1, p2, p3, p0);
+            lines.Add(Line.CreateBound(new XYZ(20, 0, 0), new XYZ(25, 0, 0)));
+
+            IRevitBaseCommandResult result = command.CreateColumns(lines, column300, "b", "h", level1, level2, -50, 100, 5);
+
+            Assert.Equal(RevitBaseCommandResponseResult.SUCCESS, result.Result);
+            FamilyInstance column = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
+            FamilySymbol type = column.Symbol;
+            Assert.Equal("400 x 600mm", type.Name);
+            Assert.Equal("Concrete-Rectangular", type.FamilyName);
+            Assert.Equal(400 * mm, type.LookupParameter("b").AsDouble(), 6);
+            Assert.Equal(600 * mm, type.LookupParameter("h").AsDouble(), 6);
+            LocationPoint location = (LocationPoint)column.Location;
+            Assert.True(location.Point.IsAlmostEqualTo(c));
+            Assert.Equal(Math.PI / 6, location.Rotation, 6);
+            Assert.True(column.HandOrientation.IsAlmostEqualTo(u));
+            Assert.Equal(level1.Id, column.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM).AsElementId());
+            Assert.Equal(level2.Id, column.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM).AsElementId());
+            Assert.Equal(-50 * mm, column.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM).AsDouble(), 9);
+            Assert.Equal(100 * mm, column.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM).AsDouble(), 9);
+
+            // a second rectangle of the same size takes the same type
+            command.CreateColumns(Lines(p0 + new XYZ(10, 0, 0), p1 + new XYZ(10, 0, 0), p2 + new XYZ(10, 0, 0), p3 + new XYZ(10, 0, 0), p0 + new XYZ(10, 0, 0)), column300, "b", "h", level1, level2, 0, 0, 5);
+            Assert.Equal(2, new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Count());
         }
 
         [Fact]

@@ -107,6 +107,17 @@ namespace TaldaTix.Tools.LineToSlab
             return loops;
         }
 
+        // Where the two lines, drawn on, cross in plan; half-way between their ends when they run side by side.
+        private static XYZ Corner(Line before, Line line)
+        {
+            XYZ p = before.GetEndPoint(1), q = line.GetEndPoint(0);
+            XYZ d0 = before.Direction, d1 = line.Direction;
+            double cross = d0.X * d1.Y - d0.Y * d1.X;
+            if (Math.Abs(cross) < 1e-6) return (p + q) / 2;
+            double s = ((q.X - p.X) * d1.Y - (q.Y - p.Y) * d1.X) / cross;
+            return new XYZ(p.X + d0.X * s, p.Y + d0.Y * s, (p.Z + q.Z) / 2);
+        }
+
         // Each line is redrawn between the corners it shares with the curves before and after it.
         private static List<Curve> MeetCorners(List<Curve> chain)
         {
@@ -118,7 +129,7 @@ namespace TaldaTix.Tools.LineToSlab
                 Curve curve = chain[i];
                 if (!(curve is Line)) corners.Add(curve.GetEndPoint(0));
                 else if (!(before is Line)) corners.Add(before.GetEndPoint(1));
-                else corners.Add((before.GetEndPoint(1) + curve.GetEndPoint(0)) / 2);
+                else corners.Add(Corner((Line)before, (Line)curve));
             }
             List<Curve> result = new List<Curve>();
             for (int i = 0; i < count; i++)
