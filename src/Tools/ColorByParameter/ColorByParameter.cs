@@ -15,6 +15,7 @@ using TaldaTix.Models.RevitCommandErrorCode;
 using TaldaTix.Properties;
 
 namespace TaldaTix.Tools.ColorByParameter;
+using Application = System.Windows.Forms.Application;
 
 [Transaction(TransactionMode.Manual)]
 public class ColorByParameter : RevitBaseCommand

@@ -94,7 +94,7 @@ public class WallPlasterHandler : IExternalEventHandler
                     {
                         _viewModel.ProgressText = "Creating walls: " + roomGroup.First().Label + "...";
                         _viewModel.CurrentProgress = step++;
-                        Application.Current?.Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
+                        System.Windows.Application.Current?.Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
                         try
                         {
                             foreach (var c in roomGroup)
