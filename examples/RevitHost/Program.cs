@@ -2,6 +2,7 @@
 // assembly, calls OnStartup with the stand-in's UIControlledApplication, prints the ribbon it built,
 // runs the command named on the command line against a small model, and calls OnShutdown.
 // Usage: dotnet run --project examples/RevitHost [CommandClassName]
+using System.IO;
 using System.Reflection;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
