@@ -14,7 +14,7 @@ namespace TaldaTix.Tools.RebarImage
         {
             InitializeComponent();
 
-            Title = Language.LanguageModel.Instance.ToolForm.RebarImageForm.Name;
+            Title = TaldaTix.Language.LanguageModel.Instance.ToolForm.RebarImageForm.Name;
             ViewModel = new RebarImageViewModel();
             DataContext = ViewModel;
         }
@@ -23,7 +23,7 @@ namespace TaldaTix.Tools.RebarImage
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             Regex regex = new Regex(@"^[+-]?\d+(\.?\d*)");
-            e.Handled = regex.IsMatch(e.Text);
+            e.Handled = !regex.IsMatch(e.Text);
         }
     }
 }

@@ -15,5 +15,6 @@ namespace TaldaTix.Language.Tool_Form
         public string CheckBox3 { get => checkBox3; set => checkBox3 = value; }
         public string CommandButton { get => commandButton; set => commandButton = value; }
         public string LineStyle { get => lineStyle; set => lineStyle = value; }
+        public Dictionary<string, string> Messages { get; set; }
     }
 }

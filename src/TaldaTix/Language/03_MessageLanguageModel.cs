@@ -59,6 +59,8 @@ namespace TaldaTix.Language
     /// </summary>
     public class RevitCommandErrorCodeModel
     {
+        public string CHON_CUNG_CAP_THEP { get; set; }
+        public string DA_TACH_THEP { get; set; }
         public string DONT_HAVE_ANY_AREA_REINFORCEMENT_TYPE { get; set; }
         public string DONT_HAVE_ANY_ELEMENTS { get; set; }
         public string DONT_HAVE_ANY_VIEW_SHEET { get; set; }
@@ -69,6 +71,7 @@ namespace TaldaTix.Language
         public string INVALID_PARAMETER { get; set; }
         public string INVALID_REF_LOCATION { get; set; }
         public string INVALID_RULE { get; set; }
+        public string KHONG_THE_CHON_THEP_THANH { get; set; }
         public string NO_TEKLA_FAMILIES_FOUND { get; set; }
         public string NoElementFinded { get; set; }
         public string ONLY_WORK_IN_2D { get; set; }

@@ -18,7 +18,7 @@ namespace TaldaTix.Tools.ExplodeRebar
     {
         public override IRevitBaseCommandResult Execute()
         {
-            var _reference = uiApp.ActiveUIDocument.Selection.PickObject(ObjectType.Element, new RebarSelectionFilter(), CHON_CUNG_CAP_THEP);
+            var _reference = uiApp.ActiveUIDocument.Selection.PickObject(ObjectType.Element, new RebarSelectionFilter(), TaldaTix.Language.LanguageModel.Instance.RevitCommandErrorCode.CHON_CUNG_CAP_THEP);
 
             var rebar = doc.GetElement(_reference.ElementId) as Rebar;
 
@@ -108,7 +108,7 @@ namespace TaldaTix.Tools.ExplodeRebar
 
             uiApp.ActiveUIDocument.Selection.SetElementIds(_rebarIdsCreateds);
 
-            MessageBox.Show(DA_TACH_THEP, null, BsTone.Info, null);
+            MessageBox.Show(TaldaTix.Language.LanguageModel.Instance.RevitCommandErrorCode.DA_TACH_THEP, null, BsTone.Info, null);
 
             t.Commit();
 

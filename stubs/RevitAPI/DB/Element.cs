@@ -51,7 +51,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in only: gives the element a parameter (Revit's own elements come with theirs).</summary>
         public Parameter AddParameter(string name, StorageType storageType, object value = null, BuiltInParameter builtIn = BuiltInParameter.INVALID, Guid? guid = null)
         {
-            Parameter parameter = new Parameter(this, new InternalDefinition(name, storageType), builtIn, guid);
+            Parameter parameter = new Parameter(this, new InternalDefinition(name, storageType) { BuiltInParameter = builtIn }, builtIn, guid);
             if (value != null) parameter.SetValue(value, false);
             parameters.Add(parameter);
             return parameter;

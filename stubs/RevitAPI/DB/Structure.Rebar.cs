@@ -161,8 +161,9 @@ namespace Autodesk.Revit.DB.Structure
             return curves.Select(c => c.CreateTransformed(t)).ToList();
         }
 
+        /// <summary>As Revit: the bar's curves where the first position stands (GetBarPositionTransform moves them to theirs).</summary>
         public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius, MultiplanarOption multiplanarOption, int barPositionIndex)
-            => GetTransformedCenterlineCurves(adjustForSelfIntersection, suppressHooks, suppressBendRadius, multiplanarOption, barPositionIndex);
+            => freeForm != null ? freeForm[barPositionIndex].ToList() : curves.ToList();
 
         public void SetUnobscuredInView(View view, bool unobscured) { if (unobscured) this.unobscured.Add(view.Id); else this.unobscured.Remove(view.Id); }
 

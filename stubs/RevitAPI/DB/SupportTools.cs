@@ -103,7 +103,7 @@ namespace Autodesk.Revit.DB
         public string Text { get; set; }
     }
 
-    public partial class DetailCurve : Element
+    public partial class DetailCurve : CurveElement
     {
         internal DetailCurve(Document document, View view, Curve curve) : base(document) { OwnerViewId = view.Id; GeometryCurve = curve; }
 

@@ -17,6 +17,7 @@ namespace TaldaTix.Models.RevitCommandErrorCode
         INVALID_PARAMETER,
         INVALID_REF_LOCATION,
         INVALID_RULE,
+        KHONG_THE_CHON_THEP_THANH,
         NO_TEKLA_FAMILIES_FOUND,
         NoElementFinded,
         ONLY_WORK_IN_2D,

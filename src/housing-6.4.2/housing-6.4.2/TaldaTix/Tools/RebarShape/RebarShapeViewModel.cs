@@ -48,7 +48,7 @@ namespace TaldaTix.Tools.RebarShape
                 using (System.IO.StreamReader sr = new StreamReader(StringExtensions.SaveSettingJsonPath(k.zv.own())))
                 {
                     string JsonString = sr.ReadToEnd();
-                    var jSaveSetting = JsonSerializer.Deserialize<RebarShapeSaveSetting>(JsonString);
+                    var jSaveSetting = JsonSerializer.Deserialize<RebarShapeSaveModel>(JsonString);
                     if (jSaveSetting.lineStyleSelectedIndex <= LineStyles.Count() - 1)
                     {
                         SelectedLineStyleIndex = jSaveSetting.lineStyleSelectedIndex;
@@ -78,7 +78,7 @@ namespace TaldaTix.Tools.RebarShape
             if (SelectedTagTypeIndex >= 0)
                 SelectedTagType = TagTypes[SelectedTagTypeIndex];
 
-            string jsonString = JsonSerializer.Serialize<RebarShapeSaveSetting>(new RebarShapeSaveSetting() { lineStyleSelectedIndex = SelectedLineStyleIndex, textTypeSelectedIndex = SelectedTextTypeIndex, tagTypeSelectedIndex = SelectedTagTypeIndex, textChecked = TextChecked, tagChecked = TagChecked, perpendicularChecked = PerpendicularChecked });
+            string jsonString = JsonSerializer.Serialize<RebarShapeSaveModel>(new RebarShapeSaveModel() { lineStyleSelectedIndex = SelectedLineStyleIndex, textTypeSelectedIndex = SelectedTextTypeIndex, tagTypeSelectedIndex = SelectedTagTypeIndex, textChecked = TextChecked, tagChecked = TagChecked, perpendicularChecked = PerpendicularChecked });
             File.WriteAllText(StringExtensions.SaveSettingJsonPath(k.zv.own()), jsonString.ToString());
 
             win1.DialogResult = true;
