@@ -677,6 +677,7 @@ namespace TaldaTix.Tools.RebarImage
                                 List<Autodesk.Revit.DB.Structure.Rebar> rebar = new List<Autodesk.Revit.DB.Structure.Rebar>();
                                 rebar.Add(rebars[i]);
                                 listCategorys.Add(rebar);
+                                break;
                             }
                         }
                     }
