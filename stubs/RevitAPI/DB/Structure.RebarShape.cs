@@ -13,18 +13,8 @@ namespace Autodesk.Revit.DB
 
     public enum ImageTypeSource { Import, Link }
 
-    public partial class ForgeTypeId : IEquatable<ForgeTypeId>
+    public partial class ForgeTypeId
     {
-        public ForgeTypeId(string typeId) { TypeId = typeId ?? string.Empty; }
-
-        public string TypeId { get; }
-
-        public bool Equals(ForgeTypeId other) => other is not null && other.TypeId == TypeId;
-
-        public override bool Equals(object obj) => Equals(obj as ForgeTypeId);
-
-        public override int GetHashCode() => TypeId.GetHashCode();
-
         public static bool operator ==(ForgeTypeId a, ForgeTypeId b) => a is null ? b is null : a.Equals(b);
 
         public static bool operator !=(ForgeTypeId a, ForgeTypeId b) => !(a == b);
