@@ -9,7 +9,7 @@ namespace Autodesk.Revit.DB
         public FloorType(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_Floors); }
     }
 
-    public partial class Floor : Element
+    public partial class Floor : HostObject
     {
         public Floor(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_Floors); }
 

@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
         public WallType(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_Walls); }
     }
 
-    public partial class Wall : Element
+    public partial class Wall : HostObject
     {
         internal readonly bool[] JoinAllowed = { true, true };
 
@@ -17,7 +17,7 @@ namespace Autodesk.Revit.DB
         public static Wall Create(Document document, Curve curve, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural)
         {
             document.AssertModifiable();
-            if (document.GetElement(wallTypeId) is not WallType || document.GetElement(levelId) is not Level level)
+            if (document.GetElement(wallTypeId) is not DB.WallType || document.GetElement(levelId) is not Level level)
                 throw new Exceptions.ArgumentException("The wall type or the level is not valid.");
             if (height <= 0) throw new Exceptions.ArgumentException("The height must be positive.");
             Wall wall = new Wall(document) { TypeId = wallTypeId, LevelId = levelId, Location = new LocationCurve(curve) };
