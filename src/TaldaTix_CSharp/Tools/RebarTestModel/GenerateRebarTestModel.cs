@@ -116,8 +116,10 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
         t.Commit();
 
         // ── 第 11 类：在主事务提交后创建 ──
+        t.Start(UiRes.GenerateRebarTestModel.TXN_CREATE_PHYSICAL);
         for (int i = 0; i < advancedReinforcementSpanForRebarAlias.Count; i++)
             CreateAndLabelElement(advancedReinforcementSpanForRebarAlias[i], origin + new XYZ(i * MToFt(AdvancedSpacing), MToFt(126), 0), createdNames);
+        t.Commit();
 
         var totalTestCases = wallTestCases.Count + wallLocTestCases.Count + structFraming.Count + shapeWalls.Count + beams3d.Count + slabs.Count +
                              shapeSlabs.Count + interiorSlabs.Count + hosts.Count + openings.Count + advancedReinforcementSpanForRebarAlias.Count;

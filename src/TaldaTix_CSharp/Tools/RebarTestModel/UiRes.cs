@@ -29,7 +29,7 @@ internal static class UiRes
         public const string FMT_GENERATE_PARTIAL_MIDDLE = " of ";
         public const string MSG_FORMAT_ORIGIN = " test cases at X = ";
         public const string MSG_FORMAT_M = " m.";
-        public const string MSG_REBAR_WARNING_SUFFIX = "Families the cases look for that are not loaded are listed below; load them and run again.";
+        public const string MSG_REBAR_WARNING_SUFFIX = "Cases that could not be built are listed below.";
         public const string MSG_CREATE_NULL = ": nothing was created";
         public const string MSG_CREATE_EXCEPTION = ": ";
         public const string LINE_TAG_PREFIX = "RebarTest: ";
