@@ -1,6 +1,6 @@
-// Stand-in for Revit's API (building a model: levels, duplicated types with their layers, materials,
-// floors with a slope, shaft openings, slab shape points, placed family instances, wall foundations,
-// plan views' levels, class filters): creation adds the element to the document and returns it; values
+// Stand-in for Revit's API (building a model: levels, types' layers, materials, floors with a slope,
+// shaft openings, slab shape points, beams and hosted instances, wall foundations, plan views, class
+// filters): creation adds the element to the document and returns it; values
 // are kept as given.
 using Autodesk.Revit.DB.Structure;
 
@@ -24,8 +24,6 @@ namespace Autodesk.Revit.DB
     public partial class ViewPlan : View
     {
         public ViewPlan(Document document, Level level) : base(document, ViewType.FloorPlan) { GenLevel = level; }
-
-        public Level GenLevel { get; }
     }
 
     public partial class Material
@@ -33,27 +31,6 @@ namespace Autodesk.Revit.DB
         public string MaterialClass { get; set; } = string.Empty;
 
         public string MaterialCategory { get; set; } = string.Empty;
-    }
-
-    public partial class ElementType
-    {
-        /// <summary>A copy of the type under a new name (the stand-in copies the kind of type, its family name and category).</summary>
-        public ElementType Duplicate(string name)
-        {
-            Document.AssertModifiable();
-            ElementType copy = this switch
-            {
-                WallType => new WallType(Document),
-                FloorType => new FloorType(Document),
-                WallFoundationType => new WallFoundationType(Document),
-                FamilySymbol symbol => new FamilySymbol(Document, symbol.Family),
-                _ => new ElementType(Document)
-            };
-            copy.Name = name;
-            copy.FamilyName = FamilyName;
-            copy.Category = Category;
-            return copy;
-        }
     }
 
     public partial class CompoundStructureLayer
@@ -174,18 +151,6 @@ namespace Autodesk.Revit.DB
         public Level TopLevel { get; internal set; }
     }
 
-    public partial class FamilySymbol
-    {
-        public bool IsActive { get; private set; } = true;
-
-        public void Activate() { Document.AssertModifiable(); IsActive = true; }
-    }
-
-    public partial class FamilyInstance
-    {
-        public StructuralType StructuralType { get; internal set; }
-    }
-
     public partial class WallFoundationType : ElementType
     {
         public WallFoundationType(Document document) : base(document) { Category = document?.GetCategory(BuiltInCategory.OST_StructuralFoundation); }
@@ -198,19 +163,6 @@ namespace Autodesk.Revit.DB
             document.AssertModifiable();
             if (document.GetElement(wallId) is not Wall wall) throw new Exceptions.ArgumentException("The wall is not valid.");
             return new WallFoundation(document) { TypeId = wallFoundationTypeId, WallId = wallId, LevelId = wall.LevelId, Location = wall.Location };
-        }
-    }
-
-    public static partial class ElementTransformUtils
-    {
-        /// <summary>Turns a placed instance about the axis: its location and orientations turn with it.</summary>
-        public static void RotateElement(Document document, ElementId elementId, Line axis, double angle)
-        {
-            document.AssertModifiable();
-            Element element = document.GetElement(elementId);
-            Transform turn = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.GetEndPoint(0));
-            if (element.Location is LocationPoint point) { point.Point = turn.OfPoint(point.Point); point.Rotation += angle; }
-            if (element is FamilyInstance instance) { instance.HandOrientation = turn.OfVector(instance.HandOrientation); instance.FacingOrientation = turn.OfVector(instance.FacingOrientation); }
         }
     }
 
@@ -244,11 +196,6 @@ namespace Autodesk.Revit.DB
     }
 }
 
-namespace Autodesk.Revit.DB.Structure
-{
-    public enum StructuralType { NonStructural, Beam, Brace, Column, Footing, UnknownFraming }
-}
-
 namespace Autodesk.Revit.Creation
 {
     using Autodesk.Revit.DB;
@@ -256,18 +203,12 @@ namespace Autodesk.Revit.Creation
 
     public partial class Document
     {
-        /// <summary>A family instance at the point on the level (doors and windows in their host).</summary>
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType)
-            => NewFamilyInstance(location, symbol, null, level, structuralType);
-
+        /// <summary>A door or window at the point in its host wall.</summary>
         public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
         {
-            document.AssertModifiable();
-            if (symbol == null || !symbol.IsActive) throw new Exceptions.ArgumentException("The symbol is not active.");
-            return new FamilyInstance(document, symbol, Transform.CreateTranslation(location))
-            {
-                Location = new LocationPoint(location), LevelId = level?.Id ?? ElementId.InvalidElementId, Host = host, StructuralType = structuralType
-            };
+            FamilyInstance instance = NewFamilyInstance(location, symbol, level, structuralType);
+            instance.Host = host;
+            return instance;
         }
 
         /// <summary>A beam or slanted column along the curve.</summary>
@@ -277,7 +218,7 @@ namespace Autodesk.Revit.Creation
             if (symbol == null || !symbol.IsActive) throw new Exceptions.ArgumentException("The symbol is not active.");
             return new FamilyInstance(document, symbol, Transform.CreateTranslation(curve.GetEndPoint(0)))
             {
-                Location = new LocationCurve(curve), LevelId = level?.Id ?? ElementId.InvalidElementId, StructuralType = structuralType
+                Location = new LocationCurve(curve), LevelId = level?.Id ?? ElementId.InvalidElementId
             };
         }
 

@@ -30,6 +30,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in only: the kind of value the parameter holds (Revit's come with the parameter).</summary>
         public ForgeTypeId DataType { get; set; }
 
+        /// <summary>The spec of the parameter; an empty type id, as Revit gives for one without, until one is set.</summary>
         public ForgeTypeId GetDataType() => DataType ?? new ForgeTypeId(string.Empty);
     }
 

@@ -8,11 +8,11 @@ namespace TaldaTix.Tools.RebarTestModel;
 /// <summary>测试模型所用的类型、标高与材质</summary>
 public partial class GenerateRebarTestModel : RevitBaseCommand
 {
-    /// <summary>项目中已载入的梁、柱族类型</summary>
+    /// <summary>项目中已载入的梁、柱族类型（在事务中由 InitAdditionalType 激活）</summary>
     private void InitTypes()
     {
-        beamSymbol = FirstSymbol(BuiltInCategory.OST_StructuralFraming);
-        columnSymbol = FirstSymbol(BuiltInCategory.OST_StructuralColumns);
+        beamSymbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_StructuralFraming).Cast<FamilySymbol>().FirstOrDefault();
+        columnSymbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_StructuralColumns).Cast<FamilySymbol>().FirstOrDefault();
     }
 
     /// <summary>测试构件的墙、楼板类型由项目已有的类型复制而来；项目中没有时无法生成</summary>

@@ -87,6 +87,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
                      ?? (beamSymbol ?? throw new InvalidOperationException(UiRes.GenerateRebarTestModel.ERR_FAMILY_NOT_LOADED + BuiltInCategory.OST_StructuralFraming)).Duplicate(name) as FamilySymbol;
         symbol!.LookupParameter("b")?.Set(Ft(width / 1000));
         symbol.LookupParameter("h")?.Set(Ft(height / 1000));
+        if (!symbol.IsActive) symbol.Activate();
         return symbol;
     }
 
