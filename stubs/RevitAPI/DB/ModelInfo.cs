@@ -1,5 +1,5 @@
 // Stand-in for Autodesk Revit's API (what the model tells about itself): the document's categories as
-// a list, a parameter definition's data type and a plan view's level.
+// a list and a plan view's level (a definition's data type stands in Structure.RebarShape.cs).
 using System.Collections;
 
 namespace Autodesk.Revit.DB
@@ -15,12 +15,6 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>The categories made so far; the stand-in makes a built-in one on its first request.</summary>
         internal IEnumerable<Category> AllCategories => categories.Values;
-    }
-
-    public partial class InternalDefinition
-    {
-        /// <summary>The stand-in's definitions carry no spec: an empty type id, as Revit gives for one without.</summary>
-        public ForgeTypeId GetDataType() => new ForgeTypeId(string.Empty);
     }
 
     public partial class View
