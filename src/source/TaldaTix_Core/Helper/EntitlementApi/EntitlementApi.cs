@@ -7,6 +7,7 @@ using TaldaTix.HTTPServices.Http;
 
 namespace TaldaTix.Helper.EntitlementApi
 {
+    using Application = Autodesk.Revit.ApplicationServices.Application;
     public class EntitlementApi
     {
         private const string _apiBaseUrl = "https://apps.autodesk.com/";
