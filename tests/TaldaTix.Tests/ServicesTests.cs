@@ -12,6 +12,7 @@ using TaldaTix.HTTPServices.Auth;
 using TaldaTix.HTTPServices.Discord;
 using TaldaTix.Models.Announcement;
 using TaldaTix.Models.RevitError;
+using TaldaTix.Services.Login;
 using TaldaTix.Tools.Updates;
 using TaldaTix.Tools.WishListErrors;
 using Xunit;
@@ -218,18 +219,25 @@ namespace TaldaTix.Tests
         // session and then clears the settings; logout waits for TaldaTix.Application (src/TaldaTix.cs),
         // so this follows it as far as it is in the build.
         [Fact]
-        public void RefusedRefreshSavesNothingAndTheSessionIsRevoked()
+        public void RefusedRefreshLogsOutAsStartUpDoes()
         {
             Settings.Default.refreshtoken = "old.refresh.token";
+            Settings.Default.username = "an";
             server.Answer = r => r.Path == "/oauth2/token" ? (400, "{\"error\":\"invalid_grant\"}") : (200, "");
+            Application.Panel_Arc2 = new Autodesk.Revit.UI.RibbonPanel("Structural", "TaldaTix");
 
             Assert.False(OidcAuthService.RefreshTokens());
-            OidcAuthService.RevokeSession();
+            Assert.Equal("access-1", Settings.Default.token);
+            LoginToTaldaTixService.logout();
 
             Assert.Equal("old.refresh.token", server.Seen[0].Form["refresh_token"]);
-            Assert.Equal("access-1", Settings.Default.token);
             Assert.Equal("/auth/logout", server.Seen[1].Path);
             Assert.Equal("old.refresh.token", server.Seen[1].Form["refreshtoken"]);
+            Assert.Null(Settings.Default.token);
+            Assert.Null(Settings.Default.refreshtoken);
+            Assert.Null(Settings.Default.username);
+            Assert.False(Application.Panel_Arc2.Enabled);
+            Application.Panel_Arc2 = null;
         }
 
         /// <summary>A server on this machine that records each request and answers as the test says.</summary>
