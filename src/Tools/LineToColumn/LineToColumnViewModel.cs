@@ -1,23 +1,17 @@
 using Autodesk.Revit.DB;
-using TaldaTix.Models.MVVM;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Input;
 
 namespace TaldaTix.Tools.LineToColumn
 {
-    public class LineToColumnViewModel : BaseViewModel
+    public class LineToColumnViewModel : LineToViewModelBase<frmLineToColumn>
     {
-        public ICommand CreateCommand { get; set; }
         public List<FamilySymbol> ColumnTypes { get; set; }
-        public List<Level> Levels { get; set; }
 
-        public LineToColumnViewModel(Document doc)
+        public LineToColumnViewModel(Document doc) : base(doc)
         {
-            CreateCommand = new RelayCommand<frmLineToColumn>(Create);
             ColumnTypes = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_StructuralColumns)
                 .Cast<FamilySymbol>().OrderBy(x => x.FamilyName).ThenBy(x => x.Name).ToList();
-            Levels = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(x => x.Elevation).ToList();
             SelectedColumnType = ColumnTypes.FirstOrDefault();
             BaseLevel = Levels.FirstOrDefault();
             TopLevel = Levels.Skip(1).FirstOrDefault() ?? BaseLevel;
@@ -78,17 +72,6 @@ namespace TaldaTix.Tools.LineToColumn
             }
         }
 
-        private double offsetFromBase;
-        public double OffsetFromBase
-        {
-            get { return offsetFromBase; }
-            set
-            {
-                offsetFromBase = value;
-                OnPropertyChanged();
-            }
-        }
-
         private double offsetFromTop;
         public double OffsetFromTop
         {
@@ -98,23 +81,6 @@ namespace TaldaTix.Tools.LineToColumn
                 offsetFromTop = value;
                 OnPropertyChanged();
             }
-        }
-
-        private double tolerance = 10;
-        public double Tolerance
-        {
-            get { return tolerance; }
-            set
-            {
-                tolerance = value;
-                OnPropertyChanged();
-            }
-        }
-
-        void Create(frmLineToColumn window)
-        {
-            window.DialogResult = true;
-            window.Close();
         }
     }
 }
