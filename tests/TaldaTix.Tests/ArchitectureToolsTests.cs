@@ -1,4 +1,3 @@
-using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
@@ -18,17 +17,6 @@ namespace TaldaTix.Tests
     public class ArchitectureToolsTests
     {
         private const double Mm = 1 / 304.8;
-
-        private static LanguageModel Strings()
-        {
-            if (LanguageModel.Instance == null)
-            {
-                using var stream = typeof(LanguageModel).Assembly.GetManifestResourceStream(Env.EN_language_path);
-                using var reader = new StreamReader(stream);
-                LanguageModel.Instance = JsonSerializer.Deserialize<LanguageModel>(reader.ReadToEnd());
-            }
-            return LanguageModel.Instance;
-        }
 
         private static UIApplication Open(Document doc, RevitApplication app = null)
         {
@@ -109,7 +97,7 @@ namespace TaldaTix.Tests
         [Fact]
         public void DivideFloorRefusesWhenNoFloorIsSelected()
         {
-            Strings();
+            TestLanguage.English();
             Document doc = new Document();
             Element wall = new Element(doc) { Category = doc.GetCategory(BuiltInCategory.OST_Walls) };
             UIApplication app = Open(doc);
@@ -125,7 +113,7 @@ namespace TaldaTix.Tests
         [Fact]
         public void FormworkIsRefusedBeforeItRunsWithoutALicence()
         {
-            Strings();
+            TestLanguage.English();
             Document doc = new Document();
             int before = new FilteredElementCollector(doc).GetElementCount();
             string message = null;
@@ -140,7 +128,7 @@ namespace TaldaTix.Tests
         [Fact]
         public void FormworkRenamesTheSharedParametersToThePrefixAndWritesTheChosenFacesArea()
         {
-            var strings = Strings().ToolForm.FormworkForm;
+            var strings = TestLanguage.English().ToolForm.FormworkForm;
             Document doc = new Document();
             Element beam = new Element(doc) { Category = doc.GetCategory(BuiltInCategory.OST_StructuralFraming) };
             beam.GeometryObjects.Add(Box(new XYZ(0, 0, 0), new XYZ(10, 1, 2)));

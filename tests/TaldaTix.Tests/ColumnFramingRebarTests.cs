@@ -1,6 +1,5 @@
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
@@ -27,8 +26,7 @@ namespace TaldaTix.Tests
 
         public ColumnFramingRebarTests()
         {
-            using var stream = typeof(LanguageModel).Assembly.GetManifestResourceStream(Env.EN_language_path);
-            LanguageModel.Instance ??= JsonSerializer.Deserialize<LanguageModel>(stream);
+            TestLanguage.English();
         }
 
         private static double Mm(double mm) => UnitBaseUtils.MmToFt(mm);

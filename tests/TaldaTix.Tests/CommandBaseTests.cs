@@ -1,4 +1,3 @@
-using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TaldaTix.HTTP_Services.Static_File;
@@ -15,8 +14,7 @@ namespace TaldaTix.Tests
     {
         public CommandBaseTests()
         {
-            using var stream = typeof(LanguageModel).Assembly.GetManifestResourceStream(Env.EN_language_path);
-            LanguageModel.Instance ??= JsonSerializer.Deserialize<LanguageModel>(stream);
+            TestLanguage.English();
         }
 
         private class WallCommand : RevitBaseCommand

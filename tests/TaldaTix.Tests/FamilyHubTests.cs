@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -27,49 +24,24 @@ namespace TaldaTix.Tests
     /// <summary>
     /// Family Hub, Render, project and model management against a listener on 127.0.0.1 that each test starts.
     /// </summary>
-    public class FamilyHubTests
+    public class FamilyHubTests : IDisposable
     {
-        private sealed class HubServer : IDisposable
+        private readonly string mainUrl = UrlPathVariable.mainUrl;
+
+        public void Dispose()
         {
-            private readonly HttpListener listener = new HttpListener();
-            private readonly string mainUrl = UrlPathVariable.mainUrl;
-
-            /// <summary>"METHOD /path?query" → the request body as text.</summary>
-            public List<(string Request, string Body)> Requests { get; } = new();
-
-            public HubServer(Func<string, (int Status, byte[] Body)> answer)
-            {
-                var socket = new TcpListener(IPAddress.Loopback, 0);
-                socket.Start();
-                var port = ((IPEndPoint)socket.LocalEndpoint).Port;
-                socket.Stop();
-                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-                listener.Start();
-                UrlPathVariable.mainUrl = $"http://127.0.0.1:{port}/";
-                Task.Run(async () =>
-                {
-                    while (listener.IsListening)
-                    {
-                        var context = await listener.GetContextAsync();
-                        using var reader = new StreamReader(context.Request.InputStream, Encoding.Latin1);
-                        var request = $"{context.Request.HttpMethod} {context.Request.Url.PathAndQuery}";
-                        lock (Requests) Requests.Add((request, reader.ReadToEnd()));
-                        var (status, body) = answer(request);
-                        context.Response.StatusCode = status;
-                        await context.Response.OutputStream.WriteAsync(body);
-                        context.Response.Close();
-                    }
-                });
-            }
-
-            public void Dispose()
-            {
-                listener.Close();
-                UrlPathVariable.mainUrl = mainUrl;
-            }
+            UrlPathVariable.mainUrl = mainUrl;
         }
 
-        private static byte[] Json(object value) => JsonSerializer.SerializeToUtf8Bytes(value);
+        /// <summary>A listener with the main URL pointed at it; the answer is given "METHOD /path?query".</summary>
+        private static TestServer HubServer(Func<string, (int Status, string Body)> answer)
+        {
+            var server = new TestServer { Answer = r => answer(r.Line) };
+            UrlPathVariable.mainUrl = server.Url + "/";
+            return server;
+        }
+
+        private static string Json(object value) => JsonSerializer.Serialize(value);
 
         private static UIApplication Revit(Document doc)
         {
@@ -82,8 +54,8 @@ namespace TaldaTix.Tests
         {
             var doc = new Document();
             var handler = new RequestHandler();
-            using var server = new HubServer(r => r == "GET /revitplugin/download_family/42/download_family_file"
-                ? (200, Encoding.UTF8.GetBytes("rfa")) : (404, Array.Empty<byte>()));
+            using var server = HubServer(r => r == "GET /revitplugin/download_family/42/download_family_file"
+                ? (200, "rfa") : (404, ""));
 
             handler.CurrentFamily = new FamilyModel { id = "42", familyFileNameWithoutExtension = "Office Chair" };
             handler.Request.Make(RequestId.DownloadFamily);
@@ -104,8 +76,8 @@ namespace TaldaTix.Tests
             var top = new PlanarFace(new XYZ(0, 0, 2), XYZ.BasisX, XYZ.BasisY, new BoundingBoxUV(0, 0, 4, 2));
             new GenericForm(doc.EditFamily(family)).GeometryObjects.Add(new Solid(new[] { top }, 16));
             var handler = new RequestHandler();
-            using var server = new HubServer(r => r.StartsWith("POST /revitplugin/upload_family")
-                ? (200, Json(new { success = true })) : (404, Array.Empty<byte>()));
+            using var server = HubServer(r => r.StartsWith("POST /revitplugin/upload_family")
+                ? (200, Json(new { success = true })) : (404, ""));
 
             List<BatchFamilyItem> scanned = null;
             handler.OnScanComplete = families => scanned = families;
@@ -122,8 +94,8 @@ namespace TaldaTix.Tests
 
             Assert.Equal("Desk", Assert.Single(scanned).FamilyName);
             Assert.Contains("OK Desk: Lastet opp", progress);
-            Assert.StartsWith("GET /revitplugin/check_file_hash/", server.Requests[0].Request);
-            var upload = server.Requests[1].Body;
+            Assert.StartsWith("GET /revitplugin/check_file_hash/", server.Seen[0].Line);
+            var upload = server.Seen[1].Body;
             foreach (var part in new[] { "thumbnail", "family", "tracking", "geometry", "information", "createModel" })
                 Assert.Matches($"name=\"?{part}\"?", upload);
             Assert.Contains("{\"familyRevitVersion\":2025,\"originalCategoryId\":" + (int)BuiltInCategory.OST_GenericModel + ",\"categories\":[\"GenericModel\"]}", upload);
@@ -133,7 +105,7 @@ namespace TaldaTix.Tests
         [Fact]
         public async Task SearchPagesThroughResults()
         {
-            using var server = new HubServer(r => (200, Json(new
+            using var server = HubServer(r => (200, Json(new
             {
                 success = true,
                 result = new
@@ -147,7 +119,7 @@ namespace TaldaTix.Tests
             var first = await FamilyHubService.GetFamilyByKeyWordAsync(0, "ghe go");
             var second = await FamilyHubService.GetFamilyByKeyWordAsync(first.result.pageIndex + 1, "ghe go");
 
-            Assert.Equal("GET /revitplugin/get_all_families/1?search_keyword=ghe%20go", server.Requests[1].Request);
+            Assert.Equal("GET /revitplugin/get_all_families/1?search_keyword=ghe%20go", server.Seen[1].Line);
             Assert.Equal(new[] { "a", "b" }, first.result.items.Concat(second.result.items).Select(f => f.id));
             Assert.Equal(2, second.result.total);
         }
@@ -160,12 +132,12 @@ namespace TaldaTix.Tests
             handler.Request.Make(RequestId.Screenshot);
             ExternalEvent.Create(handler).Raise();
             ExternalEvent.RunPending(Revit(doc));
-            using var server = new HubServer(r => (200, Json(new { success = true, result = new { Image = "https://cdn.example/render.png", Type = "watercolor" } })));
+            using var server = HubServer(r => (200, Json(new { success = true, result = new { Image = "https://cdn.example/render.png", Type = "watercolor" } })));
 
             var image = Convert.ToBase64String(File.ReadAllBytes(handler.ImagePath));
             var response = await RenderService.Post(new RenderPostModel { Prompt = "Convert the design into watercolor", InputImageBase64 = image, Type = "watercolor" });
 
-            var (request, body) = Assert.Single(server.Requests);
+            var (request, body) = Assert.Single(server.Seen.Select(r => (r.Line, r.Body)));
             Assert.Equal("POST /api/renders/model/add", request);
             var sent = JsonSerializer.Deserialize<RenderPostModel>(body);
             Assert.Equal(("Convert the design into watercolor", image, "watercolor"), (sent.Prompt, sent.InputImageBase64, sent.Type));
@@ -176,7 +148,7 @@ namespace TaldaTix.Tests
         public async Task ProjectIsCreatedWithTheModelIdAndTheUploadedImage()
         {
             var localUrl = UrlPathVariable.localUrl;
-            using var server = new HubServer(r => r == "POST /api/image/upload"
+            using var server = HubServer(r => r == "POST /api/image/upload"
                 ? (200, Json(new { success = true, result = new { CloudinaryUrl = "https://cdn.example/p.png" } }))
                 : (200, Json(new { success = true, result = new { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa" } })));
             UrlPathVariable.localUrl = UrlPathVariable.mainUrl;
@@ -187,9 +159,9 @@ namespace TaldaTix.Tests
             var project = ProjectManagementService.Post(new ProjectPostModel { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa", ImageUrl = image.result.CloudinaryUrl });
             UrlPathVariable.localUrl = localUrl;
 
-            Assert.Matches("name=\"?file\"?", server.Requests[0].Body);
-            Assert.Equal("POST /api/project/", server.Requests[1].Request);
-            Assert.Equal("https://cdn.example/p.png", JsonSerializer.Deserialize<ProjectPostModel>(server.Requests[1].Body).ImageUrl);
+            Assert.Matches("name=\"?file\"?", server.Seen[0].Body);
+            Assert.Equal("POST /api/project/", server.Seen[1].Line);
+            Assert.Equal("https://cdn.example/p.png", JsonSerializer.Deserialize<ProjectPostModel>(server.Seen[1].Body).ImageUrl);
             Assert.Equal("Zx81Qa0PmR3tYc7", new ProjectModel(project.result).ModelId);
         }
 
@@ -202,8 +174,8 @@ namespace TaldaTix.Tests
             var top = new PlanarFace(new XYZ(0, 0, 1), XYZ.BasisX, XYZ.BasisY, new BoundingBoxUV(0, 0, 1, 1));
             new GenericForm(familyDoc).GeometryObjects.Add(new Solid(new[] { top }, 1));
             var handler = new RequestHandler();
-            using var server = new HubServer(r => r == "POST /revitplugin/upload_family"
-                ? (200, Json(new { success = true })) : (404, Array.Empty<byte>()));
+            using var server = HubServer(r => r == "POST /revitplugin/upload_family"
+                ? (200, Json(new { success = true })) : (404, ""));
 
             // What the pane's upload button sets in motion up to the window, then what the window's Upload button sends.
             var files = handler.PrepareFamilyUpload(Revit(familyDoc)).Value;
@@ -212,7 +184,7 @@ namespace TaldaTix.Tests
 
             Assert.True(response.success);
             Assert.Equal(Path.Combine(Path.GetTempPath(), "Lamp.rfa"), files.FamilyPath);
-            var upload = Assert.Single(server.Requests).Body;
+            var upload = Assert.Single(server.Seen).Body;
             foreach (var part in new[] { "thumbnail", "family", "tracking", "geometry", "information", "createModel" })
                 Assert.Matches($"name=\"?{part}\"?", upload);
             Assert.Matches("filename=\"?Lamp.rfa", upload);
@@ -228,7 +200,7 @@ namespace TaldaTix.Tests
         [Fact]
         public void RoleUpdateSendsTheChosenPermissionsOfTheSelectedUser()
         {
-            using var server = new HubServer(r => (200, Json(new { success = true })));
+            using var server = HubServer(r => (200, Json(new { success = true })));
             var user = new ModelManagementUserUIModel(new ModelManagementUserResponseModel { userId = "u-7", userName = "linh", modelId = "Zx81Qa0PmR3tYc7" });
             user.allowCreateIssue = true;
             user.allowAddUser = true;
@@ -236,7 +208,7 @@ namespace TaldaTix.Tests
             var response = ModelManagementService.updateUserRole(new ModelManagementUserUpdateRoleModel(user));
 
             Assert.True(response.success);
-            var (request, body) = Assert.Single(server.Requests);
+            var (request, body) = Assert.Single(server.Seen.Select(r => (r.Line, r.Body)));
             Assert.Equal("PUT /api/modelmanagement/Zx81Qa0PmR3tYc7/users/role", request);
             var sent = JsonDocument.Parse(body).RootElement;
             Assert.Equal(("u-7", "Zx81Qa0PmR3tYc7", false, true, false, true, false),
@@ -249,7 +221,7 @@ namespace TaldaTix.Tests
         public void CdnRecordsTheUploadedObjectAndReadsItsVersions()
         {
             var localUrl = UrlPathVariable.localUrl;
-            using var server = new HubServer(r => (200, Json(new
+            using var server = HubServer(r => (200, Json(new
             {
                 success = true,
                 result = new { ObjectKey = "families/lamp.rfa", VersionId = "v2", Versions = new[] { new { ObjectKey = "families/lamp.rfa", VersionId = "v1", Size = 12.0 } } }
@@ -259,7 +231,7 @@ namespace TaldaTix.Tests
             var response = S3ObjectService.Post(new S3ObjectPostModel(new AmazonS3ResponseModel { ObjectKey = "families/lamp.rfa", FolderName = "families", Extension = ".rfa" }));
             UrlPathVariable.localUrl = localUrl;
 
-            var (request, body) = Assert.Single(server.Requests);
+            var (request, body) = Assert.Single(server.Seen.Select(r => (r.Line, r.Body)));
             Assert.Equal("POST /Cdn", request);
             Assert.Equal("families", JsonDocument.Parse(body).RootElement.GetProperty("FolderName").GetString());
             Assert.Equal("v2", response.result.VersionId);

@@ -1,6 +1,4 @@
-using System.Net;
 using System.Reflection;
-using System.Text;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TaldaTix.HTTP_Services.Static_File;
@@ -64,30 +62,14 @@ namespace TaldaTix.Tests
         [Fact]
         public void BuildingGenerator_ReadsTheBuildingsOfTheArea_FromOverpass()
         {
-            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            using HttpListener listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/api/");
-            listener.Start();
-            string query = null;
-            Task serve = Task.Run(() =>
-            {
-                HttpListenerContext context = listener.GetContext();
-                query = Uri.UnescapeDataString(context.Request.RawUrl);
-                byte[] body = Encoding.UTF8.GetBytes("{\"elements\":[{\"type\":\"way\",\"id\":1,\"geometry\":[{\"lat\":21.0,\"lon\":105.8},{\"lat\":21.0001,\"lon\":105.8},{\"lat\":21.0001,\"lon\":105.8001}],\"tags\":{\"building\":\"yes\",\"height\":\"12.5\"}}]}");
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(body);
-                context.Response.Close();
-            });
+            using var server = new TestServer { Answer = r => (200, "{\"elements\":[{\"type\":\"way\",\"id\":1,\"geometry\":[{\"lat\":21.0,\"lon\":105.8},{\"lat\":21.0001,\"lon\":105.8},{\"lat\":21.0001,\"lon\":105.8001}],\"tags\":{\"building\":\"yes\",\"height\":\"12.5\"}}]}") };
             string saved = UrlPathVariable.overpassUrl;
-            UrlPathVariable.overpassUrl = $"http://127.0.0.1:{port}/api/";
+            UrlPathVariable.overpassUrl = server.Url + "/api/";
             try
             {
                 MapBoundingBox box = new MapBoundingBox { MinPoint = new MapPoint(105.79, 20.99), MaxPoint = new MapPoint(105.81, 21.01) };
                 var data = OSMElementService.GetBuilding(box);
-                serve.Wait(5000);
+                string query = Uri.UnescapeDataString(Assert.Single(server.Seen).PathAndQuery);
 
                 Assert.Contains("way[\"building\"](+20.99,105.79,21.01,105.81)", query);
                 var building = Assert.Single(data.Elements);
@@ -100,12 +82,7 @@ namespace TaldaTix.Tests
 
         private static Document Ready(RevitBaseCommand command, Document doc)
         {
-            if (TaldaTix.Language.LanguageModel.Instance == null)
-            {
-                using var stream = typeof(TaldaTix.Language.LanguageModel).Assembly.GetManifestResourceStream(Env.EN_language_path);
-                using var reader = new StreamReader(stream);
-                TaldaTix.Language.LanguageModel.Instance = System.Text.Json.JsonSerializer.Deserialize<TaldaTix.Language.LanguageModel>(reader.ReadToEnd());
-            }
+            TestLanguage.English();
             typeof(RevitBaseCommand).GetField("doc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, doc);
             typeof(RevitBaseCommand).GetField("t", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, new Transaction(doc));
             return doc;

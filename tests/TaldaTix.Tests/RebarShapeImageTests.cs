@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
@@ -24,8 +23,7 @@ namespace TaldaTix.Tests
     {
         public RebarShapeImageTests()
         {
-            using var stream = typeof(LanguageModel).Assembly.GetManifestResourceStream(Env.EN_language_path);
-            LanguageModel.Instance ??= JsonSerializer.Deserialize<LanguageModel>(stream);
+            TestLanguage.English();
         }
 
         private static double Mm(double mm) => UnitBaseUtils.MmToFt(mm);

@@ -1,6 +1,4 @@
-using System.Collections.Specialized;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using TaldaTix.HTTP_Services.Announcement;
@@ -26,7 +24,7 @@ namespace TaldaTix.Tests
 {
     public class ServicesTests : IDisposable
     {
-        private readonly Listener server = new Listener();
+        private readonly TestServer server = new TestServer();
         private readonly string mainUrl = UrlPathVariable.mainUrl;
         private readonly string identityUrl = UrlPathVariable.identityUrl;
         private readonly string token = Settings.Default.token;
@@ -238,53 +236,6 @@ namespace TaldaTix.Tests
             Assert.Null(Settings.Default.username);
             Assert.False(Application.Panel_Arc2.Enabled);
             Application.Panel_Arc2 = null;
-        }
-
-        /// <summary>A server on this machine that records each request and answers as the test says.</summary>
-        private sealed class Listener : IDisposable
-        {
-            public record Request(string Method, string Path, NameValueCollection Query, NameValueCollection Headers, string Body, NameValueCollection Form);
-
-            private readonly HttpListener listener = new HttpListener();
-            public readonly List<Request> Seen = new List<Request>();
-            public Func<Request, (int, string)> Answer = r => (404, "");
-            public readonly string Url;
-
-            public Listener()
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
-                probe.Stop();
-                listener.Prefixes.Add(Url + "/");
-                listener.Start();
-                Task.Run(Serve);
-            }
-
-            private async Task Serve()
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = await listener.GetContextAsync(); }
-                    catch { return; }
-                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    var request = new Request(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString,
-                        context.Request.Headers, body, System.Web.HttpUtility.ParseQueryString(body));
-                    lock (Seen) Seen.Add(request);
-                    var (status, text) = Answer(request);
-                    var bytes = Encoding.UTF8.GetBytes(text);
-                    context.Response.StatusCode = status;
-                    context.Response.ContentType = "application/json";
-                    context.Response.OutputStream.Write(bytes);
-                    context.Response.Close();
-                }
-            }
-
-            public void Dispose()
-            {
-                listener.Close();
-            }
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ClosedXML.Excel;
@@ -23,8 +22,7 @@ namespace TaldaTix.Tests
     {
         public SupportToolsTests()
         {
-            using var stream = typeof(LanguageModel).Assembly.GetManifestResourceStream(Env.EN_language_path);
-            LanguageModel.Instance ??= JsonSerializer.Deserialize<LanguageModel>(stream);
+            TestLanguage.English();
         }
 
         private static Document NewProject()
