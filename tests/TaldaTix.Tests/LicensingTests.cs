@@ -5,6 +5,7 @@ using TaldaTix.Models.Licensing;
 using TaldaTix.Tools.Licensing;
 using TaldaTix.Tools.Licensing.ViewModel;
 using Xunit;
+using Settings = TaldaTix.Properties.Settings;
 
 namespace TaldaTix.Tests
 {
@@ -45,6 +46,26 @@ namespace TaldaTix.Tests
                 Assert.True(LicenseGate.IsActive(ProductKeys.Formwork));
                 var request = server.Seen.Single();
                 Assert.Equal(("GET /api/licences/FORMWORK/check", ""), (request.Line, request.Body));
+            }
+        }
+
+        [Fact]
+        public void ExpiredTokenIsRefreshedAndTheCheckGranted()
+        {
+            var (token, refreshtoken, identityUrl) = (Settings.Default.token, Settings.Default.refreshtoken, UrlPathVariable.identityUrl);
+            (Settings.Default.token, Settings.Default.refreshtoken) = ("access-1", "r.e.f");
+            using var server = LicenceServer(a => a.Path == "/oauth2/token" ? (200, "{\"access_token\":\"access-2\"}")
+                : a.Headers["Authorization"] == "Bearer access-2" ? (200, Check(ProductKeys.Formwork, true)) : (401, ""));
+            UrlPathVariable.identityUrl = server.Url;
+            try
+            {
+                Assert.True(LicenseGate.IsActive(ProductKeys.Formwork));
+                Assert.Equal(new[] { "/api/licences/FORMWORK/check", "/oauth2/token", "/api/licences/FORMWORK/check" }, server.Seen.Select(r => r.Path));
+            }
+            finally
+            {
+                (Settings.Default.token, Settings.Default.refreshtoken, UrlPathVariable.identityUrl) = (token, refreshtoken, identityUrl);
+                Settings.Default.Save();
             }
         }
 

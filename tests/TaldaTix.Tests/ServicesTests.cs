@@ -1,6 +1,8 @@
 using System.Net;
 using System.Text;
 using System.Text.Json;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using TaldaTix.HTTP_Services.Announcement;
 using TaldaTix.HTTP_Services.RevitErrors;
 using TaldaTix.HTTP_Services.Static_File;
@@ -9,6 +11,7 @@ using TaldaTix.HTTPServices.Analytics;
 using TaldaTix.HTTPServices.Auth;
 using TaldaTix.HTTPServices.Discord;
 using TaldaTix.Models.Announcement;
+using TaldaTix.Models.RevitCommand;
 using TaldaTix.Models.RevitError;
 using TaldaTix.Services.Login;
 using TaldaTix.Tools.Updates;
@@ -31,6 +34,7 @@ namespace TaldaTix.Tests
         private readonly string refreshtoken = Settings.Default.refreshtoken;
         private readonly string username = Settings.Default.username;
         private readonly string updateFolder = UpdateService.Folder;
+        private readonly string path = Environment.GetEnvironmentVariable("PATH");
 
         public ServicesTests()
         {
@@ -48,6 +52,8 @@ namespace TaldaTix.Tests
             Settings.Default.username = username;
             Settings.Default.Save();
             UpdateService.Folder = updateFolder;
+            Environment.SetEnvironmentVariable("PATH", path);
+            ToolAnalyticsService.Shutdown();
             server.Dispose();
         }
 
@@ -75,6 +81,28 @@ namespace TaldaTix.Tests
             Assert.Equal("access-refresh_token", Settings.Default.token);
             Assert.Equal("r.e.f", Settings.Default.refreshtoken);
             Assert.Equal("an", Settings.Default.username);
+        }
+
+        [Fact]
+        public async Task SignInReachesTheCallbackAndKeepsTheTokens()
+        {
+            // The browser: an xdg-open that notes the authorize URL it is given.
+            string browser = Directory.CreateTempSubdirectory("taldatix-browser").FullName, opened = Path.Combine(browser, "url");
+            File.WriteAllText(Path.Combine(browser, "xdg-open"), $"#!/bin/sh\necho \"$1\" > '{opened}'\n");
+            File.SetUnixFileMode(Path.Combine(browser, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+            Environment.SetEnvironmentVariable("PATH", browser + ":" + path);
+            server.Answer = r => (200, JsonSerializer.Serialize(new { access_token = "access-2", refresh_token = "r.e.f", id_token = IdToken("an") }));
+
+            var login = OidcAuthService.LoginAsync();
+            for (int i = 0; i < 50 && !login.IsCompleted && !File.Exists(opened); i++)
+                Thread.Sleep(100);
+            Assert.False(login.IsFaulted, login.Exception?.InnerException?.Message);
+            var authorize = System.Web.HttpUtility.ParseQueryString(new Uri(File.ReadAllText(opened).Trim()).Query);
+            await new HttpClient().GetAsync($"{authorize["redirect_uri"]}?code=c0de&state={Uri.EscapeDataString(authorize["state"])}");
+
+            Assert.Equal("an", (await login).username);
+            Assert.Equal(("c0de", authorize["redirect_uri"]), (server.Seen[0].Form["code"], server.Seen[0].Form["redirect_uri"]));
+            Assert.Equal("access-2", Settings.Default.token);
         }
 
         [Fact]
@@ -129,6 +157,31 @@ namespace TaldaTix.Tests
             Assert.Equal("2025", report.GetProperty("RevitVersionNumber").GetString());
         }
 
+        private class FailingCommand : RevitBaseCommand
+        {
+            public override IRevitBaseCommandResult Execute() => throw new InvalidOperationException("Wall join failed");
+        }
+
+        [Fact]
+        public void FailedCommandIsTrackedAndReportedWhenRevitCloses()
+        {
+            server.Answer = r => (200, "{\"success\":true}");
+            Application.RevitErrors.Clear();
+            ToolAnalyticsService.Initialize("2025");
+            var app = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(new Document()) };
+            string message = null;
+
+            Assert.Throws<InvalidOperationException>(() => new FailingCommand().Execute(new ExternalCommandData(app), ref message, new ElementSet()));
+            new Application().OnShutdown(new UIControlledApplication());
+
+            var events = JsonDocument.Parse(server.Seen.Single(r => r.Path == "/revitplugin/log_tool_analytics").Body).RootElement.GetProperty("analytics_events")
+                .EnumerateArray().Where(e => e.GetProperty("toolName").GetString() == nameof(FailingCommand)).Select(e => (ToolEventType)e.GetProperty("eventType").GetInt32());
+            Assert.Equal(new[] { ToolEventType.ToolOpened, ToolEventType.ToolError }, events);
+            var report = JsonDocument.Parse(server.Seen.Single(r => r.Path == "/api/revittrickerror").Body).RootElement.EnumerateArray().Single();
+            Assert.Contains("Wall join failed", report.GetProperty("Description").GetString());
+            Assert.Equal(("Autodesk Revit 2025", "2025", "25.0.0.0"), (report.GetProperty("RevitVersionName").GetString(), report.GetProperty("RevitVersionNumber").GetString(), report.GetProperty("RevitVersionBuild").GetString()));
+        }
+
         [Fact]
         public void UpdateCheckFindsTheNewerReleaseAndStagesNoUnsignedSetup()
         {
@@ -143,6 +196,9 @@ namespace TaldaTix.Tests
             Assert.Equal("/setup.exe", server.Seen[1].Path);
             Assert.Null(UpdateService.Load().Staged);
             Assert.Empty(Directory.GetFiles(UpdateService.Folder, "*.exe"));
+
+            server.Answer = r => (200, JsonSerializer.Serialize(new { version = "1.0.0", url = server.Url + "/setup.exe" }));
+            Assert.Null(UpdateService.Check());
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using TaldaTix.HTTP_Services.Model_Management;
 using TaldaTix.HTTP_Services.Static_File;
+using TaldaTix.HTTPServices.Auth;
 using TaldaTix.HTTPServices.Http;
 using TaldaTix.Models.Licensing;
 
@@ -85,11 +86,7 @@ namespace TaldaTix.HTTPServices.Licensing
         {
             var responseModel = new HttpResponseModel<T>();
 
-            var token = Properties.Settings.Default.token;
-            if (!string.IsNullOrEmpty(token))
-                request.AddOrUpdateHeader("Authorization", "Bearer " + token);
-
-            var response = await new RestClient(UrlPathVariable.mainUrl).ExecuteAsync(request);
+            var response = await AuthenticatedHttpClient.ExecuteAsync(UrlPathVariable.mainUrl, request);
 
             responseModel.statusCode = response.StatusCode;
             if (response.ErrorException != null)

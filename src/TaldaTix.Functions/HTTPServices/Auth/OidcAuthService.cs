@@ -33,7 +33,7 @@ namespace TaldaTix.HTTPServices.Auth
 
             // Start HttpListener on the random port
             var listener = new HttpListener();
-            listener.Prefixes.Add(redirectUri);
+            listener.Prefixes.Add(redirectUri + "/");
             listener.Start();
 
             using var registration = cancellationToken.Register(() => listener.Stop());

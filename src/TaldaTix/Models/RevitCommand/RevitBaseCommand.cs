@@ -1,6 +1,8 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using TaldaTix.HTTPServices.Analytics;
+using TaldaTix.Models.RevitError;
 using TaldaTix.Tools.ProgressForm;
 
 namespace TaldaTix.Models.RevitCommand
@@ -51,6 +53,7 @@ namespace TaldaTix.Models.RevitCommand
                 return Result.Failed;
             }
 
+            using var tracker = new ToolExecutionTracker(GetType().Name);
             t = doc == null ? null : new Transaction(doc, GetType().Name);
             transactionGroup = doc == null ? null : new TransactionGroup(doc, GetType().Name);
             IRevitBaseCommandResult result;
@@ -64,6 +67,12 @@ namespace TaldaTix.Models.RevitCommand
             {
                 result = CancelResult();
             }
+            catch (Exception ex)
+            {
+                tracker.Error(ex.Message);
+                Application.RevitErrors.Add(new RevitErrorPostModel(ex.ToString(), uiApp.Application.VersionName, uiApp.Application.VersionNumber, uiApp.Application.VersionBuild));
+                throw;
+            }
             finally
             {
                 if (t?.HasStarted() == true) t.RollBack();
@@ -72,6 +81,9 @@ namespace TaldaTix.Models.RevitCommand
             }
 
             message = result.Message;
+            if (result.Result == RevitBaseCommandResponseResult.SUCCESS) tracker.Complete();
+            else if (result.Result == RevitBaseCommandResponseResult.CANCELLED) tracker.Cancel();
+            else tracker.Error(result.Message);
             return result.Result switch
             {
                 RevitBaseCommandResponseResult.SUCCESS => Result.Succeeded,
