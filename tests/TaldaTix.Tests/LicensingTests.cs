@@ -52,7 +52,7 @@ namespace TaldaTix.Tests
         public void MixedSelectionChoicesGiveWhatTheCallersActOn()
         {
             var piles = MixedSelection.ForParts("Foundation rebar", "", ProductKeys.PileRebar, "Piles", false, new List<string> { "Pile:D600", "Pile:D600" });
-            var columns = MixedSelection.ForElements("Column rebar", "Advanced column rebar", "", "columns", 2, new List<string> { "Polygon 400", "Hollow 600" });
+            var columns = MixedSelection.ForElements("Column rebar", ProductKeys.AdvancedColumnRebar, "columns", 2, new List<string> { "Polygon 400", "Hollow 600" });
 
             using (LicenceServer(a => (403, "")))
             {
@@ -64,6 +64,12 @@ namespace TaldaTix.Tests
 
             using (LicenceServer(a => (200, Check(ProductKeys.PileRebar, true))))
                 Assert.Equal(MixedChoice.Unlock, piles.Decide(MixedChoice.Unlock));
+
+            using (var server = LicenceServer(a => (200, Check(ProductKeys.AdvancedColumnRebar, true))))
+            {
+                Assert.Equal(MixedChoice.Unlock, columns.Decide(MixedChoice.Unlock));
+                Assert.Equal("GET /api/licences/ADV_COLUMN_REBAR/check", server.Seen.Single().Line);
+            }
         }
 
         [Fact]

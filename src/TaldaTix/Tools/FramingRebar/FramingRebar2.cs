@@ -80,7 +80,7 @@ namespace TaldaTix.Tools.FramingRebar
             finally { rebarLog.Phase = null; }
             if (!reasons.Any()) { return null; }
             var strings = LicensingText.Strings;
-            var choice = MixedSelection.Ask(MixedSelection.ForElements(MixedSelection.CommandName(LanguageModel.Instance.RibbonPanel.StructuralPanel.FramingRebarName), LicensingText.Name(Models.Licensing.ProductKeys.AdvancedFramingRebar), LicensingText.Tool(Models.Licensing.ProductKeys.AdvancedFramingRebar)?.Lead, strings.Beams, selectedElements.Count, reasons));
+            var choice = MixedSelection.Ask(MixedSelection.ForElements(MixedSelection.CommandName(LanguageModel.Instance.RibbonPanel.StructuralPanel.FramingRebarName), Models.Licensing.ProductKeys.AdvancedFramingRebar, strings.Beams, selectedElements.Count, reasons));
             rebarLog.Write($"{reasons.Count} of {selectedElements.Count} beams need the advanced framing rebar. Choice: {choice}.");
             switch (choice)
             {

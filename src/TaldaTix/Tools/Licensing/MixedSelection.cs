@@ -39,12 +39,13 @@ namespace TaldaTix.Tools.Licensing
         /// <summary>
         /// Whole elements the command does not cover, each with the reason.
         /// </summary>
-        public static MixedSelection ForElements(string command, string product, string productLead, string itemsName, int total, List<string> reasons)
+        public static MixedSelection ForElements(string command, string productKey, string itemsName, int total, List<string> reasons)
             => new MixedSelection
             {
                 Command = command,
-                Product = product,
-                ProductLead = productLead,
+                Product = LicensingText.Name(productKey),
+                ProductKey = productKey,
+                ProductLead = LicensingText.Tool(productKey)?.Lead,
                 ItemsName = itemsName,
                 Total = total,
                 Items = reasons.ToList()

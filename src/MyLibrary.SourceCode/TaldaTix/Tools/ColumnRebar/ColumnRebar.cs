@@ -87,7 +87,7 @@ namespace TaldaTix.Tools.ColumnRebar
             finally { rebarLog.Phase = null; }
             if (!reasons.Any()) { return null; }
             var strings = LicensingText.Strings;
-            var choice = MixedSelection.Ask(MixedSelection.ForElements(MixedSelection.CommandName(TaldaTix.Language.LanguageModel.Instance.RibbonPanel.StructuralPanel.ColumnRebarName), "柱钢筋", "绘制框架柱的纵筋与箍筋", strings.Columns, selectedElements.Count, reasons));
+            var choice = MixedSelection.Ask(MixedSelection.ForElements(MixedSelection.CommandName(TaldaTix.Language.LanguageModel.Instance.RibbonPanel.StructuralPanel.ColumnRebarName), Models.Licensing.ProductKeys.AdvancedColumnRebar, strings.Columns, selectedElements.Count, reasons));
             rebarLog.Write($"超出 1.0 柱钢筋范围（不含 {reasons.Count} 根，共 {selectedElements.Count} 根）。用户选择：{choice}。");
             switch (choice)
             {
