@@ -77,6 +77,14 @@ namespace TaldaTix.Tests
             Assert.Equal("500", command.LamTron(Mm(497), RoundingMethod.Nearest, 10));
             Assert.Equal("490", command.LamTron(Mm(497), RoundingMethod.Down, 10));
             Assert.Equal("497", command.LamTron(Mm(497), RoundingMethod.Nearest, 0));
+
+            // exact multiples of the step, in each copy of the rounding
+            foreach (var lamTron in new Func<double, RoundingMethod, double, string>[] { command.LamTron, new TaldaTix.Tools.AreaRebarShape.AreaRebarShape().LamTron, (v, m, s) => new RebarImageCommand().LamTron(v, m, s) })
+            {
+                Assert.Equal("250", lamTron(Mm(250), RoundingMethod.Up, 10));
+                Assert.Equal("190", lamTron(Mm(190), RoundingMethod.Down, 10));
+                Assert.Equal("1505", lamTron(Mm(1503), RoundingMethod.Nearest, 5));
+            }
         }
 
         [Fact]

@@ -544,10 +544,10 @@ namespace TaldaTix.Tools.RebarImage
             }
             if (phuongthuclamtron == Autodesk.Revit.DB.RoundingMethod.Nearest)
             {
-                double SoDu = (SoGoc) * ft / solamtron;
+                double SoDu = Math.Round((SoGoc) * ft / solamtron, 6);
                 if (SoDu == (int)SoDu)
                 {
-                    kitQua = Convert.ToString((SoGoc) * ft);
+                    kitQua = Convert.ToString(SoDu * solamtron);
                 }
                 else if ((SoDu - (int)SoDu) * solamtron < solamtron / 2)
                 {
@@ -560,10 +560,10 @@ namespace TaldaTix.Tools.RebarImage
             }
             else if (phuongthuclamtron == Autodesk.Revit.DB.RoundingMethod.Up)
             {
-                double SoDu = (SoGoc) * ft / solamtron;
+                double SoDu = Math.Round((SoGoc) * ft / solamtron, 6);
                 if (SoDu == (int)SoDu)
                 {
-                    kitQua = Convert.ToString((SoGoc) * ft);
+                    kitQua = Convert.ToString(SoDu * solamtron);
                 }
                 else
                 {
@@ -572,10 +572,10 @@ namespace TaldaTix.Tools.RebarImage
             }
             else
             {
-                double SoDu = (SoGoc) * ft / solamtron;
+                double SoDu = Math.Round((SoGoc) * ft / solamtron, 6);
                 if (SoDu == (int)SoDu)
                 {
-                    kitQua = Convert.ToString((SoGoc) * ft);
+                    kitQua = Convert.ToString(SoDu * solamtron);
                 }
                 else
                 {

@@ -327,10 +327,10 @@ namespace TaldaTix.Tools.AreaRebarShape
             }
             if (phuongthuclamtron == RoundingMethod.Nearest) //0
             {
-                double sodu = SoGoc * 304.8 / solamtron;
+                double sodu = Math.Round(SoGoc * 304.8 / solamtron, 6);
                 if (sodu == (int)sodu)
                 {
-                    result = Convert.ToString(SoGoc * 304.8);
+                    result = Convert.ToString(sodu * solamtron);
                 }
                 else if ((sodu - (int)sodu) * solamtron < solamtron / 2)
                 {
@@ -343,10 +343,10 @@ namespace TaldaTix.Tools.AreaRebarShape
             }
             else if (phuongthuclamtron == RoundingMethod.Up)// 1
             {
-                double sodu = SoGoc * 304.8 / solamtron;
+                double sodu = Math.Round(SoGoc * 304.8 / solamtron, 6);
                 if (sodu == (int)sodu)
                 {
-                    result = Convert.ToString(SoGoc * 304.8);
+                    result = Convert.ToString(sodu * solamtron);
                 }
                 else
                 {
@@ -355,10 +355,10 @@ namespace TaldaTix.Tools.AreaRebarShape
             }
             else // 2 is down
             {
-                double sodu = SoGoc * 304.8 / solamtron;
+                double sodu = Math.Round(SoGoc * 304.8 / solamtron, 6);
                 if (sodu == (int)sodu)
                 {
-                    result = Convert.ToString(SoGoc * 304.8);
+                    result = Convert.ToString(sodu * solamtron);
                 }
                 else
                 {

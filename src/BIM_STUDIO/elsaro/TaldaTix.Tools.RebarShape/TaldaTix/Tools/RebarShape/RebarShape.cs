@@ -522,10 +522,10 @@ namespace TaldaTix.Tools.RebarShape
                  * Nếu tỉ số phần dư sau khi trừv đi phần nguyên lớn hơn giá trị / 2, thì lấy giá trị = tỉ số
                  (bỏ phần dư của tỉ số) nhân với giá trị + giá trị
                  */
-                var tyso1 = SoGoc * 304.8 / solamtron;
+                var tyso1 = Math.Round(SoGoc * 304.8 / solamtron, 6);
                 if (tyso1 == (int)tyso1)
                 {
-                    status = Convert.ToString(SoGoc * 304.8);
+                    status = Convert.ToString(tyso1 * solamtron);
                 }
                 else if ((tyso1 - (int)tyso1) * solamtron < solamtron / 2)
                 {
@@ -545,10 +545,10 @@ namespace TaldaTix.Tools.RebarShape
                  * Nếu tỉ số phần dư sau khi trừv đi phần nguyên nhỏ hơn giá trị thì lấy giá trị = tỉ số
                  (bỏ phần dư của tỉ số) nhân với giá trị + giá trị
                  */
-                var tyso1 = SoGoc * 304.8 / solamtron;
+                var tyso1 = Math.Round(SoGoc * 304.8 / solamtron, 6);
                 if (tyso1 == (int)tyso1)
                 {
-                    status = Convert.ToString(SoGoc * 304.8);
+                    status = Convert.ToString(tyso1 * solamtron);
                 }
                 else
                 {
@@ -561,10 +561,10 @@ namespace TaldaTix.Tools.RebarShape
                  * Lấy số gốc nhân 304,8 rồi chia cho số của người dùng chọn để lấy giá trị tỉ số
                  * Lấy tỉ số bỏ phần dư lấy giá trị số phần nguyên * số của người dùng chọn
                  */
-                var tyso1 = SoGoc * 304.8 / solamtron;
+                var tyso1 = Math.Round(SoGoc * 304.8 / solamtron, 6);
                 if (tyso1 == (int)tyso1)
                 {
-                    status = Convert.ToString(SoGoc * 304.8);
+                    status = Convert.ToString(tyso1 * solamtron);
                 }
                 else
                 {
