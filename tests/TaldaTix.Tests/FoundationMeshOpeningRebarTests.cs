@@ -14,6 +14,7 @@ using TaldaTix.Tools.MeshRebar;
 using TaldaTix.Tools.MeshRebar.Model;
 using TaldaTix.Tools.OpeningRebar;
 using TaldaTix.Tools.OpeningRebar.Model;
+using TaldaTix.Tools.RebarTestModel;
 using TaldaTix.Tools.WallRebar;
 using Xunit;
 
@@ -22,7 +23,7 @@ namespace TaldaTix.Tests
     /// <summary>
     /// Foundation, floor, wall and opening rebar entered where the window hands on: the commands' Post and the
     /// opening builder with the values the window would set, on a stand-in project holding the hosts; the pile
-    /// hand-over question and the pile licence.
+    /// hand-over question and the pile licence; the rebar test model's foundation slabs.
     /// </summary>
     public class FoundationMeshOpeningRebarTests
     {
@@ -133,9 +134,19 @@ namespace TaldaTix.Tests
         public void SlabAndWallGetTheirMeshOnTheFaceTheyAreReinforcedFrom()
         {
             var doc = NewProject();
-            var slab = Concrete(new Floor(doc), 25, (new List<CurveLoop> { Rectangle(XYZ.Zero, XYZ.BasisX, 6000, XYZ.BasisY, 4000) }, XYZ.BasisZ, 200));
+            // the floor as a model makes it: a 200 mm floor type on a level at 200 mm
+            var outline = new List<CurveLoop> { Rectangle(XYZ.Zero, XYZ.BasisX, 6000, XYZ.BasisY, 4000) };
+            var type = new FloorType(doc);
+            Floor slab;
+            using (var t = new Transaction(doc, "model"))
+            {
+                t.Start();
+                type.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, Mm(200), ElementId.InvalidElementId));
+                slab = Concrete(Floor.Create(doc, outline, type.Id, new Level(doc) { Elevation = Mm(200) }.Id), 25, (outline, XYZ.BasisZ, 200));
+                t.Commit();
+            }
             var wall = NewWall(doc, 5000, 3000, 200);
-            var settings = new MeshRebarSettings { MajorDirection = MeshMajorDirection.ProjectY };
+            var settings = new MeshRebarSettings { MajorDirection = MeshMajorDirection.ProjectY, EdgeBarsActive = true };
 
             Command<FloorRebar>(doc, slab).Post(settings);
             Command<WallRebar>(doc, wall).Post(settings);
@@ -143,10 +154,31 @@ namespace TaldaTix.Tests
             var floorMesh = Assert.Single(All<AreaReinforcement>(doc), a => a.HostId == slab.Id);
             Assert.All(floorMesh.Boundary, c => Assert.Equal(200, ToMm(c.GetEndPoint(0).Z), 6));
             Assert.True(floorMesh.MajorDirection.Normalize().IsAlmostEqualTo(XYZ.BasisY, Tolerance) || floorMesh.MajorDirection.Normalize().IsAlmostEqualTo(-XYZ.BasisY, Tolerance));
+            // U bars along the four edges, across the 200 mm less both covers and the bend: 200 - 2 x 25 - 10
+            var edgeBars = All<Rebar>(doc).Where(b => b.GetHostId() == slab.Id).ToList();
+            Assert.Equal(4, edgeBars.Count);
+            Assert.All(edgeBars, b => Assert.Equal(140, ToMm(Curves(b)[1].Length), 6));
             // the wall's mesh is on its exterior face (its orientation +Y), bars vertical
             var wallMesh = Assert.Single(All<AreaReinforcement>(doc), a => a.HostId == wall.Id);
             Assert.All(wallMesh.Boundary, c => Assert.Equal(100, ToMm(c.GetEndPoint(0).Y), 6));
             Assert.True(Math.Abs(wallMesh.MajorDirection.Normalize().Z) > 1 - Tolerance);
+        }
+
+        [Fact]
+        public void RebarTestModelMakesItsFoundationSlabsOfAFoundationSlabType()
+        {
+            var doc = NewProject();
+            var command = new GenerateRebarTestModel();
+            Set(command, typeof(RevitBaseCommand), "doc", doc);
+            Set(command, typeof(GenerateRebarTestModel), "levelNonPhysic", new Level(doc));
+            // the command's ordinary floor type, as Execute sets it, and the project's foundation slab type
+            Set(command, typeof(GenerateRebarTestModel), "floorType", new FloorType(doc));
+            new FloorType(doc) { IsFoundationSlab = true };
+
+            using var t = new Transaction(doc, "model");
+            t.Start();
+            var slab = (Floor)typeof(GenerateRebarTestModel).GetMethod("CreateFoundationSlab", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(command, new object[] { XYZ.Zero });
+            Assert.True(slab.FloorType.IsFoundationSlab);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for Revit's API (floors, floor types and openings): Floor.Create adds a floor that keeps its
-// profile loops; NewOpening adds an opening in its host that keeps its boundary curves.
+// profile loops, with the thickness of its type's layers and the box of its profile down by that thickness
+// from its level; NewOpening adds an opening in its host that keeps its boundary curves.
 using System.Collections;
 
 namespace Autodesk.Revit.DB
@@ -21,12 +22,20 @@ namespace Autodesk.Revit.DB
         public static Floor Create(Document document, IList<CurveLoop> profile, ElementId floorTypeId, ElementId levelId)
         {
             document.AssertModifiable();
-            if (document.GetElement(floorTypeId) is not DB.FloorType || document.GetElement(levelId) is not Level)
+            if (document.GetElement(floorTypeId) is not DB.FloorType type || document.GetElement(levelId) is not Level level)
                 throw new Exceptions.ArgumentException("The floor type or the level is not valid.");
             if (profile.Count == 0 || profile.Any(l => l.IsOpen()))
                 throw new Exceptions.ArgumentException("The profile must be closed loops.");
             Floor floor = new Floor(document) { TypeId = floorTypeId, LevelId = levelId, Profile = profile.Select(CurveLoop.CreateViaCopy).ToList() };
             floor.AddParameter("Height Offset From Level", StorageType.Double, 0.0, BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM);
+            double thickness = type.GetCompoundStructure()?.GetWidth() ?? 0;
+            floor.AddParameter("Default Thickness", StorageType.Double, thickness, BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM);
+            IList<XYZ> points = profile.SelectMany(l => l).SelectMany(c => c.Tessellate()).ToList();
+            floor.BoundingBox = new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), level.Elevation - thickness),
+                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), level.Elevation)
+            };
             return floor;
         }
     }

@@ -23,7 +23,10 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
     /// <summary>A strip footing of the test foundation type under the wall.</summary>
     private Element FurnishHost(Wall wall) => WallFoundation.Create(doc, foundationType!.Id, wall.Id);
 
-    private Floor CreateFloor(List<CurveLoop> loops) => CreateFloor(loops, true);
+    /// <summary>A foundation slab: a structural floor of the project's foundation slab type.</summary>
+    private Floor CreateFloor(List<CurveLoop> loops)
+        => Floor.Create(doc, loops, (new FilteredElementCollector(doc).OfClass(typeof(FloorType)).Cast<FloorType>().FirstOrDefault(f => f.IsFoundationSlab)
+                                     ?? throw new InvalidOperationException(UiRes.GenerateRebarTestModel.ERR_FAMILY_NOT_LOADED + UiRes.GenerateRebarTestModel.TC_HOST_FOUNDATION_SLAB)).Id, azv.Id, true, null, 0);
 
     private FamilySymbol? FindFamily(BuiltInCategory category) => FirstSymbol(category);
 
