@@ -1,13 +1,17 @@
 using System.Reflection;
+using System.Reflection.Metadata;
+using System.Reflection.PortableExecutable;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TaldaTix.HTTP_Services.Static_File;
+using TaldaTix.Helper.OSMBuildingUtils;
 using TaldaTix.HTTPServices.OSMElement;
 using TaldaTix.Models.Map;
 using TaldaTix.Models.RevitCommand;
 using TaldaTix.Tools.FamilyConvertor.Parsers;
 using TaldaTix.Tools.QuickSheet;
 using Xunit;
+using Document = Autodesk.Revit.DB.Document;
 
 namespace TaldaTix.Tests
 {
@@ -72,12 +76,27 @@ namespace TaldaTix.Tests
                 string query = Uri.UnescapeDataString(Assert.Single(server.Seen).PathAndQuery);
 
                 Assert.Contains("way[\"building\"](+20.99,105.79,21.01,105.81)", query);
+                Assert.Contains("out+geom;", query);
                 var building = Assert.Single(data.Elements);
                 Assert.Equal(3, building.Geometry.Count);
                 Assert.Equal(105.8001, building.Geometry[2].Lon);
                 Assert.Equal("12.5", building.Tags.Height);
+
+                // the other layers the generator draws from their geometry ask for it too
+                server.Answer = r => (200, "{\"elements\":[]}");
+                OSMElementService.GetHighway(box); OSMElementService.GetWater(box); OSMElementService.GetWaterWay(box); OSMElementService.GetLeisure(box);
+                Assert.All(server.Seen.Skip(1), r => Assert.Contains("out geom;", r.Query["data"]));
             }
             finally { UrlPathVariable.overpassUrl = saved; }
+
+            // Execute names the window, so the area it asks for is read from its IL: the radius (m) divided by 1000.0 into GetBoundingBox
+            using var pe = new PEReader(File.OpenRead(typeof(CoordinateUtils).Assembly.Location));
+            MetadataReader md = pe.GetMetadataReader();
+            MethodDefinition execute = md.MethodDefinitions.Select(md.GetMethodDefinition)
+                .Single(m => md.GetString(m.Name) == "Execute" && md.GetString(md.GetTypeDefinition(m.GetDeclaringType()).Name) == "BuildingGenerator");
+            byte[] call = new byte[] { 0x23 }.Concat(BitConverter.GetBytes(1000.0)).Concat(new byte[] { 0x5B, 0x28 })
+                .Concat(BitConverter.GetBytes(typeof(CoordinateUtils).GetMethod("GetBoundingBox").MetadataToken)).ToArray();
+            Assert.True(pe.GetMethodBody(execute.RelativeVirtualAddress).GetILBytes().AsSpan().IndexOf(call) >= 0);
         }
 
         private static Document Ready(RevitBaseCommand command, Document doc)
@@ -121,9 +140,13 @@ namespace TaldaTix.Tests
             Assert.Equal(32, loop.GetExactLength(), 2);
             Assert.Equal(150 * mm, floor.get_Parameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM).AsDouble(), 9);
 
+            // the bottom side in two pieces 1.5 mm apart at a slight angle: met half-way, not where their lines cross 30 ft off
+            command.CreateFloors(Lines(new XYZ(4, 20 + 1.5 * mm, 0), new XYZ(10, 20 + 1.2 * mm, 0), new XYZ(10, 26, 0), new XYZ(0, 26, 0), new XYZ(0, 20, 0), new XYZ(4, 20, 0)), floorType, level, 0, 5);
+            Assert.Equal(32, Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().Last().Profile).GetExactLength(), 2);
+
             IRevitBaseCommandResult open = command.CreateFloors(Lines(new XYZ(20, 0, 0), new XYZ(30, 0, 0), new XYZ(30, 6, 0), new XYZ(20, 6, 0)), floorType, level, 0, 5);
             Assert.Equal(RevitBaseCommandResponseResult.FAILURE, open.Result);
-            Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Floor)));
+            Assert.Equal(2, new FilteredElementCollector(doc).OfClass(typeof(Floor)).Count());
         }
 
         [Fact]

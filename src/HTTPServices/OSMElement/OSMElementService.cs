@@ -16,7 +16,7 @@ namespace TaldaTix.HTTPServices.OSMElement
 
             var client = new RestClient(UrlPathVariable.overpassUrl);
 
-            var request = new RestRequest($"interpreter/?data=%5Bout%3Ajson%5D%5Btimeout%3A25%5D%3B%28way%5B%22building%22%5D%28+{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}%29%3B%3E%3B%29%3Bout+body%3B%0A%0A", Method.Get);
+            var request = new RestRequest($"interpreter/?data=%5Bout%3Ajson%5D%5Btimeout%3A25%5D%3B%28way%5B%22building%22%5D%28+{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}%29%3B%3E%3B%29%3Bout+geom%3B%0A%0A", Method.Get);
 
             // Execute request
             var response = client.Get(request);
@@ -48,7 +48,7 @@ namespace TaldaTix.HTTPServices.OSMElement
     relation['type'='site'][highway~""]({bbText});
     relation['type'=""waterway""][highway~""]({bbText});
 );
-out body;
+out geom;
 >;
 out skel qt;", Method.Get);
 
@@ -74,7 +74,7 @@ out skel qt;", Method.Get);
 (
     way[natural=water]({bbText});
 );
-out body;
+out geom;
 >;
 out skel qt;", Method.Get);
 
@@ -100,7 +100,7 @@ out skel qt;", Method.Get);
 (
     relation[type=multipolygon][waterway=river]({bbText});
 );
-out body;
+out geom;
 >;
 out skel qt;", Method.Get);
 
@@ -120,7 +120,7 @@ out skel qt;", Method.Get);
 
             var client = new RestClient(UrlPathVariable.overpassUrl);
 
-            var request = new RestRequest($"interpreter/?data=%5Bout%3Ajson%5D%5Btimeout%3A25%5D%3B%28way%5B%22leisure%22%5D%28+{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}%29%3B%3E%3B%29%3Bout+body%3B%0A%0A", Method.Get);
+            var request = new RestRequest($"interpreter/?data=%5Bout%3Ajson%5D%5Btimeout%3A25%5D%3B%28way%5B%22leisure%22%5D%28+{bb.MinPoint.Latitude.ToString().Replace(",", ".")},{bb.MinPoint.Longitude.ToString().Replace(",", ".")},{bb.MaxPoint.Latitude.ToString().Replace(",", ".")},{bb.MaxPoint.Longitude.ToString().Replace(",", ".")}%29%3B%3E%3B%29%3Bout+geom%3B%0A%0A", Method.Get);
 
             // Execute request
             var response = client.Get(request);

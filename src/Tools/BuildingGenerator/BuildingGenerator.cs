@@ -50,7 +50,7 @@ namespace TaldaTix.Tools.BuildingGenerator
                 MapPoint mapPoint = new MapPoint(
                     double.Parse(locationArr[1], CultureInfo.InvariantCulture),
                     double.Parse(locationArr[0], CultureInfo.InvariantCulture));
-                MapBoundingBox mapBoundingBox = CoordinateUtils.GetBoundingBox(mapPoint, buildingGeneratorViewModel.Radius / 1000);
+                MapBoundingBox mapBoundingBox = CoordinateUtils.GetBoundingBox(mapPoint, buildingGeneratorViewModel.Radius / 1000.0);
                 var point1X = CoordinateUtils.Long2TileX(mapPoint.Longitude, 32768);
                 var point1Y = CoordinateUtils.Lat2TileY(mapPoint.Latitude, 32768);
                 transaction.Start(Notify.step01);

@@ -101,25 +101,27 @@ namespace TaldaTix.Tools.LineToSlab
                 }
                 if (closed)
                 {
-                    loops.Add(WallPlasterGeometry.MergeCollinear(MeetCorners(chain)));
+                    loops.Add(WallPlasterGeometry.MergeCollinear(MeetCorners(chain, tolerance)));
                 }
             }
             return loops;
         }
 
-        // Where the two lines, drawn on, cross in plan; half-way between their ends when they run side by side.
-        private static XYZ Corner(Line before, Line line)
+        // Where the two lines, drawn on, cross in plan; half-way between their ends when they run side by side
+        // or cross farther than the tolerance (feet) from both ends.
+        private static XYZ Corner(Line before, Line line, double tolerance)
         {
             XYZ p = before.GetEndPoint(1), q = line.GetEndPoint(0);
             XYZ d0 = before.Direction, d1 = line.Direction;
             double cross = d0.X * d1.Y - d0.Y * d1.X;
             if (Math.Abs(cross) < 1e-6) return (p + q) / 2;
             double s = ((q.X - p.X) * d1.Y - (q.Y - p.Y) * d1.X) / cross;
-            return new XYZ(p.X + d0.X * s, p.Y + d0.Y * s, (p.Z + q.Z) / 2);
+            XYZ corner = new XYZ(p.X + d0.X * s, p.Y + d0.Y * s, (p.Z + q.Z) / 2);
+            return Math.Min(corner.DistanceTo(p), corner.DistanceTo(q)) > tolerance ? (p + q) / 2 : corner;
         }
 
         // Each line is redrawn between the corners it shares with the curves before and after it.
-        private static List<Curve> MeetCorners(List<Curve> chain)
+        private static List<Curve> MeetCorners(List<Curve> chain, double tolerance)
         {
             int count = chain.Count;
             List<XYZ> corners = new List<XYZ>();
@@ -129,7 +131,7 @@ namespace TaldaTix.Tools.LineToSlab
                 Curve curve = chain[i];
                 if (!(curve is Line)) corners.Add(curve.GetEndPoint(0));
                 else if (!(before is Line)) corners.Add(before.GetEndPoint(1));
-                else corners.Add(Corner((Line)before, (Line)curve));
+                else corners.Add(Corner((Line)before, (Line)curve, tolerance));
             }
             List<Curve> result = new List<Curve>();
             for (int i = 0; i < count; i++)
