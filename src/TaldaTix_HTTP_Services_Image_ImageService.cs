@@ -17,7 +17,7 @@ namespace TaldaTix.HTTP_Services.Image
 
             string token = Settings.Default.token;
 
-            var client = new RestClient(UrlPathVariable.localUrl);
+            var client = new RestClient(UrlPathVariable.mainUrl);
 
             var request = new RestRequest(PathVariable.UploadImage(), Method.Post);
             request.AddHeader(PathVariable.HeaderNameAuthorization(), PathVariable.HeaderNameAuthorizationValue() + token);

@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -14,6 +16,7 @@ using TaldaTix.Models.ModelessDialog;
 using TaldaTix.Models.Project;
 using TaldaTix.Models.Render;
 using TaldaTix.Services.Model_Management;
+using TaldaTix.Tools.FamilyHub;
 using TaldaTix.Tools.ModelManagement;
 using TaldaTix.Tools.InternalExternalEvent;
 using TaldaTix.Tools.Render.Model;
@@ -110,18 +113,25 @@ namespace TaldaTix.Tests
                 success = true,
                 result = new
                 {
-                    items = new[] { new { id = r.Contains("/0?") ? "a" : "b", familyFileNameWithoutExtension = "Chair" } },
+                    items = new[] { new { id = r.Contains("/0?") ? "a" : "b", familyFileNameWithoutExtension = "Chair", categories = new[] { r.Contains("/0?") ? "Furniture" : "Casework" } } },
                     total = 2,
                     pageIndex = r.Contains("/0?") ? 0 : 1
                 }
             })));
+            // The pane's view model is built without its window command (which names the window).
+            var pane = (FamilyHubViewModel)RuntimeHelpers.GetUninitializedObject(typeof(FamilyHubViewModel));
+            pane.Categories = new ObservableCollection<string>();
 
-            var first = await FamilyHubService.GetFamilyByKeyWordAsync(0, "ghe go");
-            var second = await FamilyHubService.GetFamilyByKeyWordAsync(first.result.pageIndex + 1, "ghe go");
+            // What the search box sets in motion, then the grid's scroll to its end.
+            pane.KeyWord = "Ghế gỗ";
+            pane.StopSearchingTask();
+            await pane.GetFamilyAsync();
+            Assert.Equal(new[] { FamilyHubViewModel.FilterAllCategory, "Furniture" }, pane.Categories);
+            await pane.LoadMoreFamilyAsync();
 
-            Assert.Equal("GET /revitplugin/get_all_families/1?search_keyword=ghe%20go", server.Seen[1].Line);
-            Assert.Equal(new[] { "a", "b" }, first.result.items.Concat(second.result.items).Select(f => f.id));
-            Assert.Equal(2, second.result.total);
+            Assert.Equal("GET /revitplugin/get_all_families/1?search_keyword=ghego", server.Seen[1].Line);
+            Assert.Equal(new[] { "a", "b" }, pane.AllFamilies.items.Select(f => f.id));
+            Assert.Equal(new[] { FamilyHubViewModel.FilterAllCategory, "Casework", "Furniture" }, pane.Categories);
         }
 
         [Fact]
@@ -147,17 +157,14 @@ namespace TaldaTix.Tests
         [Fact]
         public async Task ProjectIsCreatedWithTheModelIdAndTheUploadedImage()
         {
-            var localUrl = UrlPathVariable.localUrl;
             using var server = HubServer(r => r == "POST /api/image/upload"
                 ? (200, Json(new { success = true, result = new { CloudinaryUrl = "https://cdn.example/p.png" } }))
                 : (200, Json(new { success = true, result = new { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa" } })));
-            UrlPathVariable.localUrl = UrlPathVariable.mainUrl;
             var imagePath = Path.Combine(Path.GetTempPath(), "Project File.png");
             File.WriteAllBytes(imagePath, new byte[] { 137, 80, 78, 71 });
 
             var image = await ImageService.Upload(imagePath);
             var project = ProjectManagementService.Post(new ProjectPostModel { ModelId = "Zx81Qa0PmR3tYc7", Name = "Villa", ImageUrl = image.result.CloudinaryUrl });
-            UrlPathVariable.localUrl = localUrl;
 
             Assert.Matches("name=\"?file\"?", server.Seen[0].Body);
             Assert.Equal("POST /api/project/", server.Seen[1].Line);
@@ -220,16 +227,13 @@ namespace TaldaTix.Tests
         [Fact]
         public void CdnRecordsTheUploadedObjectAndReadsItsVersions()
         {
-            var localUrl = UrlPathVariable.localUrl;
             using var server = HubServer(r => (200, Json(new
             {
                 success = true,
                 result = new { ObjectKey = "families/lamp.rfa", VersionId = "v2", Versions = new[] { new { ObjectKey = "families/lamp.rfa", VersionId = "v1", Size = 12.0 } } }
             })));
-            UrlPathVariable.localUrl = UrlPathVariable.mainUrl;
 
             var response = S3ObjectService.Post(new S3ObjectPostModel(new AmazonS3ResponseModel { ObjectKey = "families/lamp.rfa", FolderName = "families", Extension = ".rfa" }));
-            UrlPathVariable.localUrl = localUrl;
 
             var (request, body) = Assert.Single(server.Seen.Select(r => (r.Line, r.Body)));
             Assert.Equal("POST /Cdn", request);

@@ -19,7 +19,7 @@ namespace TaldaTix.HTTPServices.S3Object
 
             var token = m.Settings.Default.token;
 
-            RestClient Client = new RestClient(UrlPathVariable.localUrl);
+            RestClient Client = new RestClient(UrlPathVariable.mainUrl);
 
 
             RestRequest request = new RestRequest("Cdn", Method.Post);

@@ -355,6 +355,7 @@ namespace TaldaTix.Tools.FamilyHub
                     {
                         AllFamilies = result.result;
                         _allFamilies = AllFamilies.items?.ToList() ?? new List<FamilyModel>();
+                        ProcessFamilyCategories(_allFamilies);
                         ApplyFilterAndSort(_allFamilies, AllFamilies);
                     }
                 }
@@ -365,6 +366,7 @@ namespace TaldaTix.Tools.FamilyHub
                     {
                         AllFamilies = result.result;
                         _allFamilies = AllFamilies.items?.ToList() ?? new List<FamilyModel>();
+                        ProcessFamilyCategories(_allFamilies);
                         ApplyFilterAndSort(_allFamilies, AllFamilies);
                     }
                 }
@@ -405,6 +407,7 @@ namespace TaldaTix.Tools.FamilyHub
                         AllFamilies.pageIndex = result.result.pageIndex;
                         _allFamilies = _allFamilies.Concat(result.result.items).ToList();
                         AllFamilies.total = result.result.total;
+                        ProcessFamilyCategories(_allFamilies);
                         ApplyFilterAndSort(_allFamilies, AllFamilies);
 
                     }
@@ -423,6 +426,7 @@ namespace TaldaTix.Tools.FamilyHub
                         AllFamilies.pageIndex = result.result.pageIndex;
                         _allFamilies = _allFamilies.Concat(result.result.items).ToList();
                         AllFamilies.total = result.result.total;
+                        ProcessFamilyCategories(_allFamilies);
                         ApplyFilterAndSort(_allFamilies, AllFamilies);
                     }
                 }
