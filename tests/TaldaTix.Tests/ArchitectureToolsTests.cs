@@ -1,3 +1,4 @@
+using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
@@ -149,10 +150,11 @@ namespace TaldaTix.Tests
 
             Assert.True(formwork.CreateSharedParameters(doc, app, vm.Settings));
             List<Face> faces = formwork.GetAllFacesFromElement(beam, doc, null, null, vm.FormworkFaceChecked);
+            // RunCreateFormwork (which names the progress window) for a beam that meets nothing: the shapes built from each face's triangles, their area summed.
+            MethodInfo triangulate = typeof(Formwork).GetMethod("TriangulateToOneMeshGeometry", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(Face) });
             FormworkIntersectResultModel areas = new FormworkIntersectResultModel
             {
-                OriginalArea = faces.Select(f => f.Triangulate()).Sum(m => Enumerable.Range(0, m.NumTriangles).Select(m.get_Triangle)
-                    .Sum(t => GeometryBaseUtils.AreaFrom3Points(t.get_Vertex(0), t.get_Vertex(1), t.get_Vertex(2))))
+                OriginalArea = faces.SelectMany(f => (IList<GeometryObject>)triangulate.Invoke(formwork, new object[] { f })).Sum(g => ((Solid)g).SurfaceArea)
             };
             areas.CalculateFormworkArea();
             using (Transaction t = new Transaction(doc, "formwork"))

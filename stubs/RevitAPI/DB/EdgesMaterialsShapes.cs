@@ -1,6 +1,6 @@
 // Stand-in for Revit's API (materials, tessellated shapes; face edges and area stand in Extrusions.cs and
-// Faces.cs). There is no kernel: a built shape is one solid holding no faces, whose volume is the one the
-// closed triangle set encloses.
+// Faces.cs). There is no kernel: a built shape is one solid (or open shell) whose planar faces are the faces
+// given (a face with no area is dropped), whose volume is the one the closed triangle set encloses.
 using System.Collections;
 
 namespace Autodesk.Revit.DB
@@ -57,7 +57,11 @@ namespace Autodesk.Revit.DB
         public void Build()
         {
             double volume = Math.Abs(faces.Where(f => f.Vertices.Count == 3).Sum(f => f.Vertices[0].DotProduct(f.Vertices[1].CrossProduct(f.Vertices[2])) / 6));
-            result = new TessellatedShapeBuilderResult(faces.Count == 0 ? new List<GeometryObject>() : new List<GeometryObject> { new Solid(Enumerable.Empty<Face>(), volume) });
+            List<Face> planar = faces.Select(f => (f.Vertices, Normal: f.Vertices.Select((p, i) => p.CrossProduct(f.Vertices[(i + 1) % f.Vertices.Count])).Aggregate(XYZ.Zero, (a, b) => a + b)))
+                .Where(f => f.Normal.GetLength() > 1e-9)
+                .Select(f => (Face)new PlanarFace(new List<CurveLoop> { CurveLoop.Create(f.Vertices.Select((p, i) => (Curve)Line.CreateBound(p, f.Vertices[(i + 1) % f.Vertices.Count])).ToList()) }, f.Normal))
+                .ToList();
+            result = new TessellatedShapeBuilderResult(faces.Count == 0 ? new List<GeometryObject>() : new List<GeometryObject> { new Solid(planar, volume) });
         }
 
         public TessellatedShapeBuilderResult GetBuildResult() => result ?? throw new Exceptions.InvalidOperationException("The builder has not been built.");
