@@ -126,17 +126,24 @@ namespace TaldaTix.Tests
             Document doc = NewProject();
             Element a = NewElement(doc, BuiltInCategory.OST_Walls), b = NewElement(doc, BuiltInCategory.OST_Walls), c = NewElement(doc, BuiltInCategory.OST_Walls);
             doc.AddWarning(a.Id, b.Id);
+            using (Transaction t = new Transaction(doc, "own colour"))
+            {
+                t.Start();
+                ElementColorBaseUtils.OverideColor(doc, c, 0, new Color(0, 0, 255));
+                t.Commit();
+            }
             Settings.Default.HighlightWarning = false;
             try
             {
                 Assert.Equal(Result.Succeeded, Run(new HighlightWarning(), doc).Item1);
                 Assert.Equal(255, doc.ActiveView.GetElementOverrides(a.Id).SurfaceForegroundPatternColor.Red);
                 Assert.NotNull(doc.ActiveView.GetElementOverrides(b.Id).SurfaceForegroundPatternColor);
-                Assert.Null(doc.ActiveView.GetElementOverrides(c.Id).SurfaceForegroundPatternColor);
+                Assert.Equal(0, doc.ActiveView.GetElementOverrides(c.Id).SurfaceForegroundPatternColor.Red);
                 Assert.True(Settings.Default.HighlightWarning);
 
                 Assert.Equal(Result.Succeeded, Run(new HighlightWarning(), doc).Item1);
                 Assert.Null(doc.ActiveView.GetElementOverrides(a.Id).SurfaceForegroundPatternColor);
+                Assert.Equal(255, doc.ActiveView.GetElementOverrides(c.Id).SurfaceForegroundPatternColor.Blue);
                 Assert.False(Settings.Default.HighlightWarning);
             }
             finally

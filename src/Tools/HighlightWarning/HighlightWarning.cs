@@ -38,7 +38,8 @@ namespace TaldaTix.Tools.HighlightWarning
             t.Start(LanguageModel.Instance.RibbonPanel.SupportPanel.HighLightWarningName);
             if (Properties.Settings.Default.HighlightWarning)
             {
-                foreach (var element in new FilteredElementCollector(doc).WhereElementIsNotElementType())
+                foreach (var element in new FilteredElementCollector(doc).WhereElementIsNotElementType()
+                    .Where(e => doc.ActiveView.GetElementOverrides(e.Id).SurfaceForegroundPatternColor is Color c && c.IsValid && c.Red == 255 && c.Green == 0 && c.Blue == 0))
                 {
                     ElementColorBaseUtils.ClearOverideColor(doc, element);
                 }
