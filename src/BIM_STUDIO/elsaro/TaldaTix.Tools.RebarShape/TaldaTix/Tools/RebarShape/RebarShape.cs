@@ -278,6 +278,10 @@ namespace TaldaTix.Tools.RebarShape
                                             parameterPainst = ListDimensionRebar[indexDemesion];
                                         }
                                     }
+                                    if (parameterPainst == null)
+                                    {
+                                        continue;
+                                    }
                                     string TextValueParameter = vLangMgr.GetString("ID_9");
                                     if (parameterPainst.listValue.Count() > 1)
                                     {
@@ -341,7 +345,12 @@ namespace TaldaTix.Tools.RebarShape
                             }
 
                             var group = doc.Create.NewGroup(ids);
-                            group.GroupType.Name = vLangMgr.GetString("ID_11") + rebar.Id;
+                            var groupTypeName = vLangMgr.GetString("ID_11") + rebar.Id;
+                            if (new FilteredElementCollector(doc).OfClass(typeof(GroupType)).Any(t => t.Name == groupTypeName))
+                            {
+                                groupTypeName += "_" + group.Id;
+                            }
+                            group.GroupType.Name = groupTypeName;
 
                             if (cboPerpendicularBool == false)
                             {
