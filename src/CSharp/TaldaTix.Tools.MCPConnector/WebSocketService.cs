@@ -166,11 +166,17 @@ namespace TaldaTix.Tools.MCPConnector
             }
             catch (WebSocketException)
             {
-                await AttemptReconnectAsync();
+                if (!token.IsCancellationRequested)
+                {
+                    await AttemptReconnectAsync();
+                }
             }
             catch (Exception)
             {
-                await AttemptReconnectAsync();
+                if (!token.IsCancellationRequested)
+                {
+                    await AttemptReconnectAsync();
+                }
             }
         }
 
@@ -191,7 +197,10 @@ namespace TaldaTix.Tools.MCPConnector
             {
                 // Wait before reconnecting
                 await Task.Delay(delayMs);
-                await ConnectAsync();
+                if (!await ConnectAsync())
+                {
+                    await AttemptReconnectAsync();
+                }
             }
             catch
             {
