@@ -164,7 +164,7 @@ namespace TaldaTix.Tools.CadToLine
                 else if (geoObj is Autodesk.Revit.DB.GeometryInstance)
                 {
                     Autodesk.Revit.DB.GeometryInstance geoInst = geoObj as Autodesk.Revit.DB.GeometryInstance;
-                    listCurveCad = listCurveCad.Concat(getCurveFromGeometryInstance(geoInst, doc, listLayerChecked)).ToList();
+                    listCurveCad = listCurveCad.Concat(getCurveFromGeometryInstance(geoInst, doc, listLayerChecked).Select(c => c.CreateTransformed(inst.Transform))).ToList();
                 }
                 // Poly line
                 else if ((geoObj is PolyLine))
