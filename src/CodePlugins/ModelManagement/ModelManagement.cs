@@ -20,7 +20,7 @@ public class ModelManagement : RevitBaseCommand
 {
     public override IRevitBaseCommandResult Execute()
     {
-        if (!SchemaBaseUtils.SchemaExist(Language.model_id))
+        if (!SchemaBaseUtils.SchemaExist(Language.model_id) || !doc.ProjectInformation.GetEntity(SchemaBaseUtils.GetSchema(Language.model_id)).IsValid())
         {
             var bsMessage = Settings.Default.language == Language.Vietnam ? Language.start_creating_new_model_Vietnam : Language.start_creating_new_model_English;
             if (BsDialog.Confirm(bsMessage, Language.display_confirm))
@@ -32,7 +32,8 @@ public class ModelManagement : RevitBaseCommand
 
                     var filedNames = new List<string>();
                     filedNames.Add(Language.model_id);
-                    SchemaBaseUtils.CreateSchema(Language.model_id, Language.BIMS_display_information, filedNames);
+                    if (!SchemaBaseUtils.SchemaExist(Language.model_id))
+                        SchemaBaseUtils.CreateSchema(Language.model_id, Language.BIMS_display_information, filedNames);
 
                     var schema = SchemaBaseUtils.GetSchema(Language.model_id);
                     var data = new Dictionary<string, string>();
@@ -40,7 +41,8 @@ public class ModelManagement : RevitBaseCommand
                     SchemaBaseUtils.AddSchemaEntityToProject(schema, doc, data);
                     t.Commit();
 
-                    doc.Save();
+                    if (!string.IsNullOrEmpty(doc.PathName))
+                        doc.Save();
                 }
             }
         }
