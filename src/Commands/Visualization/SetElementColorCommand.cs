@@ -205,9 +205,11 @@ namespace TaldaTix.Tools.MCPConnector.Commands.Visualization
             {
                 foreach (var idElement in idsElement.EnumerateArray())
                 {
-                    if (int.TryParse(idElement.GetString(), out int id))
+                    long id;
+                    if ((idElement.ValueKind == JsonValueKind.Number && idElement.TryGetInt64(out id)) ||
+                        (idElement.ValueKind == JsonValueKind.String && long.TryParse(idElement.GetString(), out id)))
                     {
-                        elementIds.Add(new ElementId((long)id));
+                        elementIds.Add(new ElementId(id));
                     }
                 }
             }
