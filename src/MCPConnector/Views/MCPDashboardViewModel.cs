@@ -233,6 +233,12 @@ public class MCPDashboardViewModel : INotifyPropertyChanged
                 listContent.Headers.Add(McpSettingsStore.SESSION_HEADER, sessionId);
 
             var listResponse = await client.PostAsync(_serverAddress, listContent);
+            if (!listResponse.IsSuccessStatusCode)
+            {
+                HealthStatus = Strings.Health_Failed;
+                AddLog(Strings.Log_HealthCheckStatusHttp + (int)listResponse.StatusCode, LogLevel.Error);
+                return false;
+            }
             var body         = await listResponse.Content.ReadAsStringAsync();
 
             var root  = JsonNode.Parse(body);
