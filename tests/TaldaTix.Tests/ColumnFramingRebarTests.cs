@@ -120,6 +120,9 @@ namespace TaldaTix.Tests
             Assert.Equal(Mm(200 - 25 - 4), zones[0].GetTransformedCenterlineCurves(false, true, true, MultiplanarOption.IncludeOnlyPlanarCurves, 0).Max(c => c.GetEndPoint(0).X), 9);
             var tie = Assert.Single(ties, b => !zones.Contains(b));
             Assert.Equal((6.0, 21), (DiameterMm(tie), tie.Quantity));
+            // the project had none of these bar types: each one made gets a name of its own
+            var typeNames = new FilteredElementCollector(doc).OfClass(typeof(RebarBarType)).Select(e => e.Name).ToList();
+            Assert.Equal(typeNames.Distinct(), typeNames);
         }
 
         [Fact]

@@ -720,7 +720,9 @@ namespace TaldaTix.Tools.ColumnRebar
                 //https://forums.autodesk.com/t5/revit-api-forum/revit-2013-how-to-create-new-rebarbartype/td-p/3504681
 
                 rebarType = RebarBarType.Create(doc);
-                rebarType.Name = "TaldaTixLaithongMung";
+                string typeName = "TaldaTixLaithongMung";
+                for (int i = 1; rebarBarTypes.Any(a => a.Name == typeName); i++) { typeName = "TaldaTixLaithongMung" + i; }
+                rebarType.Name = typeName;
                 rebarType.BarModelDiameter = diameter;
 
                 if (stirrupTieBendDiameter.IsNotNull())
