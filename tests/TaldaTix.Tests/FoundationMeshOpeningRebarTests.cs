@@ -162,6 +162,20 @@ namespace TaldaTix.Tests
             var wallMesh = Assert.Single(All<AreaReinforcement>(doc), a => a.HostId == wall.Id);
             Assert.All(wallMesh.Boundary, c => Assert.Equal(100, ToMm(c.GetEndPoint(0).Y), 6));
             Assert.True(Math.Abs(wallMesh.MajorDirection.Normalize().Z) > 1 - Tolerance);
+
+            // a slab whose bottom cover (40) is not its top cover (25): the U bars keep each, the bend 10 inside
+            Floor slab2;
+            using (var t = new Transaction(doc, "model"))
+            {
+                t.Start();
+                slab2 = Concrete(Floor.Create(doc, outline, type.Id, new Level(doc) { Elevation = Mm(200) }.Id), 25, (outline, XYZ.BasisZ, 200));
+                slab2.get_Parameter(BuiltInParameter.CLEAR_COVER_BOTTOM).Set(new RebarCoverType(doc) { CoverDistance = Mm(40) }.Id);
+                t.Commit();
+            }
+            Command<FloorRebar>(doc, slab2).Post(settings);
+            var edgeBars2 = All<Rebar>(doc).Where(b => b.GetHostId() == slab2.Id).ToList();
+            Assert.Equal(4, edgeBars2.Count);
+            Assert.All(edgeBars2, b => Assert.Equal((45.0, 170.0), (ToMm(Curves(b)[1].GetEndPoint(1).Z), ToMm(Curves(b)[1].GetEndPoint(0).Z))));
         }
 
         [Fact]

@@ -198,7 +198,7 @@ public class FloorRebar : MeshRebarCommandBase
                 ? XYZ.BasisZ.CrossProduct(bar)
                 : bar.CrossProduct(XYZ.BasisZ);
             var at = line.GetEndPoint(0);
-            var start = new XYZ(at.X, at.Y, faceHeight - thickness + topCover + bendDiameter / 2)
+            var start = new XYZ(at.X, at.Y, faceHeight - thickness + baseCover + bendDiameter / 2)
                         + bar * externalEdgeCover
                         + cross * (externalEdgeCover + bendDiameter / 2);
             var secondLeg = thickness - baseCover - topCover - bendDiameter;
