@@ -92,7 +92,7 @@ namespace TaldaTix.Tools.AssignText
 
         private void Create(frmAssignText window)
         {
-            if (ParameterSelectedIndex >= 0)
+            if (ParameterSelectedIndex >= 0 && ParameterSelectedIndex < ListParameter.Count)
             {
                 currentParameter = ListParameter[ParameterSelectedIndex];
             }
