@@ -39,7 +39,9 @@ internal static class Authenticode
         try
         {
             X509Certificate cert = X509Certificate.CreateFromSignedFile(path);
-            return cert.Subject.IndexOf(expectedPublisher, StringComparison.OrdinalIgnoreCase) >= 0
+            using X509Certificate2 cert2 = new X509Certificate2(cert);
+            return string.Equals(cert.Subject, expectedPublisher, StringComparison.OrdinalIgnoreCase)
+                   || string.Equals(cert2.GetNameInfo(X509NameType.SimpleName, false), expectedPublisher, StringComparison.OrdinalIgnoreCase)
                 ? Result.Trusted
                 : Result.WrongPublisher;
         }
