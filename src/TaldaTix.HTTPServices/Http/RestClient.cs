@@ -116,25 +116,17 @@ namespace TaldaTix.HTTPServices.Http
 
             HttpRequestMessage message = new(ToHttpMethod(request.Method), BuildUri(request.Resource, queryParameters));
 
-            // This header is not set on the request itself; it is carried on an otherwise empty body.
-            string pendingAcceptHeader = null;
+            // The Accept header is set on the request itself.
             foreach (KeyValuePair<string, string> header in request.Headers)
             {
-                if (string.Equals(header.Key, KnownHeaders.Accept, StringComparison.OrdinalIgnoreCase))
-                {
-                    pendingAcceptHeader = header.Value;
-                }
-                else
-                {
-                    message.Headers.TryAddWithoutValidation(header.Key, header.Value);
-                }
+                message.Headers.TryAddWithoutValidation(header.Key, header.Value);
             }
 
-            message.Content = BuildContent(request, isGetStyle, pendingAcceptHeader);
+            message.Content = BuildContent(request, isGetStyle);
             return message;
         }
 
-        private static HttpContent BuildContent(RestRequest request, bool isGetStyle, string acceptHeader)
+        private static HttpContent BuildContent(RestRequest request, bool isGetStyle)
         {
             List<KeyValuePair<string, string>> parameters = isGetStyle
                 ? []
@@ -174,13 +166,6 @@ namespace TaldaTix.HTTPServices.Http
             if (parameters.Count > 0)
             {
                 return new FormUrlEncodedContent(parameters);
-            }
-
-            if (acceptHeader != null && request.Method != Method.Get && request.Method != Method.Head)
-            {
-                ByteArrayContent empty = new(Array.Empty<byte>());
-                empty.Headers.TryAddWithoutValidation(KnownHeaders.Accept, acceptHeader);
-                return empty;
             }
 
             return null;
