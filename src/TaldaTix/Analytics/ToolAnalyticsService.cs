@@ -259,7 +259,7 @@ namespace TaldaTix.HTTPServices.Analytics
             _eventData = eventData ?? new Dictionary<string, object>();
             _stopwatch = System.Diagnostics.Stopwatch.StartNew();
             
-            ToolAnalyticsService.TrackToolOpened(toolName, _eventData);
+            ToolAnalyticsService.TrackToolOpened(toolName, new Dictionary<string, object>(_eventData));
         }
 
         /// <summary>
