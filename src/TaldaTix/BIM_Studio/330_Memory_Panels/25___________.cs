@@ -20,6 +20,10 @@ namespace m {
 
 			Schema schema = SchemaBaseUtils.GetSchema(k.zv.lxm());
 			Entity Proentity = ((Element)doc.ProjectInformation).GetEntity(schema);
+			if (!Proentity.IsValid()) {
+				TaldaTix.Controls.BsDialog.Show(k.zv.lxo(), null, TaldaTix.Controls.BsTone.Info, null);
+				return Result.Succeeded;
+			}
 			Field field = Proentity.Schema.GetField(k.zv.lxp());
 			string modelId = Proentity.Get<string>(field);
 
