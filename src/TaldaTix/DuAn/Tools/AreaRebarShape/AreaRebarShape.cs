@@ -48,7 +48,7 @@ namespace TaldaTix.Tools.AreaRebarShape
                 }
 
                 ISelectionFilter sl = new RebarsSelectionFilter();
-                List<Autodesk.Revit.DB.Structure.Rebar> ListRebars = uidoc.Selection.PickElementsByRectangle(sl).Select(x => x as Autodesk.Revit.DB.Structure.Rebar).ToList();
+                List<Autodesk.Revit.DB.Structure.Rebar> ListRebars = uidoc.Selection.PickElementsByRectangle(sl).Select(x => x as Autodesk.Revit.DB.Structure.Rebar).Where(x => x != null).ToList();
                 //Bat dau transaction
                 trans.Start("test");
                 foreach (Autodesk.Revit.DB.Structure.Rebar item in ListRebars)
@@ -63,7 +63,7 @@ namespace TaldaTix.Tools.AreaRebarShape
                     if (Math.Round(Normal.DotProduct(ViewDirection)) != 0)
                     {
                         double ViewAngle = ViewDirection.AngleTo(Normal);
-                        XYZ rotatevector = ViewDirection.CrossProduct(Normal);
+                        XYZ rotatevector = Normal.CrossProduct(ViewDirection);
                         Autodesk.Revit.DB.Transform tranapts = null;
 
                         foreach (Curve curve in ListCurve)
@@ -178,6 +178,10 @@ namespace TaldaTix.Tools.AreaRebarShape
                                         Parametervalue = ListQuantity[i];
                                     }
                                 }
+                                if (Parametervalue == null)
+                                {
+                                    continue;
+                                }
                                 string TuyChidaluu1 = "";
                                 if (Parametervalue.listValue.Count() > 1)
                                 {
@@ -229,7 +233,7 @@ namespace TaldaTix.Tools.AreaRebarShape
                             }
                         }
                         Group group = doc.Create.NewGroup(listitem);
-                        group.GroupType.Name = "Shape of rebar " + item.Id;
+                        try { group.GroupType.Name = "Shape of rebar " + item.Id; } catch (Autodesk.Revit.Exceptions.ArgumentException) { }
                         XYZ pointtag = (group.Location as LocationPoint).Point;
 
                         if (tagChecked == true)
