@@ -12,7 +12,7 @@ namespace TaldaTix.Helper.RevitUtils
         public static IList<Element> GetElementContact(Element element, List<ElementId> elementIds, Document doc)
         {
             BoundingBoxIntersectsFilter filter = ContactFilter(element);
-            if (filter == null) return new List<Element>();
+            if (filter == null || elementIds.Count == 0) return new List<Element>();
             return new FilteredElementCollector(doc, elementIds).WherePasses(filter).ToElements();
         }
 
