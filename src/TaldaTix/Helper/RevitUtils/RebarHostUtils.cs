@@ -26,7 +26,8 @@ namespace TaldaTix.Helper.RevitUtils
         public static double GetThickness(Element host)
         {
             Parameter thickness = host.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM)
-                ?? host.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM);
+                ?? host.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM)
+                ?? (host as Wall)?.WallType?.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM);
             if (thickness != null && thickness.HasValue) return thickness.AsDouble();
             BoundingBoxXYZ box = host.get_BoundingBox(null);
             return box != null ? box.Max.Z - box.Min.Z : 0;
