@@ -14,13 +14,13 @@ namespace TaldaTix.Helper.RevitUtils
         {
             List<Parameter> parameters = GetAllInstanceParameter(element);
             Element type = element.Document?.GetElement(element.GetTypeId());
-            if (type != null) parameters.AddRange(type.Parameters);
+            if (type != null) parameters.AddRange(type.Parameters.Cast<Parameter>());
             return parameters;
         }
 
         public static List<Parameter> GetAllInstanceParameter(Element element)
         {
-            return element.Parameters.ToList();
+            return element.Parameters.Cast<Parameter>().ToList();
         }
 
         public static string GetStringValueParameter(Element element, Definition definition)
