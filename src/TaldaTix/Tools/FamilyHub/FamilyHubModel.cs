@@ -451,6 +451,7 @@ namespace TaldaTix.Tools.FamilyHub
                     {
                         MyFamilies = result.result;
                         _myFamilies = MyFamilies.items?.ToList() ?? new List<FamilyModel>();
+                        ApplyFilterAndSort(_myFamilies, MyFamilies, false);
                     }
                 }
                 else
@@ -460,6 +461,7 @@ namespace TaldaTix.Tools.FamilyHub
                     {
                         MyFamilies = result.result;
                         _myFamilies = MyFamilies.items?.ToList() ?? new List<FamilyModel>();
+                        ApplyFilterAndSort(_myFamilies, MyFamilies, false);
                     }
                 }
             }
@@ -495,6 +497,7 @@ namespace TaldaTix.Tools.FamilyHub
                         MyFamilies.pageIndex = result.result.pageIndex;
                         _myFamilies = _myFamilies.Concat(result.result.items).ToList();
                         MyFamilies.total = result.result.total;
+                        ApplyFilterAndSort(_myFamilies, MyFamilies, false);
                     }
                 }
                 else
@@ -511,6 +514,7 @@ namespace TaldaTix.Tools.FamilyHub
                         MyFamilies.pageIndex = result.result.pageIndex;
                         _myFamilies = _myFamilies.Concat(result.result.items).ToList();
                         MyFamilies.total = result.result.total;
+                        ApplyFilterAndSort(_myFamilies, MyFamilies, false);
                     }
                 }
             }
