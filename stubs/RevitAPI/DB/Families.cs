@@ -65,7 +65,7 @@ namespace Autodesk.Revit.DB
             family = null;
             string name = Path.GetFileNameWithoutExtension(filename);
             if (!File.Exists(filename) || AllElements.OfType<Family>().Any(f => f.Name == name)) return false;
-            Document familyDocument = new Document(name) { IsFamilyDocument = true, PathName = filename };
+            Document familyDocument = WithFamilyViews(new Document(name) { IsFamilyDocument = true, PathName = filename });
             family = new Family(this) { Name = name, FamilyDocument = familyDocument };
             familyDocument.OwnerFamily = family;
             new FamilySymbol(this, family) { Name = name };
@@ -76,7 +76,16 @@ namespace Autodesk.Revit.DB
         public Document EditFamily(Family family)
         {
             if (IsFamilyDocument || !family.IsEditable) throw new Exceptions.ArgumentException("The family is not editable.");
-            return family.FamilyDocument ??= new Document(family.Name) { IsFamilyDocument = true, OwnerFamily = family };
+            return family.FamilyDocument ??= WithFamilyViews(new Document(family.Name) { IsFamilyDocument = true, OwnerFamily = family });
+        }
+
+        /// <summary>Stand-in only: a family document holds the views of Revit's family templates, a plan of its reference level and a 3D view.</summary>
+        private static Document WithFamilyViews(Document familyDocument)
+        {
+            Level level = new Level(familyDocument) { Name = "Ref. Level" };
+            new ViewPlan(familyDocument, level) { Name = "Ref. Level" };
+            new View3D(familyDocument) { Name = "View 1" };
+            return familyDocument;
         }
     }
 

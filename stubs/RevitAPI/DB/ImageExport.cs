@@ -33,11 +33,14 @@ namespace Autodesk.Revit.DB
         internal IList<ElementId> ViewIds => viewIds;
 
         /// <summary>The name Revit gives a view's image: "project - view type - view name".</summary>
-        public static string GetFileName(Document document, ElementId viewId)
+        public static string GetFileName(Document document, ElementId viewId) => GetFileName(Path.GetFileNameWithoutExtension(document.Title), document, viewId);
+
+        /// <summary>Stand-in only: a view's image name after the given prefix: "prefix - view type - view name".</summary>
+        internal static string GetFileName(string prefix, Document document, ElementId viewId)
         {
             Element view = document.GetElement(viewId);
             string kind = view is View v ? v.ViewType.ToString() : "View";
-            return $"{Path.GetFileNameWithoutExtension(document.Title)} - {kind} - {view?.Name}";
+            return $"{prefix} - {kind} - {view?.Name}";
         }
 
         internal static string Extension(ImageFileType type) => type switch
@@ -55,13 +58,23 @@ namespace Autodesk.Revit.DB
         private static readonly byte[] PlainPng = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
 
-        /// <summary>Writes one plain image per exported view (a set of views), or one for the current view.</summary>
+        /// <summary>
+        /// Writes one plain image per exported view (a set of views), or one for the current view. For a set of
+        /// views FilePath's name (without extension) is the prefix of each file in its folder, as in Revit; a
+        /// folder gets the document's name. The current view needs an active view, which a document opened in
+        /// the background (EditFamily) lacks.
+        /// </summary>
         public void ExportImage(ImageExportOptions options)
         {
             string extension = ImageExportOptions.Extension(options.HLRandWFViewsFileType);
             List<string> files = new List<string>();
-            if (options.ExportRange == ExportRange.SetOfViews)
+            if (options.ExportRange == ExportRange.SetOfViews && Directory.Exists(options.FilePath))
                 files.AddRange(options.ViewIds.Select(id => Path.Combine(options.FilePath, ImageExportOptions.GetFileName(this, id) + extension)));
+            else if (options.ExportRange == ExportRange.SetOfViews)
+                files.AddRange(options.ViewIds.Select(id => Path.Combine(Path.GetDirectoryName(options.FilePath),
+                    ImageExportOptions.GetFileName(Path.GetFileNameWithoutExtension(options.FilePath), this, id) + extension)));
+            else if (ActiveView == null)
+                throw new Exceptions.ArgumentException("The document has no active view to export.");
             else if (Path.HasExtension(options.FilePath))
                 files.Add(options.FilePath);
             else

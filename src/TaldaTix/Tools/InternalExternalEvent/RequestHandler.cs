@@ -151,15 +151,35 @@ namespace TaldaTix.Tools.InternalExternalEvent
                         continue;
                     }
 
+                    List<View> printableViews = new FilteredElementCollector(familyDoc)
+                        .OfClass(typeof(View))
+                        .Cast<View>()
+                        .Where(x => !x.IsTemplate && x.CanBePrinted)
+                        .ToList();
+                    View exportView = printableViews.FirstOrDefault(x => x.ViewType == ViewType.ThreeD) ?? printableViews.First();
                     ImageExportOptions options = new ImageExportOptions
                     {
-                        ExportRange = ExportRange.CurrentView,
+                        ExportRange = ExportRange.SetOfViews,
                         FilePath = thumbnailPath,
                         HLRandWFViewsFileType = ImageFileType.PNG,
                         ZoomType = ZoomFitType.FitToPage,
                         PixelSize = 512
                     };
+                    options.SetViewsAndSheets(new List<ElementId> { exportView.Id });
+                    File.Delete(thumbnailPath);
                     familyDoc.ExportImage(options);
+                    if (!File.Exists(thumbnailPath))
+                    {
+                        string exported = new DirectoryInfo(LocalSettings.TempPath)
+                            .GetFiles(Path.GetFileNameWithoutExtension(thumbnailPath) + " - *.png")
+                            .OrderByDescending(f => f.LastWriteTimeUtc)
+                            .FirstOrDefault()?.FullName;
+                        if (exported != null)
+                        {
+                            File.Copy(exported, thumbnailPath, true);
+                            File.Delete(exported);
+                        }
+                    }
 
                     var preview = FamilyGeometryExtractor.ExtractFromFamilyDocument(familyDoc);
                     var body = new FamilyCreateModel
