@@ -71,6 +71,10 @@ namespace TaldaTix.Tools.QuickSheet
                             if (tb != null)
                                 sheet = ViewSheet.Create(document, tb.Id);
                         }
+                        else
+                        {
+                            sheet = ViewSheet.Create(document, ElementId.InvalidElementId);
+                        }
 
                         if (sheet == null)
                         {
