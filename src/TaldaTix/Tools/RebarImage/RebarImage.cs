@@ -136,7 +136,7 @@ namespace TaldaTix.Tools.RebarImage
                         {
                             shapeTypeAndRebarConvert.Add(pName, rebarConvert);
                         }
-                        catch { continue; }
+                        catch { shapeTypeAndRebarConvert[pName].AddRange(rebarConvert); continue; }
 
                         var tatCaCurve = representRebar.GetCenterlineCurves(false, false, false, Autodesk.Revit.DB.Structure.MultiplanarOption.IncludeAllMultiplanarCurves, 0);
                         curvesForImage = new List<Autodesk.Revit.DB.Curve>();
@@ -158,7 +158,7 @@ namespace TaldaTix.Tools.RebarImage
                             {
                                 var tmpstart = tmp.GetEndPoint(0);
                                 var tmpend = tmp.GetEndPoint(1);
-                                if (pointstartline == tmpstart || pointEndline == tmpstart || pointstartline == tmpend || pointEndline == tmpend)
+                                if (pointstartline.IsAlmostEqualTo(tmpstart) || pointEndline.IsAlmostEqualTo(tmpstart) || pointstartline.IsAlmostEqualTo(tmpend) || pointEndline.IsAlmostEqualTo(tmpend))
                                     lenth += tmp.Length / 2;
                             }
                             double lt = 0;
