@@ -16,6 +16,9 @@ namespace TaldaTix.Tools.Render.Model
             set { imagePath = value; }
         }
 
+        /// <summary>Called with the image's path once the screenshot is taken.</summary>
+        public Action<string> OnScreenshotTaken { get; set; }
+
         private Request request = new();
         public Request Request
         {
@@ -60,6 +63,7 @@ namespace TaldaTix.Tools.Render.Model
             imgExporOptions.ImageResolution = ImageResolution.DPI_600;
            	app.ActiveUIDocument.Document.ExportImage(imgExporOptions);
             ImagePath = imgPath;
+            OnScreenshotTaken?.Invoke(imgPath);
         }
     }
 }

@@ -3,6 +3,7 @@ using TaldaTix.Controls;
 using TaldaTix.Extensions;
 using TaldaTix.HTTPServices.Render;
 using TaldaTix.HTTP_Services.Extensions;
+using TaldaTix.Models.ModelessDialog;
 using TaldaTix.Models.MVVM;
 using TaldaTix.Models.Pagination;
 using TaldaTix.Models.Render;
@@ -82,6 +83,7 @@ namespace TaldaTix.Tools.Render.ViewModel
             ScreenshotCommand = new RelayCommand<frmRender>(TakeScreenshot);
             RenderCommand = new RelayCommand<frmRender>(Render);
             SelectionChangedCommand = new RelayCommand<frmRender>(Changed);
+            requestHandler.OnScreenshotTaken = path => Screenshot = path;
 
         }
 
@@ -119,20 +121,8 @@ namespace TaldaTix.Tools.Render.ViewModel
 
         public void TakeNewScreenshot()
         {
-            IList<ElementId> array = new List<ElementId>();
-            array.Add(doc.ActiveView.Id);
-            var imgPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".jpg");
-            ImageExportOptions imgExporOptions = new ImageExportOptions();
-            imgExporOptions.SetViewsAndSheets(array);
-            imgExporOptions.ExportRange = ExportRange.VisibleRegionOfCurrentView;
-            imgExporOptions.FilePath = imgPath;
-            imgExporOptions.HLRandWFViewsFileType = ImageFileType.JPEGLossless;
-            imgExporOptions.ShadowViewsFileType = ImageFileType.JPEGLossless;
-            imgExporOptions.ImageResolution = ImageResolution.DPI_600;
-            imgExporOptions.PixelSize = 2048;
-            imgExporOptions.FitDirection = FitDirectionType.Horizontal;
-            doc.Document.ExportImage(imgExporOptions);
-            Screenshot = imgPath;
+            requestHandler.Request.Make(RequestId.Screenshot);
+            exEvent.Raise();
         }
 
         public void Render()
