@@ -50,6 +50,6 @@ public static class WallPlasterPresetManager
     {
         if (!Directory.Exists(PresetsDirectory)) return new List<string>();
         return Directory.GetFiles(PresetsDirectory, "*.WallPlaster.taldatix")
-            .Select(f => Path.GetFileNameWithoutExtension(f)).OrderBy(n => n).ToList();
+            .Select(f => Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(f))).OrderBy(n => n).ToList();
     }
 }
