@@ -292,7 +292,8 @@ namespace TaldaTix.Tools.QuickSelect
                             // Если нет выбранных значений — вход по всему параметру
                             if (listValue.Count == 0)
                             {
-                                temps.AddRange(listElement.Select(x => x.Id));
+                                if (!listParameter.Any(p => p.listValue != null && p.listValue.Any(v => v.CheckLevel3)))
+                                    temps.AddRange(listElement.Select(x => x.Id));
                                 continue;
                             }
                             else
