@@ -119,9 +119,9 @@ namespace TaldaTix.Tools.BuildingGenerator
                                     nodes.Add(point);
                                 }
                                 var roadWidth = 3500;
-                                if (!string.IsNullOrEmpty(element.Tags.Lanes))
+                                if (!string.IsNullOrEmpty(element.Tags.Lanes) && int.TryParse(element.Tags.Lanes, NumberStyles.Integer, CultureInfo.InvariantCulture, out int lanes))
                                 {
-                                    roadWidth = 3500 * int.Parse(element.Tags.Lanes);
+                                    roadWidth = 3500 * lanes;
                                 }
                                 var roadNodes = CreateRoadFromPolyline(nodes, UnitBaseUtils.MmToFt(roadWidth / 2));
                                 for (int i = 0; i < roadNodes.Count; i++)
@@ -188,9 +188,12 @@ namespace TaldaTix.Tools.BuildingGenerator
                             progressForm.viewModel.IncresmentByStep();
                         }
                         progressForm.Hide();
-                        DirectShape roadShape = DirectShape.CreateElementInstance(doc, directShapeType.Id, categoryId, DirectShapeDefinitionId.GENERAL_CITY_GENERATOR, transform);
-                        roadShape.SetShape(new List<GeometryObject>() { unionObject });
-                        ElementColorBaseUtils.OverideColor(doc, new List<Element>() { roadShape }, 0, buildingGeneratorViewModel.RoadColor.R, buildingGeneratorViewModel.RoadColor.G, buildingGeneratorViewModel.RoadColor.B);
+                        if (unionObject != null)
+                        {
+                            DirectShape roadShape = DirectShape.CreateElementInstance(doc, directShapeType.Id, categoryId, DirectShapeDefinitionId.GENERAL_CITY_GENERATOR, transform);
+                            roadShape.SetShape(new List<GeometryObject>() { unionObject });
+                            ElementColorBaseUtils.OverideColor(doc, new List<Element>() { roadShape }, 0, buildingGeneratorViewModel.RoadColor.R, buildingGeneratorViewModel.RoadColor.G, buildingGeneratorViewModel.RoadColor.B);
+                        }
                         transaction.Commit();
                     }
                 }
