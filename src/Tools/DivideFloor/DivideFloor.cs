@@ -41,13 +41,15 @@ namespace TaldaTix.Tools.DivideFloor
                 var type = (element as Floor).FloorType;
                 var levelElement = doc.GetElement(element.LevelId);
                 var sencondLevel = levelElement as Level;
+                bool failed = false;
+                List<ElementId> made = new List<ElementId>();
                 List<Solid> list = GeometryBaseUtils.GetSolid(doc, element);
                 foreach (Solid solid in list)
                 {
                     var value2 = value / list.Count();
                     foreach (Autodesk.Revit.DB.Face item in solid.Faces)
                     {
-                        if (item.ComputeNormal(new UV()).Z == 1)
+                        if (item.ComputeNormal(new UV()).IsAlmostEqualTo(XYZ.BasisZ))
                         {
                             var loops = item.GetEdgesAsCurveLoops();
                             foreach (var loop in loops)
@@ -64,10 +66,11 @@ namespace TaldaTix.Tools.DivideFloor
                                     var ls = new List<CurveLoop> { loop  };
                                     try
                                     {
-                                        Floor.Create(doc, ls, type.Id, sencondLevel.Id);
+                                        made.Add(Floor.Create(doc, ls, type.Id, sencondLevel.Id).Id);
                                     }
                                     catch
                                     {
+                                        failed = true;
                                         continue;
                                     }
                                 }
@@ -77,7 +80,8 @@ namespace TaldaTix.Tools.DivideFloor
                     }
 
                 }
-                doc.Delete(element.Id);
+                if (!failed) doc.Delete(element.Id);
+                else if (made.Any()) doc.Delete(made);
             }
             progressForm.Close();
             t.Commit();
