@@ -166,7 +166,8 @@ namespace TaldaTix.Tools.DuplicateSheet
             foreach (ElementId id in sheet.GetDependentElements(null))
             {
                 FamilyInstance titleBlock = _doc.GetElement(id) as FamilyInstance;
-                if (titleBlock != null)
+                if (titleBlock != null && titleBlock.Category != null
+                    && titleBlock.Category.Id.Equals(new ElementId(BuiltInCategory.OST_TitleBlocks)))
                 {
                     return titleBlock.Symbol.Id;
                 }
