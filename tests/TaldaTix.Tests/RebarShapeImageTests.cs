@@ -161,6 +161,8 @@ namespace TaldaTix.Tests
             Assert.Equal(3, bars.Count);
             Assert.All(bars, r => Assert.Equal("7", r.get_Parameter(BuiltInParameter.REBAR_NUMBER).AsString()));
             Assert.All(bars, r => Assert.Equal(1, r.NumberOfBarPositions));
+            // a fixed-number set of standard bars stays standard bars
+            Assert.All(bars, r => Assert.Equal(RebarStyle.Standard, r.Style));
             Assert.Equal(new[] { 0d, 200d, 400d }, bars.Select(r => Math.Round(UnitBaseUtils.FtToMm(r.GetCenterlineCurves(false, false, false, MultiplanarOption.IncludeOnlyPlanarCurves, 0)[0].GetEndPoint(0).Y))));
         }
     }

@@ -35,7 +35,7 @@ namespace TaldaTix.Tools.ExplodeRebar
 
             var _numberText = rebar.get_Parameter(BuiltInParameter.REBAR_NUMBER).AsString();
 
-            var _rebarShape = rebar.get_Parameter(BuiltInParameter.REBAR_ELEM_LAYOUT_RULE_PARAM);
+            var _rebarShape = rebar.get_Parameter(BuiltInParameter.REBAR_ELEM_HOOK_STYLE);
 
             var _rebars = new List<Rebar>();
 
@@ -55,7 +55,7 @@ namespace TaldaTix.Tools.ExplodeRebar
                     {
                         _rebarCreated = Rebar.CreateFromCurves(doc, RebarStyle.StirrupTie, _rebarBarType, _hook0, _hook1, _host, rebar.GetShapeDrivenAccessor().Normal, _centreLineCurve, rebar.GetHookOrientation(BarEnd.End0), rebar.GetHookOrientation(BarEnd.End1), true, true);
                     }
-                    catch (Exception) { }
+                    catch (Exception) { throw; }
                 }
                 else
                 {
@@ -63,7 +63,7 @@ namespace TaldaTix.Tools.ExplodeRebar
                     {
                         _rebarCreated = Rebar.CreateFromCurves(doc, RebarStyle.Standard, _rebarBarType, _hook0, _hook1, _host, rebar.GetShapeDrivenAccessor().Normal, _centreLineCurve, rebar.GetHookOrientation(BarEnd.End0), rebar.GetHookOrientation(BarEnd.End1), true, true);
                     }
-                    catch (Exception) { }
+                    catch (Exception) { throw; }
                 }
                 _rebars.Add(_rebarCreated);
             }

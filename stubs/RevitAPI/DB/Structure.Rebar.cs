@@ -92,11 +92,14 @@ namespace Autodesk.Revit.DB.Structure
         {
             doc.AssertModifiable();
             if (curves == null || curves.Count == 0) throw new Exceptions.ArgumentException("The curves are empty.");
-            return new Rebar(doc, barType, host, norm, curves, null)
+            var rebar = new Rebar(doc, barType, host, norm, curves, null)
             {
                 Style = style, StartHookTypeId = startHook?.Id ?? ElementId.InvalidElementId, EndHookTypeId = endHook?.Id ?? ElementId.InvalidElementId,
                 StartHookOrientation = startHookOrient, EndHookOrientation = endHookOrient
             };
+            // As Revit: the Style parameter, 0 Standard, 1 Stirrup/Tie.
+            rebar.AddParameter("Style", StorageType.Integer, (int)style, BuiltInParameter.REBAR_ELEM_HOOK_STYLE);
+            return rebar;
         }
 
         /// <summary>A free-form rebar set: one bar position per curve loop.</summary>
