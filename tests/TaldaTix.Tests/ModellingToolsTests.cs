@@ -206,6 +206,10 @@ namespace TaldaTix.Tests
                 + "<polylist count=\"1\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><vcount>4</vcount><p>0 1 2 3</p></polylist>"
                 + "</mesh></geometry></library_geometries></COLLADA>";
             File.WriteAllText(Path.Combine(dir, "quad.dae"), dae);
+            // the same quad in two triangle groups, one per material
+            File.WriteAllText(Path.Combine(dir, "two.dae"), dae.Replace("<polylist count=\"1\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><vcount>4</vcount><p>0 1 2 3</p></polylist>",
+                "<triangles count=\"1\" material=\"red\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><p>0 1 2</p></triangles>"
+                + "<triangles count=\"1\" material=\"blue\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><p>0 2 3</p></triangles>"));
 
             ParsedMeshGroup tri = Assert.Single(GltfParser.Parse(Path.Combine(dir, "tri.gltf")).MeshGroups);
             ParsedMeshData quad = ColladaParser.Parse(Path.Combine(dir, "quad.dae"));
@@ -215,6 +219,7 @@ namespace TaldaTix.Tests
             Assert.Equal(0.001, quad.UnitScaleToMeters);
             Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, quad.MeshGroups.Single().Indices);
             Assert.Equal(new[] { 1000f, 0f, 1000f }, quad.MeshGroups.Single().Vertices.Skip(6).Take(3));
+            Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, ColladaParser.Parse(Path.Combine(dir, "two.dae")).MeshGroups.Single().Indices);
         }
     }
 }

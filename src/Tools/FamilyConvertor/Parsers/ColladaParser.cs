@@ -175,17 +175,15 @@ public static class ColladaParser
         }
 
         string matKey = null;
-        XElement triangles = mesh.Element(ColladaNamespace + k.zv.net());
-        XElement polylist = mesh.Element(ColladaNamespace + k.zv.neu());
-
-        if (triangles != null)
+        foreach (XElement triangles in mesh.Elements(ColladaNamespace + k.zv.net()))
         {
-            matKey = triangles.Attribute(k.zv.nev())?.Value;
+            matKey ??= triangles.Attribute(k.zv.nev())?.Value;
             ReadTriangles(triangles, parsedMeshGroup);
         }
-        else if (polylist != null)
+
+        foreach (XElement polylist in mesh.Elements(ColladaNamespace + k.zv.neu()))
         {
-            matKey = polylist.Attribute(k.zv.nev())?.Value;
+            matKey ??= polylist.Attribute(k.zv.nev())?.Value;
             ReadPolylist(polylist, parsedMeshGroup);
         }
 
