@@ -274,7 +274,7 @@ namespace TaldaTix.Tools.FramingRebar.View
       int rebarCount = 2;
       double halfRebarLength = (stirrupDia + rebarDia) / (2 * unitScale);
 
-      rebarCount = bottomAddRebarLayer2NumberComboBox.SelectedIndex + 1;
+      rebarCount = bottomAddRebarNumberComboBox.SelectedIndex + 1;
       canvas.Children.Clear();
       viewModel.DrawCanvasGenerator.DrawStirrup(canvas, marginX, marginYBot, unitScale, widthB, heightH, clearCover, stirrupDia, rebarDia, viewModel.DrawCanvasGenerator.blue);
       viewModel.DrawCanvasGenerator.DrawBeamSection(canvas, unitScale, marginX, marginYBot, widthB, heightH, viewModel.DrawCanvasGenerator.blue);
