@@ -147,6 +147,12 @@ namespace TaldaTix.Tests
             IRevitBaseCommandResult open = command.CreateFloors(Lines(new XYZ(20, 0, 0), new XYZ(30, 0, 0), new XYZ(30, 6, 0), new XYZ(20, 6, 0)), floorType, level, 0, 5);
             Assert.Equal(RevitBaseCommandResponseResult.FAILURE, open.Result);
             Assert.Equal(2, new FilteredElementCollector(doc).OfClass(typeof(Floor)).Count());
+
+            // a loose line picked first, ending on a corner of a closed loop: the loop still gets its floor
+            List<Curve> tail = new List<Curve> { Line.CreateBound(new XYZ(35, -5, 0), new XYZ(40, 0, 0)) };
+            IRevitBaseCommandResult withTail = command.CreateFloors(tail.Concat(Lines(new XYZ(40, 0, 0), new XYZ(50, 0, 0), new XYZ(50, 6, 0), new XYZ(40, 6, 0), new XYZ(40, 0, 0))).ToList(), floorType, level, 0, 5);
+            Assert.Equal(RevitBaseCommandResponseResult.SUCCESS, withTail.Result);
+            Assert.Equal(32, Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().Last().Profile).GetExactLength(), 2);
         }
 
         [Fact]

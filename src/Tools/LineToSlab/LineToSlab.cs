@@ -103,6 +103,10 @@ namespace TaldaTix.Tools.LineToSlab
                 {
                     loops.Add(WallPlasterGeometry.MergeCollinear(MeetCorners(chain, tolerance)));
                 }
+                else
+                {
+                    rest.AddRange(chain.Skip(1));
+                }
             }
             return loops;
         }
