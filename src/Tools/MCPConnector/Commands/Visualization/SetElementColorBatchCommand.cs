@@ -268,9 +268,9 @@ public class SetElementColorBatchCommand : RevitMCPCommandBase
         {
             foreach (JsonElement idEl in idsElement.EnumerateArray())
             {
-                if (int.TryParse(idEl.GetString(), out int idInt))
+                if (long.TryParse(idEl.ToString(), out long id))
                 {
-                    elementIds.Add(new ElementId((long)idInt));
+                    elementIds.Add(new ElementId(id));
                 }
             }
             return elementIds;
@@ -343,7 +343,7 @@ public class SetElementColorBatchCommand : RevitMCPCommandBase
             {
                 String paramName = filter.GetProperty("parameterName").GetString();
                 String filterValue = filter.GetProperty("value").GetString();
-                String condition = filter.GetProperty("condition").GetString()?.ToLower() ?? "equals";
+                String condition = filter.TryGetProperty("condition", out JsonElement condEl) ? condEl.GetString()?.ToLower() ?? "equals" : "equals";
 
                 Parameter param = e.LookupParameter(paramName);
                 if (param == null) return false;
