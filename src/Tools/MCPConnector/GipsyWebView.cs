@@ -63,7 +63,7 @@ namespace TaldaTix.Tools.Gipsy
         {
             System.IO.Directory.CreateDirectory(DataFolder);
 
-            if (_environment == null)
+            if (_environment == null || _environment.IsFaulted || _environment.IsCanceled)
                 _environment = CoreWebView2Environment.CreateAsync(null, DataFolder);
             var env = await _environment;
             await _view.EnsureCoreWebView2Async(env);
