@@ -26,6 +26,11 @@ namespace TaldaTix.Tools.ModelManagement
             }
             Schema schema = SchemaBaseUtils.GetSchema("TaldaTixModelInformation");
             Entity entity = doc.ProjectInformation.GetEntity(schema);
+            if (!entity.IsValid())
+            {
+                BsDialog.Show("Create project before add users!", null, BsTone.Info, null);
+                return Result.Succeeded;
+            }
             var field = entity.Schema.GetField("modelId");
             string modelId = entity.Get<string>(field);
             if (ModelManagementService.checkIfModelManagementCreated(modelId).CheckConnect(showDialog: true))
