@@ -19,7 +19,7 @@ public class ProjectManagement : RevitBaseCommand
     {
         string modelId = null;
 
-        if (!SchemaBaseUtils.SchemaExist("BS_Project_Schema"))
+        if (!SchemaBaseUtils.SchemaExist("BS_Project_Schema") || !doc.ProjectInformation.GetEntity(SchemaBaseUtils.GetSchema("BS_Project_Schema")).IsValid())
         {
             modelId = StringExtensions.RandomString(15);
             t.Start("Create Project ID!");
@@ -27,7 +27,8 @@ public class ProjectManagement : RevitBaseCommand
             {
                 "ModelID"
             };
-            SchemaBaseUtils.CreateSchema("BS_Project_Schema", "BS_Data", fieldNames);
+            if (!SchemaBaseUtils.SchemaExist("BS_Project_Schema"))
+                SchemaBaseUtils.CreateSchema("BS_Project_Schema", "BS_Data", fieldNames);
             var schema = SchemaBaseUtils.GetSchema("BS_Project_Schema");
             Dictionary<string, string> datafields = new()
             {
@@ -35,7 +36,8 @@ public class ProjectManagement : RevitBaseCommand
             };
             SchemaBaseUtils.AddSchemaEntityToProject(schema, doc, datafields);
             t.Commit();
-            doc.Save();
+            if (!string.IsNullOrEmpty(doc.PathName))
+                doc.Save();
         }
         else
         {
