@@ -49,13 +49,15 @@ public class AssignText : RevitBaseCommand
                 XYZ elePoint = null as XYZ;
                 try
                 {
-                    Curve curve = ((element as FamilyInstance).Location as LocationCurve).Curve;
+                    Curve curve = (element.Location as LocationCurve).Curve;
                     elePoint = GeometryBaseUtils.trungDiem(curve.GetEndPoint(0), curve.GetEndPoint(1));
                     elePoint = GeometryBaseUtils.ProjectOnto(pl_Flat, elePoint);
                 }
                 catch
                 {
-                    elePoint = ((element as FamilyInstance).Location as LocationPoint).Point;
+                    if (!(element.Location is LocationPoint locationPoint))
+                        continue;
+                    elePoint = locationPoint.Point;
                     elePoint = GeometryBaseUtils.ProjectOnto(pl_Flat, elePoint);
                 }
 
