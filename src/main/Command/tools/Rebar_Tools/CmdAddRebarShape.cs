@@ -46,7 +46,7 @@ namespace TaldaTix
                 }
 
                 ISelectionFilter rebarOnSheetFilter = new RebarViewFilter();
-                List<Rebar> list = uidoc.Selection.PickElementsByRectangle(rebarOnSheetFilter).Select(p => p as Rebar).ToList();
+                List<Rebar> list = uidoc.Selection.PickElementsByRectangle(rebarOnSheetFilter).Select(p => p as Rebar).Where(p => p != null).ToList();
                 ts.Start(HelperStrings.TRANSACTION_NAME);
                 foreach (Rebar rebarOnSheet in list)
                 {
@@ -59,7 +59,7 @@ namespace TaldaTix
                     if (Math.Round(rebarShapeDrivenAccessorNormal.DotProduct(viewDirection)) != 0)
                     {
                         double angle = viewDirection.AngleTo(rebarShapeDrivenAccessorNormal);
-                        XYZ vectorRotation = viewDirection.CrossProduct(rebarShapeDrivenAccessorNormal);
+                        XYZ vectorRotation = rebarShapeDrivenAccessorNormal.CrossProduct(viewDirection);
                         Transform transformByAnotherPoint = null;
 
                         foreach (Curve curve in listCurveOnSheet)
@@ -204,6 +204,11 @@ namespace TaldaTix
                                     }
                                 }
 
+                                if (compareShape == null)
+                                {
+                                    continue;
+                                }
+
                                 string content = string.Empty;
                                 if (compareShape.listValue.Count() > 1)
                                 {
@@ -254,7 +259,11 @@ namespace TaldaTix
                         }
 
                         Group groupText = doc.Create.NewGroup(idCurves);
-                        groupText.GroupType.Name = HelperStrings.GROUP_NAME + rebarOnSheet.Id.ToString();
+                        string groupTypeName = HelperStrings.GROUP_NAME + rebarOnSheet.Id.ToString();
+                        if (!new FilteredElementCollector(doc).OfClass(typeof(GroupType)).Any(e => e.Name == groupTypeName))
+                        {
+                            groupText.GroupType.Name = groupTypeName;
+                        }
                         XYZ insertAnotation = (((groupText as Group).Location) as LocationPoint).Point;
 
                         if (hasTag)
