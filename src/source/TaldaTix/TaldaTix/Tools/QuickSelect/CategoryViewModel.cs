@@ -6,7 +6,7 @@ namespace TaldaTix.Tools.QuickSelect
     public class CategoryViewModel : BaseViewModel
     {
         // ParameterViewModel Collection
-        private static List<ParameterViewModel> _listParameters;
+        private List<ParameterViewModel> _listParameters;
 
         //Get Collection ParameterModel
         public List<ParameterViewModel> ListParameters
