@@ -52,7 +52,7 @@ namespace TaldaTix.Helper.AssemblyLoader
                 }
 
                 var assemblyName = args.Name.Split(',')[0];
-                var requiredPath = _libraryPaths.Where(a => a.Contains(assemblyName)).FirstOrDefault();
+                var requiredPath = _libraryPaths.Where(a => string.Equals(Path.GetFileNameWithoutExtension(a), assemblyName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
                 return Assembly.LoadFrom(requiredPath);
             }
             catch (Exception) { }
