@@ -175,9 +175,9 @@ namespace TaldaTix.Tools.MCPConnector.Commands.Visualization
             {
                 foreach (var idElement in idsElement.EnumerateArray())
                 {
-                    if (int.TryParse(idElement.GetString(), out int id))
+                    if (long.TryParse(idElement.ToString(), out long id))
                     {
-                        elementIds.Add(new ElementId((long)id));
+                        elementIds.Add(new ElementId(id));
                     }
                 }
             }
