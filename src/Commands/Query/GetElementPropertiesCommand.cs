@@ -22,7 +22,7 @@ namespace TaldaTix.Tools.MCPConnector.Commands.Query
                 if (!data.TryGetProperty(k.zv.qqb(), out var elementIdElement))
                     return CreateErrorResult(k.zv.qqc());
 
-                if (!long.TryParse(elementIdElement.GetString(), out long idValue))
+                if (!long.TryParse(elementIdElement.ToString(), out long idValue))
                     return CreateErrorResult(k.zv.qqd());
 
                 var doc = uiApp.ActiveUIDocument.Document;
