@@ -69,6 +69,27 @@ namespace TaldaTix.Tests
         }
 
         [Fact]
+        public void ColourAndPropertyCommandsTakeElementIdsGivenAsNumbers()
+        {
+            UIApplication app = OpenModel(out Element wall);
+            wall.AddParameter("Mark", StorageType.String, "A1");
+            long id = wall.Id.Value;
+
+            MCPResponse colour = Send(app, "{\"requestId\":\"r6\",\"command\":\"set_element_color\",\"data\":{\"elementIds\":[" + id + "],\"color\":{\"red\":255,\"green\":0,\"blue\":0}}}");
+            MCPResponse batch = Send(app, "{\"requestId\":\"r7\",\"command\":\"set_element_color_batch\",\"data\":{\"requests\":["
+                + "{\"elementIds\":[" + id + "],\"color\":{\"red\":0,\"green\":255,\"blue\":0}},"
+                + "{\"filters\":[{\"parameterName\":\"Mark\",\"value\":\"A1\"}],\"color\":{\"red\":0,\"green\":0,\"blue\":255}}]}}");
+            MCPResponse properties = Send(app, "{\"requestId\":\"r8\",\"command\":\"get_element_properties\",\"data\":{\"elementId\":" + id + "}}");
+
+            Assert.True(colour.Success, colour.Error);
+            Assert.Equal(1, Data(colour)["affectedCount"].GetValue<int>());
+            Assert.True(batch.Success, batch.Error);
+            Assert.Equal(2, Data(batch)["totalOverridden"].GetValue<int>());
+            Assert.Equal(255, app.ActiveUIDocument.ActiveView.GetElementOverrides(wall.Id).ProjectionLineColor.Blue);
+            Assert.True(properties.Success, properties.Error);
+        }
+
+        [Fact]
         public void UnknownCommandAndBadElementIdAreAnsweredWithSuccessFalse()
         {
             UIApplication app = OpenModel(out _);
