@@ -132,6 +132,11 @@ namespace TaldaTix.Tests
             Assert.Equal("GET /revitplugin/get_all_families/1?search_keyword=ghego", server.Seen[1].Line);
             Assert.Equal(new[] { "a", "b" }, pane.AllFamilies.items.Select(f => f.id));
             Assert.Equal(new[] { FamilyHubViewModel.FilterAllCategory, "Casework", "Furniture" }, pane.Categories);
+
+            // The favourites tab, then its grid's scroll to its end.
+            await pane.GetMyFavouriteFamiliesAsync();
+            await pane.LoadMoreMyFavouriteFamiliesAsync();
+            Assert.Equal(new[] { "a", "b" }, pane.MyFamilies.items.Select(f => f.id));
         }
 
         [Fact]
