@@ -61,6 +61,14 @@ namespace TaldaTix.Tests
             Assert.Equal(3, curves.Count);
             Assert.True(curves[0].GetEndPoint(1).IsAlmostEqualTo(new XYZ(110, 0, 0)));
             Assert.True(curves[2].GetEndPoint(1).IsAlmostEqualTo(new XYZ(105, 5, 0)));
+
+            // a block placed 20 along x inside the drawing lands where the drawing puts the block
+            Line blockLine = Line.CreateBound(XYZ.Zero, new XYZ(0, 1, 0));
+            blockLine.GraphicsStyleId = walls.Id;
+            GeometryInstance block = new GeometryInstance(new List<GeometryObject> { blockLine }, Transform.CreateTranslation(new XYZ(20, 0, 0)));
+            GeometryInstance importWithBlock = new GeometryInstance(new List<GeometryObject> { block }, Transform.CreateTranslation(new XYZ(100, 0, 0)));
+            Curve placed = Assert.Single(command.getCurveFromGeometryInstance(importWithBlock, doc, new List<ElementId> { walls.Id }));
+            Assert.True(placed.GetEndPoint(1).IsAlmostEqualTo(new XYZ(120, 1, 0)));
         }
 
         [Fact]
