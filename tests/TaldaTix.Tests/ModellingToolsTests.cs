@@ -38,6 +38,15 @@ namespace TaldaTix.Tests
             Assert.Equal(new[] { (0.5, 0.5), (0.7, 0.5), (0.5, 0.7), (0.7, 0.7) }, points.Select(p => (Math.Round(p.X, 6), Math.Round(p.Y, 6))));
             Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(ScheduleSheetInstance)));
             Assert.StartsWith("✓ 4", vm.MessageQueue.Messages.Last());
+
+            // the window's first choice, no title block, gives a sheet without one
+            View plan = new View(doc, ViewType.FloorPlan) { Name = "Level 3" };
+            handler.SetSheetData(new List<ViewItemModel> { new ViewItemModel { ViewId = plan.Id, ViewName = "Level 3" } }, "无标题栏", "无标题栏", true, doc, vm);
+            handler.Execute(new UIApplication(doc.Application));
+
+            ViewSheet bare = new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).Cast<ViewSheet>().Single(s => s.Id != sheet.Id);
+            Assert.Single(bare.GetDependentElements(null).Select(doc.GetElement).OfType<Viewport>());
+            Assert.Empty(bare.GetDependentElements(null).Select(doc.GetElement).OfType<FamilyInstance>());
         }
 
         [Fact]
