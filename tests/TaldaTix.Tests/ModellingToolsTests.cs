@@ -38,6 +38,15 @@ namespace TaldaTix.Tests
             Assert.Equal(new[] { (0.5, 0.5), (0.7, 0.5), (0.5, 0.7), (0.7, 0.7) }, points.Select(p => (Math.Round(p.X, 6), Math.Round(p.Y, 6))));
             Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(ScheduleSheetInstance)));
             Assert.StartsWith("✓ 4", vm.MessageQueue.Messages.Last());
+
+            // the window's first choice, no title block, gives a sheet without one
+            View plan = new View(doc, ViewType.FloorPlan) { Name = "Level 3" };
+            handler.SetSheetData(new List<ViewItemModel> { new ViewItemModel { ViewId = plan.Id, ViewName = "Level 3" } }, "无标题栏", "无标题栏", true, doc, vm);
+            handler.Execute(new UIApplication(doc.Application));
+
+            ViewSheet bare = new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).Cast<ViewSheet>().Single(s => s.Id != sheet.Id);
+            Assert.Single(bare.GetDependentElements(null).Select(doc.GetElement).OfType<Viewport>());
+            Assert.Empty(bare.GetDependentElements(null).Select(doc.GetElement).OfType<FamilyInstance>());
         }
 
         [Fact]
@@ -61,6 +70,14 @@ namespace TaldaTix.Tests
             Assert.Equal(3, curves.Count);
             Assert.True(curves[0].GetEndPoint(1).IsAlmostEqualTo(new XYZ(110, 0, 0)));
             Assert.True(curves[2].GetEndPoint(1).IsAlmostEqualTo(new XYZ(105, 5, 0)));
+
+            // a block placed 20 along x inside the drawing lands where the drawing puts the block
+            Line blockLine = Line.CreateBound(XYZ.Zero, new XYZ(0, 1, 0));
+            blockLine.GraphicsStyleId = walls.Id;
+            GeometryInstance block = new GeometryInstance(new List<GeometryObject> { blockLine }, Transform.CreateTranslation(new XYZ(20, 0, 0)));
+            GeometryInstance importWithBlock = new GeometryInstance(new List<GeometryObject> { block }, Transform.CreateTranslation(new XYZ(100, 0, 0)));
+            Curve placed = Assert.Single(command.getCurveFromGeometryInstance(importWithBlock, doc, new List<ElementId> { walls.Id }));
+            Assert.True(placed.GetEndPoint(1).IsAlmostEqualTo(new XYZ(120, 1, 0)));
         }
 
         [Fact]
@@ -147,6 +164,12 @@ namespace TaldaTix.Tests
             IRevitBaseCommandResult open = command.CreateFloors(Lines(new XYZ(20, 0, 0), new XYZ(30, 0, 0), new XYZ(30, 6, 0), new XYZ(20, 6, 0)), floorType, level, 0, 5);
             Assert.Equal(RevitBaseCommandResponseResult.FAILURE, open.Result);
             Assert.Equal(2, new FilteredElementCollector(doc).OfClass(typeof(Floor)).Count());
+
+            // a loose line picked first, ending on a corner of a closed loop: the loop still gets its floor
+            List<Curve> tail = new List<Curve> { Line.CreateBound(new XYZ(35, -5, 0), new XYZ(40, 0, 0)) };
+            IRevitBaseCommandResult withTail = command.CreateFloors(tail.Concat(Lines(new XYZ(40, 0, 0), new XYZ(50, 0, 0), new XYZ(50, 6, 0), new XYZ(40, 6, 0), new XYZ(40, 0, 0))).ToList(), floorType, level, 0, 5);
+            Assert.Equal(RevitBaseCommandResponseResult.SUCCESS, withTail.Result);
+            Assert.Equal(32, Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().Last().Profile).GetExactLength(), 2);
         }
 
         [Fact]
@@ -206,6 +229,10 @@ namespace TaldaTix.Tests
                 + "<polylist count=\"1\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><vcount>4</vcount><p>0 1 2 3</p></polylist>"
                 + "</mesh></geometry></library_geometries></COLLADA>";
             File.WriteAllText(Path.Combine(dir, "quad.dae"), dae);
+            // the same quad in two triangle groups, one per material
+            File.WriteAllText(Path.Combine(dir, "two.dae"), dae.Replace("<polylist count=\"1\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><vcount>4</vcount><p>0 1 2 3</p></polylist>",
+                "<triangles count=\"1\" material=\"red\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><p>0 1 2</p></triangles>"
+                + "<triangles count=\"1\" material=\"blue\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><p>0 2 3</p></triangles>"));
 
             ParsedMeshGroup tri = Assert.Single(GltfParser.Parse(Path.Combine(dir, "tri.gltf")).MeshGroups);
             ParsedMeshData quad = ColladaParser.Parse(Path.Combine(dir, "quad.dae"));
@@ -215,6 +242,7 @@ namespace TaldaTix.Tests
             Assert.Equal(0.001, quad.UnitScaleToMeters);
             Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, quad.MeshGroups.Single().Indices);
             Assert.Equal(new[] { 1000f, 0f, 1000f }, quad.MeshGroups.Single().Vertices.Skip(6).Take(3));
+            Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, ColladaParser.Parse(Path.Combine(dir, "two.dae")).MeshGroups.Single().Indices);
         }
     }
 }
