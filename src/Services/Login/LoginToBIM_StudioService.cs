@@ -8,7 +8,6 @@ using TaldaTix.Models.UserProfile;
 using System.Net;
 using System.Text.Json;
 using Application = TaldaTix.Application;
-using m = TaldaTix.Properties;
 namespace TaldaTix.Services.Login
 {
     public class LoginToTaldaTixService
@@ -33,7 +32,7 @@ namespace TaldaTix.Services.Login
         public static HttpResponseModel<UserProfileModel> getUserProfile()
         {
             HttpResponseModel<UserProfileModel> responseModel = new HttpResponseModel<UserProfileModel>();
-            var token = m.Settings.Default.token;
+            var token = Properties.Settings.Default.token;
 
 
             RestClient Client = new RestClient(UrlPathVariable.mainUrl);
@@ -54,7 +53,7 @@ namespace TaldaTix.Services.Login
         public static HttpResponseModel<object> checkIfUserName(string userName)
         {
             HttpResponseModel<object> responseModel = new HttpResponseModel<object>();
-            var token = m.Settings.Default.token;
+            var token = Properties.Settings.Default.token;
 
 
             RestClient Client = new RestClient(UrlPathVariable.mainUrl);
@@ -75,7 +74,7 @@ namespace TaldaTix.Services.Login
         public static HttpResponseModel<TokenResponseModel> getNewTokenFromRefreshToken()
         {
             HttpResponseModel<TokenResponseModel> responseModel = new HttpResponseModel<TokenResponseModel>();
-            var token = m.Settings.Default.refreshtoken;
+            var token = Properties.Settings.Default.refreshtoken;
 
 
             RestClient Client = new RestClient(UrlPathVariable.mainUrl);
@@ -97,14 +96,14 @@ namespace TaldaTix.Services.Login
         {
             OidcAuthService.RevokeSession();
 
-            m.Settings.Default.username = null;
-            m.Settings.Default.userId = null;
-            m.Settings.Default.password = null;
-            m.Settings.Default.token = null;
-            m.Settings.Default.refreshtoken = null;
-            m.Settings.Default.email = null;
-            m.Settings.Default.avatarUrl = null;
-            m.Settings.Default.Save();
+            Properties.Settings.Default.username = null;
+            Properties.Settings.Default.userId = null;
+            Properties.Settings.Default.password = null;
+            Properties.Settings.Default.token = null;
+            Properties.Settings.Default.refreshtoken = null;
+            Properties.Settings.Default.email = null;
+            Properties.Settings.Default.avatarUrl = null;
+            Properties.Settings.Default.Save();
             
             Application.disableAllTab();
             TaldaTix.Services.SignalR.SignalRService.DisconnectAsync();

@@ -10,7 +10,6 @@ using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Threading;
 using System.Windows.Controls;
-using m = TaldaTix.Properties;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -87,12 +86,12 @@ namespace TaldaTix.Services.Login
             InitializeComponent();
             DataContext = this;
 
-            if (!string.IsNullOrEmpty(m.Settings.Default.token))
+            if (!string.IsNullOrEmpty(Properties.Settings.Default.token))
             {
                 IsLoggedIn = true;
-                Username = !string.IsNullOrEmpty(m.Settings.Default.username) ? m.Settings.Default.username : "Google User";
-                Email = m.Settings.Default.email;
-                LoadAvatar(m.Settings.Default.avatarUrl);
+                Username = !string.IsNullOrEmpty(Properties.Settings.Default.username) ? Properties.Settings.Default.username : "Google User";
+                Email = Properties.Settings.Default.email;
+                LoadAvatar(Properties.Settings.Default.avatarUrl);
             }
             else
             {

@@ -6,7 +6,6 @@ using TaldaTix.Models.S3Object;
 using TaldaTix.Models.Token;
 using System.Net;
 using System.Text.Json;
-using m = TaldaTix.Properties;
 
 namespace TaldaTix.HTTPServices.S3Object
 {
@@ -17,7 +16,7 @@ namespace TaldaTix.HTTPServices.S3Object
             HttpResponseModel<S3ObjectResponseModel> responseModel = new HttpResponseModel<S3ObjectResponseModel>();
             var body = JsonSerializer.Serialize(postModel);
 
-            var token = m.Settings.Default.token;
+            var token = Properties.Settings.Default.token;
 
             RestClient Client = new RestClient(UrlPathVariable.mainUrl);
 
