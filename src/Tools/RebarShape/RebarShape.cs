@@ -205,9 +205,9 @@ namespace TaldaTix.Tools.RebarShape
                             {
                                 RebarRoundingManager rrm = rebar.GetReinforcementRoundingManager();
 
-                                RoundingMethod pp = ((RebarRoundingManager)rrm).ApplicableSegmentLengthRoundingMethod;
+                                RoundingMethod pp = rrm.ApplicableSegmentLengthRoundingMethod;
 
-                                double solamtron = ((RebarRoundingManager)rrm).ApplicableSegmentLengthRounding;
+                                double solamtron = rrm.ApplicableSegmentLengthRounding;
 
                                 List<RebarParameterAndValues> ListDimensionRebar = ParameterDimension(rebar);
                                 RebarParameterAndValues hook1 = new RebarParameterAndValues();

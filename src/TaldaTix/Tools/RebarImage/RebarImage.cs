@@ -42,7 +42,7 @@ namespace TaldaTix.Tools.RebarImage
             if (!rebar_list.Any())
                 return this.ErrorResult(Models.RevitCommandErrorCode.RevitCommandErrorCode.SELECT_REBAR_BEFORE_RUN);
 
-            var rounding = (Autodesk.Revit.DB.Structure.RebarRoundingManager)rebar_list.First().GetReinforcementRoundingManager();
+            var rounding = rebar_list.First().GetReinforcementRoundingManager();
             var phuongthuclamtron = rounding.ApplicableSegmentLengthRoundingMethod;
             var solamtron = rounding.ApplicableSegmentLengthRounding;
             var shapeTypeAndRebarDic = RebarShapeCategory(rebar_list, doc);
@@ -386,7 +386,7 @@ namespace TaldaTix.Tools.RebarImage
                                 }
                             }
                         }
-                        var smaller = new Bitmap(objBitmap, new Size((int)cWidth1 / 10, (int)cHeight1 / 10));
+                        var smaller = new Bitmap(objBitmap, new Size(cWidth1 / 10, cHeight1 / 10));
                         smaller.Save(Path.Combine(OutputPath, pName + ".png"), System.Drawing.Imaging.ImageFormat.Png);
                         x += ytt;
                         progressForm.viewModel.incresment(x);

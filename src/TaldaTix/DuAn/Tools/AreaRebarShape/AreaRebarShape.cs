@@ -265,7 +265,7 @@ namespace TaldaTix.Tools.AreaRebarShape
 
             int Sosanh = rebar.NumberOfBarPositions;
             List<RebarParameterAndValues> ListQuantity = new List<RebarParameterAndValues>();
-            foreach (Parameter item in (rebar as Element).Parameters)
+            foreach (Parameter item in rebar.Parameters)
             {
                 ForgeTypeId spec = SpecTypeId.ReinforcementLength;
                 if (item.Definition.GetDataType() == spec)

@@ -264,7 +264,7 @@ namespace TaldaTix
                         {
                             groupText.GroupType.Name = groupTypeName;
                         }
-                        XYZ insertAnotation = (((groupText as Group).Location) as LocationPoint).Point;
+                        XYZ insertAnotation = (groupText.Location as LocationPoint).Point;
 
                         if (hasTag)
                         {
