@@ -270,7 +270,7 @@ namespace TaldaTix.Tools.AreaRebarShape
                 ForgeTypeId spec = SpecTypeId.ReinforcementLength;
                 if (item.Definition.GetDataType() == spec)
                 {
-                    if ((long)(item.Definition as InternalDefinition).BuiltInParameter == -1)
+                    if ((item.Definition as InternalDefinition).BuiltInParameter == BuiltInParameter.INVALID)
                     {
                         RebarParameterAndValues parameterandvalues = null;
                         double compare = 0;

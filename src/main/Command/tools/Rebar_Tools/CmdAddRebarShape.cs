@@ -303,7 +303,7 @@ namespace TaldaTix
             foreach (Parameter parameter in rebar.Parameters)
             {
                 ForgeTypeId reinforcementLengthForge = SpecTypeId.ReinforcementLength;
-                if (parameter.Definition.GetDataType() == reinforcementLengthForge && (long)(parameter.Definition as InternalDefinition).BuiltInParameter == -1)
+                if (parameter.Definition.GetDataType() == reinforcementLengthForge && (parameter.Definition as InternalDefinition).BuiltInParameter == BuiltInParameter.INVALID)
                 {
                     ParameterCollection collection = null;
                     double compareValue = 0;
