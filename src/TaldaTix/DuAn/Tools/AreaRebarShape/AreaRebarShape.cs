@@ -310,8 +310,7 @@ namespace TaldaTix.Tools.AreaRebarShape
             double x = (a.X + b.X) / 2;
             double y = (a.Y + b.Y) / 2;
             double z = (a.Z + b.Z) / 2;
-            XYZ newxyz = new XYZ(x, y, z);
-            return newxyz;
+            return new XYZ(x, y, z);
         }
         public bool SoSanhGiua2Diem(XYZ diem1, XYZ diem2)
         {
