@@ -302,12 +302,12 @@ namespace TaldaTix.Tools.RebarShape
                                         huong = ((Line)c1).Direction;
                                     }
 
-                                    TextNoteOptions mmm = new TextNoteOptions();
-                                    mmm.HorizontalAlignment = HorizontalTextAlignment.Center;
-                                    mmm.TypeId = selectedTextType.Id;
-                                    mmm.Rotation = Math.Acos(XoayGoc(huong, doc.ActiveView.RightDirection));
+                                    TextNoteOptions textOptions = new TextNoteOptions();
+                                    textOptions.HorizontalAlignment = HorizontalTextAlignment.Center;
+                                    textOptions.TypeId = selectedTextType.Id;
+                                    textOptions.Rotation = Math.Acos(XoayGoc(huong, doc.ActiveView.RightDirection));
 
-                                    TextNote textNote = TextNote.Create(doc, doc.ActiveView.Id, TrungDiem(c1), TextValueParameter, mmm);
+                                    TextNote textNote = TextNote.Create(doc, doc.ActiveView.Id, TrungDiem(c1), TextValueParameter, textOptions);
                                     textNote.TextNoteType.get_Parameter(BuiltInParameter.TEXT_BACKGROUND).Set(1);
 
                                     XYZ huongMat = textNote.BaseDirection;
@@ -330,8 +330,8 @@ namespace TaldaTix.Tools.RebarShape
                                     else if (huong.X != huongMat.X || huong.Y != huongMat.Y || huong.Z != huongMat.Z)
                                     {
                                         doc.Delete(textNote.Id);
-                                        mmm.Rotation = -mmm.Rotation;
-                                        textNote = TextNote.Create(doc, doc.ActiveView.Id, TrungDiem(c1), TextValueParameter, mmm);
+                                        textOptions.Rotation = -textOptions.Rotation;
+                                        textNote = TextNote.Create(doc, doc.ActiveView.Id, TrungDiem(c1), TextValueParameter, textOptions);
                                         textNote.TextNoteType.get_Parameter(BuiltInParameter.TEXT_BACKGROUND).Set(1);
 
                                         ids.Add(textNote.Id);
@@ -480,12 +480,12 @@ namespace TaldaTix.Tools.RebarShape
             XYZ diem1 = cv.GetEndPoint(0);
             XYZ diem2 = cv.GetEndPoint(1);
 
-            double ff = (diem1.X + diem2.X) / 2;
-            double xy = (diem1.Y + diem2.Y) / 2;
-            double fg = (diem1.Z + diem2.Z) / 2;
+            double midX = (diem1.X + diem2.X) / 2;
+            double midY = (diem1.Y + diem2.Y) / 2;
+            double midZ = (diem1.Z + diem2.Z) / 2;
 
 
-            return new XYZ(ff, xy, fg);
+            return new XYZ(midX, midY, midZ);
         }
         /// <summary>
         /// So sánh 2 điểm giống nhau

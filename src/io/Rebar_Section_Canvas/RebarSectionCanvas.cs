@@ -254,20 +254,20 @@ public class RebarSectionCanvas : UserControl
 
         foreach (var item in dictionary.Values)
         {
-            var num = BarSize(item);
+            var size = BarSize(item);
             var point = ToCanvas(item.X, item.Y);
-            var flag = _picked.Contains(item.Key);
+            var picked = _picked.Contains(item.Key);
             var ellipse = new Ellipse
             {
-                Width = num,
-                Height = num,
-                Fill = flag ? _pickBrush : _drawer.yellow,
-                Cursor = PickCount > 0 && !flag ? Cursors.Hand : null,
+                Width = size,
+                Height = size,
+                Fill = picked ? _pickBrush : _drawer.yellow,
+                Cursor = PickCount > 0 && !picked ? Cursors.Hand : null,
                 Tag = item,
             };
-            Canvas.SetLeft(ellipse, point.X - num / 2);
-            Canvas.SetTop(ellipse, point.Y - num / 2);
-            if (PickCount > 0 && !flag)
+            Canvas.SetLeft(ellipse, point.X - size / 2);
+            Canvas.SetTop(ellipse, point.Y - size / 2);
+            if (PickCount > 0 && !picked)
             {
                 ellipse.MouseEnter += (_, _) => ellipse.Fill = _drawer.blue;
                 ellipse.MouseLeave += (_, _) => ellipse.Fill = _drawer.yellow;

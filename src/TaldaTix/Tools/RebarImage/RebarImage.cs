@@ -425,9 +425,9 @@ namespace TaldaTix.Tools.RebarImage
                                 {
                                     var imgtount = new Autodesk.Revit.DB.ImageTypeOptions(directionOfImage, false, Autodesk.Revit.DB.ImageTypeSource.Import);
                                     imgtount.SetPath(directionOfImage);
-                                    var oki = Autodesk.Revit.DB.ImageType.Create(doc, imgtount);
+                                    var newImageType = Autodesk.Revit.DB.ImageType.Create(doc, imgtount);
 
-                                    rebar.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.REBAR_SHAPE_IMAGE).Set(oki.Id);
+                                    rebar.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.REBAR_SHAPE_IMAGE).Set(newImageType.Id);
 
                                     if (SaveImage is not true)
                                     {

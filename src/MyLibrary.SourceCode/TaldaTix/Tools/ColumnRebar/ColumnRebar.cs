@@ -782,18 +782,18 @@ namespace TaldaTix.Tools.ColumnRebar
             var mainType2SelectedValue = viewModel.Diameters[viewModel.MainRebarViewModel.UxDiameterSelectedIndex].Value();
             var mainType3SelectedValue = viewModel.Diameters[viewModel.MainRebarViewModel.UyDiameterSelectedIndex].Value();
             var maximum = new List<int>() { mainType1SelectedValue, mainType2SelectedValue, mainType3SelectedValue }.Max();
-            var a1 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType1SelectedIndex].Value();
-            var a2 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType2SelectedIndex].Value();
+            var stirrupDiameter1 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType1SelectedIndex].Value();
+            var stirrupDiameter2 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType2SelectedIndex].Value();
 
-            return UnitBaseUtils.MmToFt(Math.Max(a1, a2) / 2) + UnitBaseUtils.MmToFt(maximum / 2);
+            return UnitBaseUtils.MmToFt(Math.Max(stirrupDiameter1, stirrupDiameter2) / 2) + UnitBaseUtils.MmToFt(maximum / 2);
         }
 
         private double GetDiameteMaxStirrupOfSupportStirrup(ColumnRebarViewModel viewModel)
         {
-            var a1 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType1SelectedIndex].Value();
-            var a2 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType2SelectedIndex].Value();
+            var stirrupDiameter1 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType1SelectedIndex].Value();
+            var stirrupDiameter2 = viewModel.Diameters[viewModel.StirrupRebarViewModel.DiameterType2SelectedIndex].Value();
 
-            return UnitBaseUtils.MmToFt(Math.Max(a1, a2) / 2);
+            return UnitBaseUtils.MmToFt(Math.Max(stirrupDiameter1, stirrupDiameter2) / 2);
         }
 
         private double GetDiameteMaxMainOfSupportStirrup2(ColumnRebarViewModel viewModel)

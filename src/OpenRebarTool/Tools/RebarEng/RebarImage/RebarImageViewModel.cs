@@ -243,7 +243,7 @@ namespace TaldaTix.Tools.RebarImage
                 return;
             }
 
-            var qwe = new RebarImageSaveModel
+            var saveModel = new RebarImageSaveModel
             {
                 ImageHeight = ImageHeight,
                 ImageWidth = ImageWidth,
@@ -258,7 +258,7 @@ namespace TaldaTix.Tools.RebarImage
                 TextColor = TextColor,
             };
 
-            var jsonString = JsonSerializer.Serialize(qwe);
+            var jsonString = JsonSerializer.Serialize(saveModel);
             try
             {
                 File.WriteAllText(DirectoryFile.RebarImageSaveJson().SaveSettingJsonPath(), jsonString);
