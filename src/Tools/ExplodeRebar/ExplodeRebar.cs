@@ -51,19 +51,11 @@ namespace TaldaTix.Tools.ExplodeRebar
 
                 if (_rebarShape.AsInteger() == 1)
                 {
-                    try
-                    {
-                        _rebarCreated = Rebar.CreateFromCurves(doc, RebarStyle.StirrupTie, _rebarBarType, _hook0, _hook1, _host, rebar.GetShapeDrivenAccessor().Normal, _centreLineCurve, rebar.GetHookOrientation(BarEnd.End0), rebar.GetHookOrientation(BarEnd.End1), true, true);
-                    }
-                    catch (Exception) { throw; }
+                    _rebarCreated = Rebar.CreateFromCurves(doc, RebarStyle.StirrupTie, _rebarBarType, _hook0, _hook1, _host, rebar.GetShapeDrivenAccessor().Normal, _centreLineCurve, rebar.GetHookOrientation(BarEnd.End0), rebar.GetHookOrientation(BarEnd.End1), true, true);
                 }
                 else
                 {
-                    try
-                    {
-                        _rebarCreated = Rebar.CreateFromCurves(doc, RebarStyle.Standard, _rebarBarType, _hook0, _hook1, _host, rebar.GetShapeDrivenAccessor().Normal, _centreLineCurve, rebar.GetHookOrientation(BarEnd.End0), rebar.GetHookOrientation(BarEnd.End1), true, true);
-                    }
-                    catch (Exception) { throw; }
+                    _rebarCreated = Rebar.CreateFromCurves(doc, RebarStyle.Standard, _rebarBarType, _hook0, _hook1, _host, rebar.GetShapeDrivenAccessor().Normal, _centreLineCurve, rebar.GetHookOrientation(BarEnd.End0), rebar.GetHookOrientation(BarEnd.End1), true, true);
                 }
                 _rebars.Add(_rebarCreated);
             }
