@@ -312,17 +312,12 @@ namespace TaldaTix.Tools.RebarShape
 
                                     XYZ huongMat = textNote.BaseDirection;
 
-                                    if (Math.Round(huong.X, 2) + Math.Round(huongMat.X, 2) == 0 &&
+                                    if ((Math.Round(huong.X, 2) + Math.Round(huongMat.X, 2) == 0 &&
                                         Math.Round(huong.Y, 2) + Math.Round(huongMat.Y, 2) == 0 &&
-                                        Math.Round(huong.Z, 2) + Math.Round(huongMat.Z, 2) == 0)
-                                    {
-                                        ids.Add(textNote.Id);
-                                        TextNoteId2.Add(textNote.Id);
-                                    }
-                                    else if (
-                                          Math.Round(huong.X, 2) == Math.Round(huongMat.X, 2) &&
-                                          Math.Round(huong.Y, 2) == Math.Round(huongMat.Y, 2) &&
-                                          Math.Round(huong.Z, 2) == Math.Round(huongMat.Z, 2))
+                                        Math.Round(huong.Z, 2) + Math.Round(huongMat.Z, 2) == 0) ||
+                                        (Math.Round(huong.X, 2) == Math.Round(huongMat.X, 2) &&
+                                        Math.Round(huong.Y, 2) == Math.Round(huongMat.Y, 2) &&
+                                        Math.Round(huong.Z, 2) == Math.Round(huongMat.Z, 2)))
                                     {
                                         ids.Add(textNote.Id);
                                         TextNoteId2.Add(textNote.Id);

@@ -209,12 +209,8 @@ namespace TaldaTix.Tools.AreaRebarShape
                                 tn.TextNoteType.get_Parameter(BuiltInParameter.TEXT_BACKGROUND).Set(1);
 
                                 var lastarray = tn.BaseDirection;
-                                if ((Math.Round(baseVector.X, 2) + Math.Round(lastarray.X, 2) == 0) && (Math.Round(baseVector.Y, 2) + Math.Round(lastarray.Y, 2) == 0) && (Math.Round(baseVector.Z, 2) + Math.Round(lastarray.Z, 2) == 0))
-                                {
-                                    listitem.Add(tn.Id);
-                                    listnotes.Add(tn.Id);
-                                }
-                                else if ((Math.Round(baseVector.X, 2) == Math.Round(lastarray.X, 2)) && (Math.Round(baseVector.Y, 2) == Math.Round(lastarray.Y, 2)) && (Math.Round(baseVector.Z, 2) == Math.Round(lastarray.Z, 2)))
+                                if (((Math.Round(baseVector.X, 2) + Math.Round(lastarray.X, 2) == 0) && (Math.Round(baseVector.Y, 2) + Math.Round(lastarray.Y, 2) == 0) && (Math.Round(baseVector.Z, 2) + Math.Round(lastarray.Z, 2) == 0)) ||
+                                    ((Math.Round(baseVector.X, 2) == Math.Round(lastarray.X, 2)) && (Math.Round(baseVector.Y, 2) == Math.Round(lastarray.Y, 2)) && (Math.Round(baseVector.Z, 2) == Math.Round(lastarray.Z, 2))))
                                 {
                                     listitem.Add(tn.Id);
                                     listnotes.Add(tn.Id);

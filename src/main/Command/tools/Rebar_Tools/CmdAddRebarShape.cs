@@ -236,12 +236,8 @@ namespace TaldaTix
                                 TextNote text = TextNote.Create(doc, doc.ActiveView.Id, GetMidPoint(rebarLength), content, option);
                                 text.TextNoteType.get_Parameter(BuiltInParameter.LEADER_OFFSET_SHEET).Set(1);
                                 XYZ textDirection = text.BaseDirection;
-                                if (Math.Round(directionRebar.X, 2) + Math.Round(textDirection.X, 2) == 0 && Math.Round(directionRebar.Y, 2) + Math.Round(textDirection.Y, 2) == 0 && Math.Round(directionRebar.Z, 2) + Math.Round(textDirection.Z, 2) == 0)
-                                {
-                                    idCurves.Add(text.Id);
-                                    listTexts.Add(text.Id);
-                                }
-                                else if (Math.Round(directionRebar.X, 2) == Math.Round(textDirection.X, 2) && Math.Round(directionRebar.Y, 2) == Math.Round(textDirection.Y, 2) && Math.Round(directionRebar.Z, 2) == Math.Round(textDirection.Z, 2))
+                                if ((Math.Round(directionRebar.X, 2) + Math.Round(textDirection.X, 2) == 0 && Math.Round(directionRebar.Y, 2) + Math.Round(textDirection.Y, 2) == 0 && Math.Round(directionRebar.Z, 2) + Math.Round(textDirection.Z, 2) == 0) ||
+                                    (Math.Round(directionRebar.X, 2) == Math.Round(textDirection.X, 2) && Math.Round(directionRebar.Y, 2) == Math.Round(textDirection.Y, 2) && Math.Round(directionRebar.Z, 2) == Math.Round(textDirection.Z, 2)))
                                 {
                                     idCurves.Add(text.Id);
                                     listTexts.Add(text.Id);
