@@ -24,7 +24,7 @@ namespace TaldaTix.Services.Login
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
-                responseModel = JsonSerializer.Deserialize<HttpResponseModel<TokenResponseModel>>((string)result.Content);
+                responseModel = JsonSerializer.Deserialize<HttpResponseModel<TokenResponseModel>>(result.Content);
             }
             responseModel.statusCode = result.StatusCode;
             return responseModel;
@@ -44,7 +44,7 @@ namespace TaldaTix.Services.Login
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
-                responseModel = JsonSerializer.Deserialize<HttpResponseModel<UserProfileModel>>((string)result.Content);
+                responseModel = JsonSerializer.Deserialize<HttpResponseModel<UserProfileModel>>(result.Content);
             }
             responseModel.statusCode = result.StatusCode;
             return responseModel;
@@ -122,7 +122,7 @@ namespace TaldaTix.Services.Login
 
             if (result.StatusCode == HttpStatusCode.OK)
             {
-                if ((string)result.Content == "true")
+                if (result.Content == "true")
                 {
                     assingComputerId = true;
                 }

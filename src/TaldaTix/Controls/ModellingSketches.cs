@@ -49,7 +49,7 @@ public class OpeningSketch : SketchBase
         double Dist((Point A, Point B) l)
         {
             var d = l.B - l.A; var t = Math.Max(0, Math.Min(1, ((p - l.A) * d) / d.LengthSquared));
-            return ((Vector)(p - (l.A + t * d))).Length;
+            return (p - (l.A + t * d)).Length;
         }
         var o = Enumerable.Range(0, 4).OrderBy(i => Dist(OpeningEdges[i])).First();
         var f = Enumerable.Range(0, 4).OrderBy(i => Dist(FramingEdges[i])).First();

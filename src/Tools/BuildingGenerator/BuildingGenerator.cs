@@ -178,7 +178,7 @@ namespace TaldaTix.Tools.BuildingGenerator
                             {
                                 try
                                 {
-                                    unionObject = BooleanOperationsUtils.ExecuteBooleanOperation((Solid)unionObject, (Solid)solidObject, BooleanOperationsType.Union);
+                                    unionObject = BooleanOperationsUtils.ExecuteBooleanOperation(unionObject, (Solid)solidObject, BooleanOperationsType.Union);
                                 }
                                 catch (Exception)
                                 {

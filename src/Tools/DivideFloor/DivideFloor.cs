@@ -54,7 +54,7 @@ namespace TaldaTix.Tools.DivideFloor
                             var loops = item.GetEdgesAsCurveLoops();
                             foreach (var loop in loops)
                             {
-                                progressvalue += (double)value2 / (double)loops.Count();
+                                progressvalue += value2 / loops.Count();
                                 progressForm.viewModel.incresment(progressvalue);
                                 if (loop.IsCounterclockwise(new XYZ(0,0,1)))
                                 {

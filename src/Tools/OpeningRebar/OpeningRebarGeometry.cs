@@ -604,7 +604,7 @@ internal static class OpeningRebarGeometry
         if (boundingBoxXYZ != null)
         {
             HashSet<ElementId> known = new HashSet<ElementId>(list.Select(element => element.Id));
-            list.AddRange(((IEnumerable<Element>)new
+            list.AddRange(new
                     FilteredElementCollector(document)
                     .OfCategory(BuiltInCategory.OST_ShaftOpening)
                     .WhereElementIsNotElementType()
@@ -612,7 +612,7 @@ internal static class OpeningRebarGeometry
                         new BoundingBoxIntersectsFilter(
                             new Outline(
                                 boundingBoxXYZ.Min,
-                                boundingBoxXYZ.Max))))
+                                boundingBoxXYZ.Max)))
                 .Where(element => known.Add(element.Id)));
         }
 

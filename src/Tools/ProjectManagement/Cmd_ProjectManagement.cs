@@ -43,7 +43,7 @@ public class ProjectManagement : RevitBaseCommand
         {
             var schema = SchemaBaseUtils.GetSchema("BS_Project_Schema");
 
-            var myEntity = ((Element)doc.ProjectInformation).GetEntity(schema);
+            var myEntity = doc.ProjectInformation.GetEntity(schema);
 
             var simpleField = myEntity.Schema.GetField("ModelID");
 

@@ -42,9 +42,9 @@ public partial class FeedbackMockup : UserControl
 
     private void Busy_Click(object s, RoutedEventArgs e)
     {
-        Bs.SetBusy(BusyBtn as Button, true);
+        Bs.SetBusy(BusyBtn, true);
         var t = new DispatcherTimer { Interval = TimeSpan.FromSeconds(2) };
-        t.Tick += (_, _) => { t.Stop(); Bs.SetBusy(BusyBtn as Button, false); };
+        t.Tick += (_, _) => { t.Stop(); Bs.SetBusy(BusyBtn, false); };
         t.Start();
     }
 }

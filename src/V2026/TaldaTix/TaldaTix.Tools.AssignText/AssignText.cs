@@ -34,7 +34,7 @@ public class AssignText : RevitBaseCommand
         IList<Element> allSelectedElements = frmT.viewModel.selectedElements;
         if (frmT.DialogResult == true)
         {
-            var targetParameter = frmT.viewModel.currentParameter as Parameter;
+            var targetParameter = frmT.viewModel.currentParameter;
             if (!targetParameter.IsNotNull())
                 return this.ErrorResult(RevitCommandErrorCode.INVALID_PARAMETER);
             bool drawDetialLine = frmT.viewModel.CheckDetailLine;
@@ -46,7 +46,7 @@ public class AssignText : RevitBaseCommand
             progressForm.Show();
             foreach (Element element in allSelectedElements)
             {
-                XYZ elePoint = null as XYZ;
+                XYZ elePoint = null;
                 try
                 {
                     Curve curve = (element.Location as LocationCurve).Curve;
@@ -62,8 +62,8 @@ public class AssignText : RevitBaseCommand
                 }
 
                 double minDist = 0;
-                Element newTextElement = null as Element;
-                XYZ closestXYZ = null as XYZ;
+                Element newTextElement = null;
+                XYZ closestXYZ = null;
                 foreach (Element text in allText)
                 {
                     XYZ newText_xyz = (text as TextElement).Coord;
