@@ -72,8 +72,7 @@ namespace TaldaTix.Tools.CadToLine
                 progressForm.Show();
                 foreach (Curve curve1 in listCurve)
                 {
-                    Curve curve2 = curve1;
-                    ModelLineBaseUtils.CreateModelLine(curve2, doc);
+                    ModelLineBaseUtils.CreateModelLine(curve1, doc);
                     per = per + percercent;
                     progressForm.viewModel.incresment(per);
                 }
