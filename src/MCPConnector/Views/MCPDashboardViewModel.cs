@@ -74,7 +74,7 @@ public class MCPDashboardViewModel : INotifyPropertyChanged
     private string _serverStatus   = Strings.Dashboard_ServerOffline;
     private string _healthStatus   = Strings.Dashboard_HealthNotChecked;
     private string _serverAddress  = McpSettingsStore.Current.McpUrl;
-    private string _wsAddress      = Strings.Url_BridgePrefix + 41300 + Strings.Url_BridgeSuffix;
+    private string _wsAddress      = Strings.Url_BridgePrefix + Gipsy.GipsyServer.PreferredPort + Strings.Url_BridgeSuffix;
 
     private Dispatcher                          _dispatcher;
     private readonly ObservableCollection<LogEntry>         _logs;

@@ -128,7 +128,7 @@ internal static class OpeningRebarGeometry
             throw new InvalidOperationException(LanguageModel.Instance.ToolForm.OpeningRebarForm.HostFaceNotFound);
         }
 
-        double probe = UnitBaseUtils.MmToFt(10.0);
+        double probe = TenMm;
         List<Element> inserts = GetInserts(host);
         Func<XYZ, XYZ> xAxisOf = normal => isWall
             ? XYZ.BasisZ.CrossProduct(normal)

@@ -142,7 +142,7 @@ public class OpeningCanvas : UserControl
 
         for (var side = 0; side < 4; side++)
         {
-            var o = sides[side].Outward; var off = 7.0;
+            var o = sides[side].Outward; var off = SideOffset;
             DrawSide(side, new Point(sides[side].A.X + o.X * off, sides[side].A.Y + o.Y * off), new Point(sides[side].B.X + o.X * off, sides[side].B.Y + o.Y * off), o);
         }
 
@@ -151,7 +151,7 @@ public class OpeningCanvas : UserControl
         {
             var dir = corners[corner].Outward;
             dir.Normalize();
-            DrawCorner(corner, corners[corner].P + dir * 16.0, dir);
+            DrawCorner(corner, corners[corner].P + dir * CornerOffset, dir);
         }
     }
 
@@ -169,7 +169,7 @@ public class OpeningCanvas : UserControl
             var label = new TextBlock { Text = _labels[side], FontSize = 10.0, IsHitTestVisible = false };
             label.SetResourceReference(TextBlock.ForegroundProperty, state == OpeningPartState.NoHost ? "Bs.FgFaint" : "Bs.FgMuted");
             label.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-            var anchor = new Point((start.X + end.X) / 2, (start.Y + end.Y) / 2) + outward * 12.0;
+            var anchor = new Point((start.X + end.X) / 2, (start.Y + end.Y) / 2) + outward * TapRadius;
             Canvas.SetLeft(label, anchor.X - label.DesiredSize.Width / 2 + outward.X * label.DesiredSize.Width / 2);
             Canvas.SetTop(label, anchor.Y - label.DesiredSize.Height / 2);
             _surface.Children.Add(label);
@@ -206,8 +206,8 @@ public class OpeningCanvas : UserControl
         }
 
         var hitDisc = new Ellipse { Width = 24, Height = 24, Fill = Brushes.Transparent, Cursor = Cursors.Hand };
-        Canvas.SetLeft(hitDisc, center.X - 12.0);
-        Canvas.SetTop(hitDisc, center.Y - 12.0);
+        Canvas.SetLeft(hitDisc, center.X - TapRadius);
+        Canvas.SetTop(hitDisc, center.Y - TapRadius);
         hitDisc.MouseEnter += (_, _) => mark.SetResourceReference(Shape.StrokeProperty, "Bs.FgFaint");
         hitDisc.MouseLeave += (_, _) => mark.SetResourceReference(Shape.StrokeProperty, brushKey);
         hitDisc.MouseLeftButtonDown += (_, args) =>

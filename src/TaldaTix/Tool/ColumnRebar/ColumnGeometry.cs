@@ -111,8 +111,8 @@ namespace TaldaTix.Tools.ColumnRebar
                 Solid cut = BooleanOperationsUtils.CutWithHalfSpace(
                     solid, Plane.CreateByNormalAndOrigin(normal, half));
                 PlanarFace pf = cut?.Faces.OfType<PlanarFace>().FirstOrDefault(f =>
-                    Math.Abs(Math.Abs(f.FaceNormal.DotProduct(normal)) - 1) < 1e-6 &&
-                    Math.Abs((f.Origin - half).DotProduct(normal)) < 1e-6);
+                    Math.Abs(Math.Abs(f.FaceNormal.DotProduct(normal)) - 1) < Eps &&
+                    Math.Abs((f.Origin - half).DotProduct(normal)) < Eps);
                 if (pf != null)
                 {
                     Transform t = Transform.CreateTranslation(point - half);

@@ -28,7 +28,7 @@ public static class FoundationGeometry
             return parts;
         }
 
-        var upper = extents.Where(p => p.MaxZ >= top - 0.005).ToList();
+        var upper = extents.Where(p => p.MaxZ >= top - Tolerance).ToList();
         if (upper.All(p => p.Slender))
         {
             parts.Add(BuildPart(extents, axis, FoundationKind.Pile, false));
@@ -36,7 +36,7 @@ public static class FoundationGeometry
         }
 
         double footingBottom = upper.Where(p => !p.Slender).Min(p => p.MinZ);
-        var footing = extents.Where(p => p.MinZ >= footingBottom - 0.005).ToList();
+        var footing = extents.Where(p => p.MinZ >= footingBottom - Tolerance).ToList();
         parts.Add(BuildPart(footing, axis, FoundationKind.Footing, true));
         var piles = Cluster(extents.Except(footing).ToList());
         foreach (var pile in piles)
@@ -219,9 +219,9 @@ public static class FoundationGeometry
             double minZ = points.Min(p => p.Z);
             double maxZ = points.Max(p => p.Z);
             var planarFaces = faces.OfType<PlanarFace>().ToList();
-            var sectionFaces = Math.Abs(minZ - sideBottoms.Min()) < 0.005
-                ? planarFaces.Where(p => p.FaceNormal.Z < -0.99 && Math.Abs(p.Origin.Z - minZ) < 0.005).ToList()
-                : planarFaces.Where(p => p.FaceNormal.Z > 0.99 && Math.Abs(p.Origin.Z - maxZ) < 0.005).ToList();
+            var sectionFaces = Math.Abs(minZ - sideBottoms.Min()) < Tolerance
+                ? planarFaces.Where(p => p.FaceNormal.Z < -0.99 && Math.Abs(p.Origin.Z - minZ) < Tolerance).ToList()
+                : planarFaces.Where(p => p.FaceNormal.Z > 0.99 && Math.Abs(p.Origin.Z - maxZ) < Tolerance).ToList();
             if (sectionFaces.Any())
             {
                 sections.Add((sectionFaces.Sum(p => p.Area), sectionFaces.SelectMany(p => p.GetEdgesAsCurveLoops()).ToList()));
