@@ -676,8 +676,8 @@ internal static class OpeningRebarGeometry
         bool keepAxes,
         ref int skipped)
     {
-        List<OpeningBounds> list = new();
-        List<OpeningBounds> list2 = new();
+        List<OpeningBounds> openings = new();
+        List<OpeningBounds> irregularHoles = new();
         for (int i = 0; i < plane.LoopsUv.Count; i++)
         {
             if (Enumerable.Range(0, plane.LoopsUv.Count).Count(other =>
@@ -692,10 +692,10 @@ internal static class OpeningRebarGeometry
             double width = item.MaxU - item.MinU;
             double height = item.MaxV - item.MinV;
             (plane.LoopIsPolygon[i] && Math.Abs(Math.Abs(MeshRebarBuilder.SignedArea(boundaryUV)) - width * height) <
-             OneMm * Math.Max(width, height) ? list : list2).Add(item);
+             OneMm * Math.Max(width, height) ? openings : irregularHoles).Add(item);
         }
 
-        skipped += list2.Count;
+        skipped += irregularHoles.Count;
         foreach (Element insert in inserts)
         {
             List<XYZ> points = GetInsertPoints(insert);
@@ -704,7 +704,7 @@ internal static class OpeningRebarGeometry
             FacePlane insertPlane = keepAxes ? plane : plane.WithXAxis(GetInsertDirection(insert));
             OpeningBounds bounds = BoundsOf(points.Select(insertPlane.ToUv), insertPlane);
             OpeningBounds inflated = bounds.Inflate(TenMm);
-            if (list.Concat(list2).Any(x => inflated.Overlaps(x)))
+            if (openings.Concat(irregularHoles).Any(x => inflated.Overlaps(x)))
             {
                 continue;
             }
@@ -748,15 +748,15 @@ internal static class OpeningRebarGeometry
 
             if (candidate.MaxU - candidate.MinU < OneMm || candidate.MaxV - candidate.MinV < OneMm ||
                 insertPlane.Contains(new UV((candidate.MinU + candidate.MaxU) / 2, (candidate.MinV + candidate.MaxV) / 2))
-                || list.Any(q => candidate.Overlaps(q)))
+                || openings.Any(q => candidate.Overlaps(q)))
             {
                 continue;
             }
 
-            list.Add(candidate);
+            openings.Add(candidate);
         }
 
-        return list;
+        return openings;
     }
 
     private static XYZ GetInsertDirection(Element insert)

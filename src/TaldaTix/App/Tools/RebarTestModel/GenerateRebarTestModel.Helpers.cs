@@ -11,14 +11,14 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
 {
     // The cases here name the command's unit conversion, level and wall type with these.
     private static double Ft(double value) => MToFt(value);
-    private Level azv => levelNonPhysic!;
-    private WallType azw => wallType!;
+    private Level TestLevel => levelNonPhysic!;
+    private WallType TestWallType => wallType!;
 
     private Wall CreateTestWall(XYZ origin, bool structural) => MakeWall(origin, structural);
 
     /// <summary>A wall standing 1.5 m below the level, for a footing under it.</summary>
     private Wall CreateFoundationWall(XYZ origin, bool structural)
-        => Wall.Create(doc, Line.CreateBound(origin, origin + new XYZ(Ft(6), 0, 0)), azw.Id, azv.Id, Ft(1.5), Ft(-1.5), false, structural);
+        => Wall.Create(doc, Line.CreateBound(origin, origin + new XYZ(Ft(6), 0, 0)), TestWallType.Id, TestLevel.Id, Ft(1.5), Ft(-1.5), false, structural);
 
     /// <summary>A strip footing of the test foundation type under the wall.</summary>
     private Element FurnishHost(Wall wall) => WallFoundation.Create(doc, foundationType!.Id, wall.Id);
@@ -26,7 +26,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
     /// <summary>A foundation slab: a structural floor of the project's foundation slab type.</summary>
     private Floor CreateFloor(List<CurveLoop> loops)
         => Floor.Create(doc, loops, (new FilteredElementCollector(doc).OfClass(typeof(FloorType)).Cast<FloorType>().FirstOrDefault(f => f.IsFoundationSlab)
-                                     ?? throw new InvalidOperationException(UiRes.GenerateRebarTestModel.ERR_FAMILY_NOT_LOADED + UiRes.GenerateRebarTestModel.TC_HOST_FOUNDATION_SLAB)).Id, azv.Id, true, null, 0);
+                                     ?? throw new InvalidOperationException(UiRes.GenerateRebarTestModel.ERR_FAMILY_NOT_LOADED + UiRes.GenerateRebarTestModel.TC_HOST_FOUNDATION_SLAB)).Id, TestLevel.Id, true, null, 0);
 
     private FamilySymbol? FindFamily(BuiltInCategory category) => FirstSymbol(category);
 
@@ -52,7 +52,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
             BuiltInCategory.OST_StructuralFraming => StructuralType.Beam,
             _ => StructuralType.NonStructural
         };
-        var instance = doc.Create.NewFamilyInstance(point, symbol, azv, structuralType);
+        var instance = doc.Create.NewFamilyInstance(point, symbol, TestLevel, structuralType);
         if (angle != 0)
             ElementTransformUtils.RotateElement(doc, instance.Id, Line.CreateBound(point, point + XYZ.BasisZ), angle);
         return instance;
@@ -80,7 +80,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
     private void CreateTrench(XYZ origin) => CreateShaftOpening(Rectangle(origin, Ft(4), Ft(0.6)), Ft(-1), 0);
 
     private FamilyInstance CreateBeam(XYZ start, XYZ end, FamilySymbol? symbol, Level? level)
-        => doc.Create.NewFamilyInstance(Line.CreateBound(start, end), symbol ?? throw new InvalidOperationException(UiRes.GenerateRebarTestModel.ERR_FAMILY_NOT_LOADED + BuiltInCategory.OST_StructuralFraming), level ?? azv, StructuralType.Beam);
+        => doc.Create.NewFamilyInstance(Line.CreateBound(start, end), symbol ?? throw new InvalidOperationException(UiRes.GenerateRebarTestModel.ERR_FAMILY_NOT_LOADED + BuiltInCategory.OST_StructuralFraming), level ?? TestLevel, StructuralType.Beam);
 
     /// <summary>The beam type b × h (mm), a copy of the loaded beam type.</summary>
     private FamilySymbol BeamType(double width, double height)
@@ -99,7 +99,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
     {
         var name = UiRes.GenerateRebarTestModel.TYPE_WALL + thickness;
         var type = new FilteredElementCollector(doc).OfClass(typeof(WallType)).Cast<WallType>().FirstOrDefault(w => w.Name == name)
-                   ?? (WallType)azw.Duplicate(name);
+                   ?? (WallType)TestWallType.Duplicate(name);
         type.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, Ft(thickness / 1000), materialId ?? ElementId.InvalidElementId));
         return type;
     }

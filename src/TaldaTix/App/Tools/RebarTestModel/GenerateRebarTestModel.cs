@@ -20,12 +20,12 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
 
         if (doorSymbol != null)
         {
-            doc.Create.NewFamilyInstance(origin + new XYZ(Ft(1.5), 0, 0), doorSymbol, wall, azv, StructuralType.NonStructural);
+            doc.Create.NewFamilyInstance(origin + new XYZ(Ft(1.5), 0, 0), doorSymbol, wall, TestLevel, StructuralType.NonStructural);
         }
 
         if (windowSymbol != null)
         {
-            var window = doc.Create.NewFamilyInstance(origin + new XYZ(Ft(4.2), 0, 0), windowSymbol, wall, azv, StructuralType.NonStructural);
+            var window = doc.Create.NewFamilyInstance(origin + new XYZ(Ft(4.2), 0, 0), windowSymbol, wall, TestLevel, StructuralType.NonStructural);
             window.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM)?.Set(Ft(0.9));
         }
 
@@ -121,7 +121,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
 
     private bool IsAboveLevel(Level level)
     {
-        return level.Elevation > azv.Elevation;
+        return level.Elevation > TestLevel.Elevation;
     }
 
     private Element CreateFamilyCase1(XYZ origin)
@@ -282,7 +282,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
     private Element CreateWallFoundationsAtCorner(XYZ origin)
     {
         var wall = CreateTestWall(origin, true);
-        var sideWall = Wall.Create(doc, Line.CreateBound(origin + new XYZ(Ft(6), 0, 0), origin + new XYZ(Ft(6), Ft(4), 0)), azw.Id, azv.Id, Ft(3), 0, false, true);
+        var sideWall = Wall.Create(doc, Line.CreateBound(origin + new XYZ(Ft(6), 0, 0), origin + new XYZ(Ft(6), Ft(4), 0)), TestWallType.Id, TestLevel.Id, Ft(3), 0, false, true);
         var foundation = FurnishHost(wall);
         Mark(FurnishHost(sideWall), Strings.zv.qam());
         return foundation;
@@ -290,7 +290,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
 
     private Element CreateDiagonalWallFoundation(XYZ origin)
     {
-        return FurnishHost(Wall.Create(doc, Line.CreateBound(origin, origin + new XYZ(Ft(5), Ft(3), 0)), azw.Id, azv.Id, Ft(3), 0, false, true));
+        return FurnishHost(Wall.Create(doc, Line.CreateBound(origin, origin + new XYZ(Ft(5), Ft(3), 0)), TestWallType.Id, TestLevel.Id, Ft(3), 0, false, true));
     }
 
     private Element CreateFoundationWallFooting(XYZ origin)
@@ -403,13 +403,13 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
     private Element CreateSlabWithParapetWall(XYZ origin)
     {
         var floor = CreateFloor(new List<CurveLoop> { Rectangle(origin, Ft(6), Ft(4)) }, true, null, 0, null);
-        Mark(Wall.Create(doc, Line.CreateBound(origin + new XYZ(0, Ft(0.075), 0), origin + new XYZ(Ft(6), Ft(0.075), 0)), MiscWallType(150).Id, azv.Id, Ft(1.1), 0, false, true), Strings.zv.qim());
+        Mark(Wall.Create(doc, Line.CreateBound(origin + new XYZ(0, Ft(0.075), 0), origin + new XYZ(Ft(6), Ft(0.075), 0)), MiscWallType(150).Id, TestLevel.Id, Ft(1.1), 0, false, true), Strings.zv.qim());
         return floor;
     }
 
     private Element CreateSlabBesideWall(XYZ origin)
     {
-        Mark(Wall.Create(doc, Line.CreateBound(origin + new XYZ(0, Ft(4.1), 0), origin + new XYZ(Ft(6), Ft(4.1), 0)), azw.Id, azv.Id, Ft(3), Ft(-3), false, true), Strings.zv.qin());
+        Mark(Wall.Create(doc, Line.CreateBound(origin + new XYZ(0, Ft(4.1), 0), origin + new XYZ(Ft(6), Ft(4.1), 0)), TestWallType.Id, TestLevel.Id, Ft(3), Ft(-3), false, true), Strings.zv.qin());
         return CreateFloor(new List<CurveLoop> { Rectangle(origin + new XYZ(Ft(1), Ft(2.5), 0), Ft(4), Ft(1.6)) }, true, null, 0, null);
     }
 
@@ -421,7 +421,7 @@ public partial class GenerateRebarTestModel : RevitBaseCommand
     private Element CreateWallWithCrossWall(XYZ origin)
     {
         var wall = CreateTestWall(origin, true);
-        Mark(Wall.Create(doc, Line.CreateBound(origin + new XYZ(Ft(6), 0, 0), origin + new XYZ(Ft(6), Ft(4), 0)), azw.Id, azv.Id, Ft(3), 0, false, true), Strings.zv.qio());
+        Mark(Wall.Create(doc, Line.CreateBound(origin + new XYZ(Ft(6), 0, 0), origin + new XYZ(Ft(6), Ft(4), 0)), TestWallType.Id, TestLevel.Id, Ft(3), 0, false, true), Strings.zv.qio());
         return wall;
     }
 }
