@@ -150,11 +150,8 @@ public class AutoJoin : RevitBaseCommand
                         bool shouldSwitch = false;
 
                         // Logic switch join order
-                        if (priority == JoinPriority.FromCutsTo && isCutting)
-                        {
-                            shouldSwitch = true;
-                        }
-                        else if (priority == JoinPriority.ToCutsFrom && !isCutting)
+                        if ((priority == JoinPriority.FromCutsTo && isCutting) ||
+                            (priority == JoinPriority.ToCutsFrom && !isCutting))
                         {
                             shouldSwitch = true;
                         }

@@ -69,13 +69,7 @@ public class AssignText : RevitBaseCommand
                     XYZ newText_xyz = (text as TextElement).Coord;
                     newText_xyz = GeometryBaseUtils.ProjectOnto(pl_Flat, newText_xyz);
                     double curDist = elePoint.DistanceTo(newText_xyz);
-                    if (newTextElement.IsNull())
-                    {
-                        minDist = curDist;
-                        newTextElement = text;
-                        closestXYZ = newText_xyz;
-                    }
-                    else if (curDist <= minDist)
+                    if (newTextElement.IsNull() || curDist <= minDist)
                     {
                         minDist = curDist;
                         newTextElement = text;
