@@ -154,11 +154,17 @@ namespace TaldaTix.Tests
             Assert.Equal(Result.Failed, Run(new ExplodeRebar(), doc, out var message, single));
             Assert.Equal(LanguageModel.Instance.RevitCommandErrorCode.KHONG_THE_CHON_THEP_THANH, message);
 
-            // the command ends on its message box, which needs WPF: the bars are made before it
-            Assert.Throws<FileNotFoundException>(() => Run(new ExplodeRebar(), doc, out _, set));
+            // the command ends on its message box, which needs WPF: the bars are made and selected before it
+            var uiDoc = new UIDocument(doc);
+            uiDoc.Selection.SetElementIds(new List<ElementId> { set.Id });
+            var app = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = uiDoc };
+            string explodeMessage = null;
+            Assert.Throws<FileNotFoundException>(() => new ExplodeRebar().Execute(new ExternalCommandData(app), ref explodeMessage, new ElementSet()));
             Assert.Null(doc.GetElement(set.Id));
             var bars = new FilteredElementCollector(doc).OfClass(typeof(Rebar)).Cast<Rebar>().Where(r => r.Id != single.Id).ToList();
             Assert.Equal(3, bars.Count);
+            // the last bar, left out of the set, is not selected once it is deleted
+            Assert.Equal(bars.Select(r => r.Id), uiDoc.Selection.GetElementIds());
             Assert.All(bars, r => Assert.Equal("7", r.get_Parameter(BuiltInParameter.REBAR_NUMBER).AsString()));
             Assert.All(bars, r => Assert.Equal(1, r.NumberOfBarPositions));
             // a fixed-number set of standard bars stays standard bars

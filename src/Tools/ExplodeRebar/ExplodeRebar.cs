@@ -94,6 +94,7 @@ namespace TaldaTix.Tools.ExplodeRebar
             if (!rebar.IncludeLastBar)
             {
                 doc.Delete(_rebars[_rebars.Count - 1].Id);
+                _rebarIdsCreateds.Remove(_rebars[_rebars.Count - 1].Id);
             }
 
             doc.Delete(rebar.Id);
