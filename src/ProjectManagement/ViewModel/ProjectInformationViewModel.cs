@@ -106,37 +106,41 @@ public class ProjectInformationViewModel : BaseViewModel
 
     public async Task UpdateExecutedAsync(frmProjectInformation form)
     {
-        if (!this.projectModel.IsNotNull())
+        if (string.IsNullOrWhiteSpace(this.ProjectName))
         {
-            if (string.IsNullOrWhiteSpace(this.ProjectName))
-            {
-                BsDialog.Warn("Project Name is required!");
-                return;
-            }
+            BsDialog.Warn("Project Name is required!");
+            return;
+        }
 
-            var imageResult = await ImageService.Upload(this.filePath);
-            if (imageResult.IsNotNull() && imageResult.result.IsNotNull())
+        var imageResult = await ImageService.Upload(this.filePath);
+        if (imageResult.IsNotNull() && imageResult.result.IsNotNull())
+        {
+            var result = this.projectModel.IsNotNull()
+                ? ProjectManagementService.Put(new ProjectPutModel
+                                                   {
+                                                       ModelId = this.modelId,
+                                                       Name = this.ProjectName,
+                                                       ImageUrl = imageResult.result.CloudinaryUrl
+                                                   })
+                : ProjectManagementService.Post(new ProjectPostModel
+                                                   {
+                                                       ModelId = this.modelId,
+                                                       Name = this.ProjectName,
+                                                       ImageUrl = imageResult.result.CloudinaryUrl
+                                                   });
+            if (result.IsNotNull() && result.result.IsNotNull())
             {
-                var result = ProjectManagementService.Post(new ProjectPostModel
-                                                           {
-                                                               ModelId = this.modelId,
-                                                               Name = this.ProjectName,
-                                                               ImageUrl = imageResult.result.CloudinaryUrl
-                                                           });
-                if (result.IsNotNull() && result.result.IsNotNull())
-                {
-                    BsDialog.Show("Your project information was update successfully!", null, BsTone.Ok);
-                    this.projectModel = new ProjectModel(result.result);
-                }
-                else
-                {
-                    BsDialog.Error("Something went wrong. Failed to update the project!");
-                }
+                BsDialog.Show("Your project information was update successfully!", null, BsTone.Ok);
+                this.projectModel = new ProjectModel(result.result);
             }
             else
             {
-                BsDialog.Error("Upload image error. Please try again!");
+                BsDialog.Error("Something went wrong. Failed to update the project!");
             }
+        }
+        else
+        {
+            BsDialog.Error("Upload image error. Please try again!");
         }
     }
 
