@@ -118,8 +118,12 @@ namespace TaldaTix.Tools.FramingRebar.ViewModel
                 {
                     string jsonData = r.ReadToEnd();
 
-                    FramingRebarMainSaveModel loadSettingData =
-                    JsonSerializer.Deserialize<FramingRebarMainSaveModel>(jsonData);
+                    FramingRebarMainSaveModel loadSettingData = null;
+                    try
+                    {
+                        loadSettingData = JsonSerializer.Deserialize<FramingRebarMainSaveModel>(jsonData);
+                    }
+                    catch (JsonException) { }
 
                     if (loadSettingData.IsNotNull())
                     {
