@@ -95,18 +95,18 @@ public class WallPlasterHandler : IExternalEventHandler
                         _viewModel.ProgressText = "Creating walls: " + roomGroup.First().Label + "...";
                         _viewModel.CurrentProgress = step++;
                         System.Windows.Application.Current?.Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
-                        try
-                        {
-                            foreach (var c in roomGroup)
+                        foreach (var c in roomGroup)
+                            try
+                            {
                                 created.Add(Wall.Create(_doc, c.Curve, wallType.Id, c.LevelId,
                                     settings.WallHeight / FtToMm, settings.OffsetFromBase / FtToMm,
                                     false, false));
-                        }
-                        catch (Exception ex)
-                        {
-                            problems.Add(roomGroup.First().Label + " — " + ex.Message);
-                            failedSegs++;
-                        }
+                            }
+                            catch (Exception ex)
+                            {
+                                problems.Add(c.Label + " — " + ex.Message);
+                                failedSegs++;
+                            }
                     }
                     _doc.Regenerate();
 
